@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class EngineInfo : MonoBehaviour
+{
+
+    public EngineClass[] engineClass;
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+
+
+public class GameInfo : MonoBehaviour
+{
+    public EngineInfo engineInfo;
+
+}

@@ -1,0 +1,146 @@
+using System;
+using System.Collections;
+using UnityEngine;
+using Object = UnityEngine.Object;
+
+/// <summary>
+/// Builds the route for the chosen tier from its asset bundle, once that bundle has been loaded
+/// from local storage.
+/// </summary>
+public class LoadRouteAssets : MonoBehaviour
+{
+	public static GameObject routeAssets;
+
+	public string[] Details = new string[]
+	{
+		"LowDetails",
+		"MediumDetails",
+		"HighDetails"
+	};
+
+	public Routeinfo routeinfo;
+
+	private void Start()
+	{
+		if (Game.loadingScreenMenu != null)
+		{
+			Game.loadingScreenMenu.transform.parent = GameObject.Find("Canvas").transform;
+			Game.loadingScreenMenu.transform.localScale = new Vector3(1f, 1f, 1f);
+			Game.loadingScreenMenu.transform.localPosition = new Vector3(5f, 0f, 0f);
+		}
+		// Cleared on each start, so the null check in InstantiateAbsentChapter always passes here
+		// and the bundle is loaded again.
+		LoadRouteAssets.routeAssets = null;
+		this.routeinfo = null;
+		// Index 4 of Infos is the RouteInfo catalogue, in the order used by
+		// MenuInstantiator.tempAssetIns.
+		this.routeinfo = MenuITS.allAssetManager.Infos[4].GetComponent<Routeinfo>();
+		this.InstantiateAbsentChapter();
+	}
+
+	public void LoadedFromLocal(DownloadResultDataNew _drdn)
+	{
+		// The download event fires for every bundle result, so only the bundle for the current
+		// tier is used.
+		if (this.routeinfo.routeClass[Game.gameData.tier].GetComponent<AssetBundleClass>().id == _drdn.id)
+		{
+			LoadRouteAssets.routeAssets = _drdn.asset;
+			base.StartCoroutine(this.InstantiateObject(LoadRouteAssets.routeAssets));
+		}
+	}
+
+	public void AllCompleted()
+	{
+		MenuITS.assetBundleDownload.downloadResultEvent -= this.LoadedFromLocal;
+		MenuITS.assetBundleDownload.DownloadResultCompletedEvent -= this.AllCompleted;
+	}
+
+	public void InstantiateAbsentChapter()
+	{
+		// Stays true when nothing is requested, so the handlers just added are removed again and
+		// no stale subscription is left.
+		bool flag = true;
+		MenuITS.assetBundleDownload.downloadResultEvent += this.LoadedFromLocal;
+		MenuITS.assetBundleDownload.DownloadResultCompletedEvent += this.AllCompleted;
+		if (LoadRouteAssets.routeAssets == null)
+		{
+
+			// Only a route that was downloaded before can be loaded here; otherwise nothing is
+			// built.
+			if (this.routeinfo.routeClass[Game.gameData.tier].GetComponent<AssetBundleClass>().downloadState != AssetBundleClass.DownloadState.NotDownloaded)
+			{
+				if (MenuITS.assetBundleDownload.checkIfLocal(this.routeinfo.routeClass[Game.gameData.tier].GetComponent<AssetBundleClass>()))
+				{
+					flag = false;
+					MenuITS.assetBundleDownload.loadFromLocal(this.routeinfo.routeClass[Game.gameData.tier].GetComponent<AssetBundleClass>(), BundleType.Manual);
+				}
+				else
+				{
+					Debug.Log("not in local");
+				}
+
+			}
+
+		}
+		if (flag)
+		{
+			MenuITS.assetBundleDownload.downloadResultEvent -= this.LoadedFromLocal;
+			MenuITS.assetBundleDownload.DownloadResultCompletedEvent -= this.AllCompleted;
+		}
+		return;
+	}
+
+	/// <summary>
+	/// Builds the route one piece per frame, yielding between pieces to avoid one long stall, all
+	/// under a single "Assets_Parent" object.
+	/// </summary>
+	private IEnumerator InstantiateObject(GameObject assets)
+	{
+		GameObject Assets = null;
+		GameObject temp = new GameObject();
+		temp.name = "Assets_Parent";
+		Assets = Object.Instantiate<GameObject>(assets.transform.FindChild("TrackSet0").gameObject);
+		Assets.transform.parent = temp.transform;
+		yield return null;
+		Assets = Object.Instantiate<GameObject>((GameObject)Resources.Load("Gamecontrol_ins"));
+		Assets.transform.parent = temp.transform;
+		yield return null;
+		Assets = Object.Instantiate<GameObject>(assets.transform.FindChild("TrackMesh").gameObject);
+		Assets.transform.parent = temp.transform;
+		yield return null;
+		Assets = Object.Instantiate<GameObject>(assets.transform.FindChild("TERRAIN_Asset").gameObject);
+		Assets.transform.parent = temp.transform;
+		yield return null;
+		int i = 0;
+		// Detail groups build up: graphics level 0 gives Low only, 2 gives Low, Medium and High.
+		// The graphics level must not exceed 2, the last index of Details.
+		while (i <= PlayerPrefs.GetInt("graphics"))
+		{
+			// For time value 4 only the low-detail group is built, whatever the graphics setting.
+			if (Game.gameData.time == 4 && i > 0)
+			{
+				break;
+			}
+			Assets = Object.Instantiate<GameObject>(assets.transform.FindChild("BUILDING_Asset").transform.FindChild(this.Details[i]).gameObject);
+			Assets.transform.parent = temp.transform;
+			yield return null;
+			Assets = Object.Instantiate<GameObject>(assets.transform.FindChild("TREES_Asset").transform.FindChild(this.Details[i]).gameObject);
+			Assets.transform.parent = temp.transform;
+			yield return null;
+			Assets = Object.Instantiate<GameObject>(assets.transform.FindChild("STATION_Asset").transform.FindChild(this.Details[i]).gameObject);
+			Assets.transform.parent = temp.transform;
+			yield return null;
+			i++;
+		}
+		yield return null;
+		// The weather initialiser is built last and published through Game so other scripts can
+		// reach it.
+		GameObject tempWeatherInitialiser = Object.Instantiate<GameObject>(assets.transform.FindChild("WeatherInitialiser").gameObject);
+		Game.weatherInitialiser = tempWeatherInitialiser.GetComponent<WeatherInitialiser>();
+		tempWeatherInitialiser.transform.parent = temp.transform;
+		yield return null;
+		temp = null;
+		Assets = null;
+		yield break;
+	}
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class SoundInfo : MonoBehaviour
+{
+    public SoundClass[] soundClass;
+}

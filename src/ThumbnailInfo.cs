@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class ThumbnailInfo : MonoBehaviour
+{
+    public Sprite thumbnail;
+}

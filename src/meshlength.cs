@@ -1,0 +1,16 @@
+using UnityEngine;
+
+/// <summary>
+/// Records the world-space width of the renderer bounds once, at Start. Later scaling does not
+/// update it.
+/// </summary>
+public class meshlength : MonoBehaviour 
+{
+    public float mylength;
+    void Start()
+    {
+        Bounds bounds;
+        bounds = GetComponent<Renderer>().bounds;
+        mylength = bounds.size.x;
+    }
+}
