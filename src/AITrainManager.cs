@@ -2,16 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 
-public enum AIState
-{
-	run,
-	stop,
-	signalStop,
-	approachingStation,
-	approchingTrackchanger,
-	inTrackchanger
-}
-
 public class AITrainManager : MonoBehaviour
 {
 
