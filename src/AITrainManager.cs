@@ -176,7 +176,7 @@ public class AITrainManager : MonoBehaviour
 	{
 		if (trainController.pathFinder.selected_path != null) {
 			if (stored_track_item [3] != null) {
-				if (stored_track_item [3].gameObject.GetComponent<SignalController> ().state == SignalState.RED) {
+				if (stored_track_item [3].gameObject.GetComponent<SignalController> ().state == SignalState.Red) {
 
 					// A red signal stops the train only within 100 units; further back, a train
 					// held by a signal or a stop state starts moving again until it gets close.
@@ -199,7 +199,7 @@ public class AITrainManager : MonoBehaviour
 					if (trainController.is_item_exist [3]) {
 						
 						if (Mathf.Abs (trainController.track_item [3].track_position - trainController.current_position) < 100) {
-							if (trainController.track_item [3].GetComponent<SignalController> ().state == SignalState.RED 
+							if (trainController.track_item [3].GetComponent<SignalController> ().state == SignalState.Red 
 								&& trainController.pathFinder.state != PathFinderState.full_path) {
 								if (state != AIState.signalStop) {
 									state = AIState.signalStop;
@@ -427,7 +427,7 @@ public class AITrainManager : MonoBehaviour
 		if (trainController.direction == Direction.forward) {
 			direction = 1;
 		}
-		if (trainController.direction == Direction.reverse) {
+		if (trainController.direction == Direction.backward) {
 			direction = -1;
 		}
 		if (_player.trackItemType == TrackItemType.Train) {

@@ -68,6 +68,14 @@ public class Game : MonoBehaviour
 
 	public static List<int>[] usedIDs = new List<int>[2];
 
+	/// <summary>
+	/// Time of day as GameData.time holds it; night is 4.
+	/// </summary>
+	public enum Time
+	{
+		Night = 4
+	}
+
 	public int row;
 
 	IEnumerator Start ()
@@ -157,7 +165,7 @@ public class Game : MonoBehaviour
 		AssetBundleClass coach_bundle = MenuITS.allAssetManager.GetAssetFromID (gameData.coach_id);
 		Coach_id = coach_bundle.id;
 
-		if (engine_bundle.downloadState == DownloadState.Unlocked) {
+		if (engine_bundle.downloadState == DownloadState.built_in) {
 
 			engine_model = MonoBehaviour.Instantiate (((GameObject)Resources.Load (engine_bundle.local_link)).transform.FindChild ("EngineModel").gameObject) as GameObject;
 			engine_power = MonoBehaviour.Instantiate (((GameObject)Resources.Load (engine_bundle.local_link)).transform.FindChild ("EnginePower").gameObject) as GameObject;
@@ -176,7 +184,7 @@ public class Game : MonoBehaviour
 
 
 
-		if (coach_bundle.downloadState == DownloadState.Unlocked) {
+		if (coach_bundle.downloadState == DownloadState.built_in) {
 
 			coach_model = MonoBehaviour.Instantiate (((GameObject)Resources.Load (coach_bundle.local_link)).transform.FindChild ("Coach").gameObject) as GameObject;
 
@@ -322,8 +330,8 @@ public class Game : MonoBehaviour
 		// is usable are added. This matters because the choice made below never checks again.
 		for(int i=0;i<MenuITS.allAssetManager.Infos [(int)AssetBundleType.express].transform.childCount;i++)
 		{
-			if (MenuITS.allAssetManager.GetAssetFromID (MenuITS.allAssetManager.Infos [(int)AssetBundleType.express].transform.GetChild (i).GetComponent<ExpressClass> ().engine_id).downloadState == DownloadState.Unlocked || MenuITS.assetBundleDownload.checkIfLocal (MenuITS.allAssetManager.GetAssetFromID (MenuITS.allAssetManager.Infos [(int)AssetBundleType.express].transform.GetChild (i).GetComponent<ExpressClass> ().engine_id))) {
-				if (MenuITS.allAssetManager.GetAssetFromID (MenuITS.allAssetManager.Infos [(int)AssetBundleType.express].transform.GetChild (i).GetComponent<ExpressClass> ().coach_id).downloadState == DownloadState.Unlocked) {
+			if (MenuITS.allAssetManager.GetAssetFromID (MenuITS.allAssetManager.Infos [(int)AssetBundleType.express].transform.GetChild (i).GetComponent<ExpressClass> ().engine_id).downloadState == DownloadState.built_in || MenuITS.assetBundleDownload.checkIfLocal (MenuITS.allAssetManager.GetAssetFromID (MenuITS.allAssetManager.Infos [(int)AssetBundleType.express].transform.GetChild (i).GetComponent<ExpressClass> ().engine_id))) {
+				if (MenuITS.allAssetManager.GetAssetFromID (MenuITS.allAssetManager.Infos [(int)AssetBundleType.express].transform.GetChild (i).GetComponent<ExpressClass> ().coach_id).downloadState == DownloadState.built_in) {
 					expressclassList.Add (MenuITS.allAssetManager.Infos [(int)AssetBundleType.express].transform.GetChild (i).gameObject);
 				} else if (MenuITS.assetBundleDownload.checkIfLocal (MenuITS.allAssetManager.GetAssetFromID (MenuITS.allAssetManager.Infos [(int)AssetBundleType.express].transform.GetChild (i).GetComponent<ExpressClass> ().coach_id))) {
 					expressclassList.Add (MenuITS.allAssetManager.Infos [(int)AssetBundleType.express].transform.GetChild (i).gameObject);
@@ -337,8 +345,8 @@ public class Game : MonoBehaviour
 			// test as the outer condition.
 			if(MenuITS.allAssetManager.GetAssetFromID(MenuITS.allAssetManager.Infos [(int)AssetBundleType.engine].transform.GetChild(i).GetComponent<AssetBundleClass>().id).GetComponent<EngineClass>().jobType==JobType.Goods)
 			{
-				if (MenuITS.allAssetManager.GetAssetFromID (MenuITS.allAssetManager.Infos [(int)AssetBundleType.engine].transform.GetChild (i).GetComponent<AssetBundleClass> ().id).downloadState == DownloadState.Unlocked || MenuITS.assetBundleDownload.checkIfLocal (MenuITS.allAssetManager.GetAssetFromID (MenuITS.allAssetManager.Infos [(int)AssetBundleType.engine].transform.GetChild (i).GetComponent<AssetBundleClass> ().id))) {
-					if (MenuITS.allAssetManager.GetAssetFromID (MenuITS.allAssetManager.Infos [(int)AssetBundleType.engine].transform.GetChild (i).GetComponent<AssetBundleClass> ().id).downloadState == DownloadState.Unlocked) {
+				if (MenuITS.allAssetManager.GetAssetFromID (MenuITS.allAssetManager.Infos [(int)AssetBundleType.engine].transform.GetChild (i).GetComponent<AssetBundleClass> ().id).downloadState == DownloadState.built_in || MenuITS.assetBundleDownload.checkIfLocal (MenuITS.allAssetManager.GetAssetFromID (MenuITS.allAssetManager.Infos [(int)AssetBundleType.engine].transform.GetChild (i).GetComponent<AssetBundleClass> ().id))) {
+					if (MenuITS.allAssetManager.GetAssetFromID (MenuITS.allAssetManager.Infos [(int)AssetBundleType.engine].transform.GetChild (i).GetComponent<AssetBundleClass> ().id).downloadState == DownloadState.built_in) {
 						goodsEngineList.Add (MenuITS.allAssetManager.Infos [(int)AssetBundleType.engine].transform.GetChild (i).gameObject);
 					} else if (MenuITS.assetBundleDownload.checkIfLocal (MenuITS.allAssetManager.GetAssetFromID (MenuITS.allAssetManager.Infos [(int)AssetBundleType.engine].transform.GetChild (i).GetComponent<AssetBundleClass> ().id))) {
 						goodsEngineList.Add (MenuITS.allAssetManager.Infos [(int)AssetBundleType.engine].transform.GetChild (i).gameObject);
@@ -352,8 +360,8 @@ public class Game : MonoBehaviour
 
 			if(MenuITS.allAssetManager.GetAssetFromID(MenuITS.allAssetManager.Infos [(int)AssetBundleType.coach].transform.GetChild(i).GetComponent<AssetBundleClass>().id).GetComponent<CoachClass>().coachType==CoachType.Goods)
 			{
-				if (MenuITS.allAssetManager.GetAssetFromID (MenuITS.allAssetManager.Infos [(int)AssetBundleType.coach].transform.GetChild (i).GetComponent<AssetBundleClass> ().id).downloadState == DownloadState.Unlocked || MenuITS.assetBundleDownload.checkIfLocal (MenuITS.allAssetManager.GetAssetFromID (MenuITS.allAssetManager.Infos [(int)AssetBundleType.coach].transform.GetChild (i).GetComponent<AssetBundleClass> ().id))) {
-					if (MenuITS.allAssetManager.GetAssetFromID (MenuITS.allAssetManager.Infos [(int)AssetBundleType.coach].transform.GetChild (i).GetComponent<AssetBundleClass> ().id).downloadState == DownloadState.Unlocked) {
+				if (MenuITS.allAssetManager.GetAssetFromID (MenuITS.allAssetManager.Infos [(int)AssetBundleType.coach].transform.GetChild (i).GetComponent<AssetBundleClass> ().id).downloadState == DownloadState.built_in || MenuITS.assetBundleDownload.checkIfLocal (MenuITS.allAssetManager.GetAssetFromID (MenuITS.allAssetManager.Infos [(int)AssetBundleType.coach].transform.GetChild (i).GetComponent<AssetBundleClass> ().id))) {
+					if (MenuITS.allAssetManager.GetAssetFromID (MenuITS.allAssetManager.Infos [(int)AssetBundleType.coach].transform.GetChild (i).GetComponent<AssetBundleClass> ().id).downloadState == DownloadState.built_in) {
 						goodsCoachList.Add (MenuITS.allAssetManager.Infos [(int)AssetBundleType.coach].transform.GetChild (i).gameObject);
 					} else if (MenuITS.assetBundleDownload.checkIfLocal (MenuITS.allAssetManager.GetAssetFromID (MenuITS.allAssetManager.Infos [(int)AssetBundleType.coach].transform.GetChild (i).GetComponent<AssetBundleClass> ().id))) {
 						goodsCoachList.Add (MenuITS.allAssetManager.Infos [(int)AssetBundleType.coach].transform.GetChild (i).gameObject);
@@ -469,7 +477,7 @@ public class Game : MonoBehaviour
 					AssetBundleClass coach_bundle = MenuITS.allAssetManager.GetAssetFromID (ran_index_coach);
 					Coach_id = coach_bundle.id;
 
-					if (engine_bundle.downloadState == DownloadState.Unlocked) {
+					if (engine_bundle.downloadState == DownloadState.built_in) {
 						engine_model = MonoBehaviour.Instantiate (((GameObject)Resources.Load (engine_bundle.local_link)).transform.FindChild ("EngineModel").gameObject) as GameObject;
 						engine_power = MonoBehaviour.Instantiate (((GameObject)Resources.Load (engine_bundle.local_link)).transform.FindChild ("EnginePower").gameObject) as GameObject;
 					} else if (MenuITS.assetBundleDownload.checkIfLocal (engine_bundle)) {
@@ -482,7 +490,7 @@ public class Game : MonoBehaviour
 					}
 
 
-					if (coach_bundle.downloadState == DownloadState.Unlocked) {
+					if (coach_bundle.downloadState == DownloadState.built_in) {
 						coach_model = MonoBehaviour.Instantiate (((GameObject)Resources.Load (coach_bundle.local_link)).transform.FindChild ("Coach").gameObject) as GameObject;
 					} else if (MenuITS.assetBundleDownload.checkIfLocal (coach_bundle)) {
 						MenuITS.assetBundleDownload.downloadResultEvent += OnDownloadComplete;
@@ -531,7 +539,7 @@ public class Game : MonoBehaviour
 						// part, for example "Red Star0" and then "Green Arrow1".
 						tempAI.GetComponent<AITrainManager> ().expressName = "" + freightTrainName [uniqueID] + "" + row;
 
-					} else if (expressclassList [express_random].GetComponent<ExpressClass>().type == ExpressType.Express) {
+					} else if (expressclassList [express_random].GetComponent<ExpressClass>().type == ExpressType.important) {
 						tempAI.GetComponent<AITrainManager> ().expressName = "" + expressclassList [express_random].GetComponent<ExpressClass>().name + "" + row;
 					} else {
 						getUniqueID (0, trainName.Length);

@@ -59,6 +59,9 @@ public enum ButtonType {
 	custom
 }
 
+public enum category {
+}
+
 public enum CheckResult {
 	not_downloaded,
 	downloaded,
@@ -75,7 +78,8 @@ public enum CoachType {
 /// </summary>
 public enum Direction {
 	backward,
-	forward
+	forward,
+	none
 }
 
 public enum DoorState {
@@ -116,4 +120,122 @@ public enum GameState {
 	playing,
 	gameover,
 	neutral
+}
+
+public enum JobType {
+	Passenger,
+	Goods
+}
+
+/// <summary>
+/// Each value is the MenuList index of its screen (UIManager.DrawMenu). downloadmanagerlist and
+/// downloadmanagerdetails are pages of the store (5) and none marks "opened from the main menu";
+/// those have no screen of their own.
+/// </summary>
+public enum MenuType {
+	mainMenu,
+	EngineSelectionMenu,
+	CompartmentSelectionMenu,
+	quickmode,
+	options,
+	downloadManager,
+	careerSelection,
+	careerLevelSelection,
+	routeSelection,
+	express,
+	downloadmanagerlist,
+	downloadmanagerdetails,
+	LoadingScreen,
+	downloadList,
+	driveSelection,
+	none
+}
+
+public enum MotiveType {
+	diesel,
+	electric
+}
+
+/// <summary>
+/// no_path is 0, so a newly added path finder starts with no path.
+/// </summary>
+public enum PathFinderState {
+	no_path,
+	partial_path,
+	full_path
+}
+
+public enum PlatFormPosition {
+	left,
+	right
+}
+
+public enum PlatformType {
+	passenger,
+	goods,
+	both
+}
+
+public enum PlayerPathStatus {
+	no_path,
+	in_path,
+	signal_missed,
+	station_missed
+}
+
+public enum PlayerState {
+	running,
+	stopping
+}
+
+/// <summary>
+/// not_refreshed is 0, so a new train is searched for on the first refresh.
+/// </summary>
+public enum RefreshState {
+	not_refreshed,
+	recently_refreshed,
+	needs_refresh
+}
+
+public enum RenderCamView {
+	aerial,
+	cabin
+}
+
+public enum SignalAssign {
+	NoSignalAssigned,
+	SignalAssigned,
+	NextSignalFound
+}
+
+/// <summary>
+/// Indexes InputController.signal_mat and MessagingSystem.textposition: Red 0, Yellow 1, Green 2.
+/// </summary>
+public enum SignalState {
+	Red,
+	Yellow,
+	Green
+}
+
+/// <summary>
+/// Tier1 is 0, the built-in route.
+/// </summary>
+public enum Tier {
+	Tier1
+}
+
+/// <summary>
+/// The first four index the per-kind item slots (TrainController.track_item), so trackchange 0,
+/// speedlimit 1, station 2 and Signal 3 must keep their places.
+/// </summary>
+public enum TrackItemType {
+	trackchange,
+	speedlimit,
+	station,
+	Signal,
+	Train,
+	Compartment
+}
+
+public enum TrainType {
 }

@@ -67,7 +67,7 @@ public class LoadRouteAssets : MonoBehaviour
 
 			// Only a route that was downloaded before can be loaded here; otherwise nothing is
 			// built.
-			if (this.routeinfo.routeClass[Game.gameData.tier].GetComponent<AssetBundleClass>().downloadState != AssetBundleClass.DownloadState.NotDownloaded)
+			if (this.routeinfo.routeClass[Game.gameData.tier].GetComponent<AssetBundleClass>().downloadState != DownloadState.built_in)
 			{
 				if (MenuITS.assetBundleDownload.checkIfLocal(this.routeinfo.routeClass[Game.gameData.tier].GetComponent<AssetBundleClass>()))
 				{

@@ -405,7 +405,7 @@ public class MenuInstantiator : MonoBehaviour
 					{
 						// Only downloaded bundles still on disk that the server reports as newer
 						// are counted as updates.
-						if (this.tempInfo.transform.GetChild(k).GetComponent<AssetBundleClass>() && this.tempInfo.transform.GetChild(k).GetComponent<AssetBundleClass>().downloadState != AssetBundleClass.DownloadState.NotDownloaded && MenuITS.assetBundleDownload.checkIfLocal(this.tempInfo.transform.GetChild(k).GetComponent<AssetBundleClass>()) && this.tempInfo.transform.GetChild(k).GetComponent<AssetBundleClass>().version > MenuITS.allAssetManager.Infos[i].transform.GetChild(k).GetComponent<AssetBundleClass>().version)
+						if (this.tempInfo.transform.GetChild(k).GetComponent<AssetBundleClass>() && this.tempInfo.transform.GetChild(k).GetComponent<AssetBundleClass>().downloadState != DownloadState.built_in && MenuITS.assetBundleDownload.checkIfLocal(this.tempInfo.transform.GetChild(k).GetComponent<AssetBundleClass>()) && this.tempInfo.transform.GetChild(k).GetComponent<AssetBundleClass>().version > MenuITS.allAssetManager.Infos[i].transform.GetChild(k).GetComponent<AssetBundleClass>().version)
 						{
 							MenuInstantiator.UpdateCount++;
 							// A local bundle older than the server's oldest supported version is

@@ -470,7 +470,7 @@ public class PlayerTrainManager : MonoBehaviour
             {
                 StartCoroutine(Game.peopleManager.EnTrainPeople());
             }
-            if (((CoachClass)(MenuITS.allAssetManager.GetAssetFromID(Game.gameData.coach_id)).GetComponent("CoachClass")).coachType == CoachType.Normal)
+            if (((CoachClass)(MenuITS.allAssetManager.GetAssetFromID(Game.gameData.coach_id)).GetComponent("CoachClass")).coachType == CoachType.Passenger)
             {
                 messageSystem.messageQueue(23);
             }
@@ -495,7 +495,7 @@ public class PlayerTrainManager : MonoBehaviour
 
             if (trainController.pathFinder.selected_path != null)
             {
-                if (((CoachClass)(MenuITS.allAssetManager.GetAssetFromID(Game.gameData.coach_id)).GetComponent("CoachClass")).coachType == CoachType.Normal)
+                if (((CoachClass)(MenuITS.allAssetManager.GetAssetFromID(Game.gameData.coach_id)).GetComponent("CoachClass")).coachType == CoachType.Passenger)
                 {
                     messageSystem.messageQueue(24);
                 }
@@ -515,7 +515,7 @@ public class PlayerTrainManager : MonoBehaviour
 				{
 					if(Game.gameData.engine_id == MenuITS.allAssetManager.Infos[0].transform.GetChild(i).GetComponent<AssetBundleClass>().id)
 					{
-						if(MenuITS.allAssetManager.Infos[0].transform.GetChild(i).GetComponent<EngineClass>().motiveType!=EngineMotiveType.electric)
+						if(MenuITS.allAssetManager.Infos[0].transform.GetChild(i).GetComponent<EngineClass>().motiveType==MotiveType.electric)
 						{
 							Game.inputController.cameracontrols.Panthograph_Ani(transform.parent.gameObject,false,trainController.direction);
 						}

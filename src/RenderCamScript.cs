@@ -97,7 +97,7 @@ public class RenderCamScript : MonoBehaviour{
 			bool signalRedCheck = false;
 			if (Game.playerTrainManager.trainController.pathFinder.selected_path != null) {
 				if (Game.playerTrainManager.stored_track_item [3] != null) {
-					if (Game.playerTrainManager.stored_track_item [3].GetComponent<SignalController> ().state == SignalState.red) {
+					if (Game.playerTrainManager.stored_track_item [3].GetComponent<SignalController> ().state == SignalState.Red) {
 						if (Game.playerTrainManager.dist_to_trackitem [3] < 300 && Game.playerTrainManager.dist_to_trackitem [3] > 0) {
 							signalRedCheck = true;
 						}

@@ -139,7 +139,7 @@ public class RouteSelectionMenu : MonoBehaviour {
 					// A station counts as available if any of its routes is downloaded or stored
 					// locally. The break only happens on the local check, so a later route can
 					// still set isAvailable back to false.
-					if(routeinfo.routeClass[go.GetComponent<CityClass>().route_id[j]].GetComponent<AssetBundleClass>().downloadState==DownloadState.downloaded)
+					if(routeinfo.routeClass[go.GetComponent<CityClass>().route_id[j]].GetComponent<AssetBundleClass>().downloadState==DownloadState.built_in)
                     {
 						go.GetComponent<CityClass>().isAvailable=true;
                     }
@@ -268,7 +268,7 @@ public class RouteSelectionMenu : MonoBehaviour {
 			for(int j=0;j<toObject.GetComponent<CityClass>().route_id.Count;j++){
 				if(fromObject.GetComponent<CityClass>().route_id[i]==toObject.GetComponent<CityClass>().route_id[j]){
 					
-					if(routeinfo.routeClass[fromObject.GetComponent<CityClass>().route_id[i]].GetComponent<AssetBundleClass>().downloadState==DownloadState.downloaded){
+					if(routeinfo.routeClass[fromObject.GetComponent<CityClass>().route_id[i]].GetComponent<AssetBundleClass>().downloadState==DownloadState.built_in){
 						Game.gameData.tier=fromObject.GetComponent<CityClass>().route_id[i];
 						tierFound=true;
 						break;

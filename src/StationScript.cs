@@ -91,7 +91,7 @@ public class StationScript : MonoBehaviour {
 			}
 		}
 	}
-	void loadP(){
+	public void loadP(){
 		for(int i=0;i<totalPeople;i++) people[i].GetComponent<HumanMovement>().isloaded = true;
 		StartCoroutine(Loadppl());
 	}

@@ -221,7 +221,7 @@ public class StoreManager : MonoBehaviour {
 		temp.transform.FindChild ("SampleButtonsCategories" + j).GetComponent<CategoryDetailsItems> ().ThumbNail.sprite = Assets.ThumbnailImage;
 		// An asset not marked Installed but found locally is INSTALLED, or UPDATE when its
 		// AssetState pref is 1; otherwise it is FREE.
-		if (Assets.downloadState != AssetDownloadStates.Installed) {
+		if (Assets.downloadState != DownloadState.built_in) {
 
 			if (MenuITS.assetBundleDownload.checkIfLocal(Assets)) {
 				if (PlayerPrefs.GetInt ("AssetState"+Assets.id) == 1) {
@@ -364,7 +364,7 @@ public class StoreManager : MonoBehaviour {
 		}
 		topselling [i].GetComponent<CategoryDetailsItems> ().Model_Category.text = "" + Assets.assetType.ToString ().ToUpper ();
 		topselling [i].GetComponent<CategoryDetailsItems> ().ThumbNail.sprite = Assets.ThumbnailImage;
-		if (Assets.downloadState != AssetDownloadStates.Installed) {
+		if (Assets.downloadState != DownloadState.built_in) {
 			
 			if (MenuITS.assetBundleDownload.checkIfLocal(Assets)) {
 				if (PlayerPrefs.GetInt ("AssetState"+assets_data.id) == 1) {
@@ -446,7 +446,7 @@ public class StoreManager : MonoBehaviour {
 
 	public void BackButton() {
 		// Back does nothing while a normal download is in progress.
-		if (AssetInstaller.downloadstate != DownloadState.normaldownload) {
+		if (AssetInstaller.downloadstate != AssetDownloadState.Downloading) {
 			ClearScreen ();
 			// Returning from a featured item's details goes back to the store home, not a category
 			// list.

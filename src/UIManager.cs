@@ -56,7 +56,7 @@ public class UIManager : MonoBehaviour {
 		
 		StoreManager = MenuList[5].GetComponent<StoreManager> ();
 		AssetInstaller = MenuList[5].GetComponent<AssetInstaller> ();
-		CareerLevelSelections = MenuList[6].GetComponent<CareerLevelSelections> ();
+		CareerLevelSelections = MenuList[7].GetComponent<CareerLevelSelections> ();
 		CareerSelectionMenu = MenuList[6].GetComponent<CareerSelectionMenu> ();
 		downloadlist = MenuList[13].GetComponent<DownloadList>();
 		
@@ -251,17 +251,17 @@ public class UIManager : MonoBehaviour {
 			MenuList[4].GetComponent<OptionsMenu>().CreditsScrollBackground.GetComponent<RectTransform>().localPosition = (Vector3)new Vector2(-43.5f,-189.0f);
 			
 			//store
-			MenuList[13].GetComponent<StoreManager>().title.GetComponent<RectTransform>().localPosition = (Vector3)new Vector2(0, 504.0f);
-			MenuList[13].GetComponent<StoreManager>().categoriesParent.GetComponent<Transform>().localPosition = (Vector3)new Vector2(0.0f, -131.0f);
-			MenuList[13].GetComponent<StoreManager>().Subcategories_optionpage.GetComponent<Transform>().localPosition = (Vector3)new Vector2(0.0f, 93.0f+10.0f);
-			MenuList[13].GetComponent<StoreManager>().buttonCategoryList.GetComponent<RectTransform>().anchoredPosition = (Vector2)new Vector2(-36.0f, -294.0f);
-			MenuList[13].GetComponent<StoreManager>().buttonCategoryList.GetComponent<RectTransform>().sizeDelta = (Vector2)new Vector2(1516.0f, 844.0f);
+			MenuList[5].GetComponent<StoreManager>().title.GetComponent<RectTransform>().localPosition = (Vector3)new Vector2(0, 504.0f);
+			MenuList[5].GetComponent<StoreManager>().categoriesParent.GetComponent<Transform>().localPosition = (Vector3)new Vector2(0.0f, -131.0f);
+			MenuList[5].GetComponent<StoreManager>().Subcategories_optionpage.GetComponent<Transform>().localPosition = (Vector3)new Vector2(0.0f, 93.0f+10.0f);
+			MenuList[5].GetComponent<StoreManager>().buttonCategoryList.GetComponent<RectTransform>().anchoredPosition = (Vector2)new Vector2(-36.0f, -294.0f);
+			MenuList[5].GetComponent<StoreManager>().buttonCategoryList.GetComponent<RectTransform>().sizeDelta = (Vector2)new Vector2(1516.0f, 844.0f);
 			// Scale is set uniformly on all three axes so the list keeps its proportions.
-			MenuList[13].GetComponent<StoreManager>().buttonCategoryList.GetComponent<RectTransform>().localScale = new Vector3(1.246297f, 1.246297f, 1.246297f);
-			MenuList[13].GetComponent<StoreManager>().buttonCategoryParent.GetComponent<RectTransform>().anchoredPosition = (Vector2)new Vector2(-69.0f, -17.0f);
-			MenuList[13].GetComponent<StoreManager>().buttonCategoryParent.GetComponent<RectTransform>().localScale = new Vector3(1.184142f, 1.184142f, 1.184142f);
-			MenuList[13].GetComponent<StoreManager>().categoriesParent.GetComponent<RectTransform>().anchoredPosition = (Vector2)new Vector2(-10.0f, -35.0f);
-			MenuList[13].GetComponent<StoreManager>().categoriesParent.GetComponent<RectTransform>().localScale = new Vector3(1.282426f, 1.282426f, 1.282426f);
+			MenuList[5].GetComponent<StoreManager>().buttonCategoryList.GetComponent<RectTransform>().localScale = new Vector3(1.246297f, 1.246297f, 1.246297f);
+			MenuList[5].GetComponent<StoreManager>().buttonCategoryParent.GetComponent<RectTransform>().anchoredPosition = (Vector2)new Vector2(-69.0f, -17.0f);
+			MenuList[5].GetComponent<StoreManager>().buttonCategoryParent.GetComponent<RectTransform>().localScale = new Vector3(1.184142f, 1.184142f, 1.184142f);
+			MenuList[5].GetComponent<StoreManager>().categoriesParent.GetComponent<RectTransform>().anchoredPosition = (Vector2)new Vector2(-10.0f, -35.0f);
+			MenuList[5].GetComponent<StoreManager>().categoriesParent.GetComponent<RectTransform>().localScale = new Vector3(1.282426f, 1.282426f, 1.282426f);
 			
 			//store->assetinstaller
 			MenuList[5].GetComponent<AssetInstaller>().AssetDetails.transform.localScale = new Vector3 (1.375105f,1.375105f,1.375105f);
@@ -342,16 +342,16 @@ public class UIManager : MonoBehaviour {
 				= (Vector3)new Vector2(407.0f+60.0f,-636.0f);
 			
 			//store
-			MenuList[13].GetComponent<StoreManager>().title.GetComponent<RectTransform>().localPosition = (Vector3)new Vector2(0, 438.0f);
-			MenuList[13].GetComponent<StoreManager>().categoriesParent.GetComponent<Transform>().localPosition = (Vector3)new Vector2(0.0f, -99.0f);
-			MenuList[13].GetComponent<StoreManager>().Subcategories_optionpage.GetComponent<Transform>().localPosition = (Vector3)new Vector2(0.0f, 104.0f);
-			MenuList[13].GetComponent<StoreManager>().buttonCategoryList.GetComponent<RectTransform>().anchoredPosition = (Vector2)new Vector2(-33.0f, -301.0f);
-			MenuList[13].GetComponent<StoreManager>().buttonCategoryList.GetComponent<RectTransform>().sizeDelta = (Vector2)new Vector2(1516.0f, 864.0f);
-			MenuList[13].GetComponent<StoreManager>().buttonCategoryList.GetComponent<RectTransform>().localScale = new Vector3(1.23598f, 1.23598f, 1.23598f);
-			MenuList[13].GetComponent<StoreManager>().buttonCategoryParent.GetComponent<RectTransform>().anchoredPosition = (Vector2)new Vector2(-66.0f, -17.0f);
-			MenuList[13].GetComponent<StoreManager>().buttonCategoryParent.GetComponent<RectTransform>().localScale = new Vector3(1.193889f, 1.193889f, 1.193889f);
-			MenuList[13].GetComponent<StoreManager>().categoriesParent.GetComponent<RectTransform>().anchoredPosition = (Vector2)new Vector2(-10.0f, -5.0f);
-			MenuList[13].GetComponent<StoreManager>().categoriesParent.GetComponent<RectTransform>().localScale = new Vector3(1.278873f, 1.278873f, 1.278873f);
+			MenuList[5].GetComponent<StoreManager>().title.GetComponent<RectTransform>().localPosition = (Vector3)new Vector2(0, 438.0f);
+			MenuList[5].GetComponent<StoreManager>().categoriesParent.GetComponent<Transform>().localPosition = (Vector3)new Vector2(0.0f, -99.0f);
+			MenuList[5].GetComponent<StoreManager>().Subcategories_optionpage.GetComponent<Transform>().localPosition = (Vector3)new Vector2(0.0f, 104.0f);
+			MenuList[5].GetComponent<StoreManager>().buttonCategoryList.GetComponent<RectTransform>().anchoredPosition = (Vector2)new Vector2(-33.0f, -301.0f);
+			MenuList[5].GetComponent<StoreManager>().buttonCategoryList.GetComponent<RectTransform>().sizeDelta = (Vector2)new Vector2(1516.0f, 864.0f);
+			MenuList[5].GetComponent<StoreManager>().buttonCategoryList.GetComponent<RectTransform>().localScale = new Vector3(1.23598f, 1.23598f, 1.23598f);
+			MenuList[5].GetComponent<StoreManager>().buttonCategoryParent.GetComponent<RectTransform>().anchoredPosition = (Vector2)new Vector2(-66.0f, -17.0f);
+			MenuList[5].GetComponent<StoreManager>().buttonCategoryParent.GetComponent<RectTransform>().localScale = new Vector3(1.193889f, 1.193889f, 1.193889f);
+			MenuList[5].GetComponent<StoreManager>().categoriesParent.GetComponent<RectTransform>().anchoredPosition = (Vector2)new Vector2(-10.0f, -5.0f);
+			MenuList[5].GetComponent<StoreManager>().categoriesParent.GetComponent<RectTransform>().localScale = new Vector3(1.278873f, 1.278873f, 1.278873f);
 	
 			
 			//store->assetinstaller
@@ -417,17 +417,17 @@ public class UIManager : MonoBehaviour {
 			
 			
 			//store
-			MenuList[13].GetComponent<StoreManager>().title.GetComponent<RectTransform>().localPosition = (Vector3)new Vector2(0, 416.0f);
-			MenuList[13].GetComponent<StoreManager>().categoriesParent.GetComponent<Transform>().localPosition = (Vector3)new Vector2(0.0f, -60.0f);
+			MenuList[5].GetComponent<StoreManager>().title.GetComponent<RectTransform>().localPosition = (Vector3)new Vector2(0, 416.0f);
+			MenuList[5].GetComponent<StoreManager>().categoriesParent.GetComponent<Transform>().localPosition = (Vector3)new Vector2(0.0f, -60.0f);
 			// This is 93 - 10 = 83, against 103 in the narrowest branch.
-			MenuList[13].GetComponent<StoreManager>().Subcategories_optionpage.GetComponent<Transform>().localPosition = (Vector3)new Vector2(0.0f, 93.0f-10.0f);
-			MenuList[13].GetComponent<StoreManager>().buttonCategoryList.GetComponent<RectTransform>().anchoredPosition = (Vector2)new Vector2(-32.0f, -229.0f);
-			MenuList[13].GetComponent<StoreManager>().buttonCategoryList.GetComponent<RectTransform>().sizeDelta = (Vector2)new Vector2(1516.0f, 734.0f);
-			MenuList[13].GetComponent<StoreManager>().buttonCategoryList.GetComponent<RectTransform>().localScale = new Vector3(1.244516f, 1.244516f, 1.244516f);
-			MenuList[13].GetComponent<StoreManager>().buttonCategoryParent.GetComponent<RectTransform>().anchoredPosition = (Vector2)new Vector2(-71.0f, -18.0f);
-			MenuList[13].GetComponent<StoreManager>().buttonCategoryParent.GetComponent<RectTransform>().localScale = new Vector3(1.200167f, 1.200167f, 1.200167f);
-			MenuList[13].GetComponent<StoreManager>().categoriesParent.GetComponent<RectTransform>().anchoredPosition = (Vector2)new Vector2(-53.0f, -4.0f);
-			MenuList[13].GetComponent<StoreManager>().categoriesParent.GetComponent<RectTransform>().localScale = new Vector3(1.223012f, 1.223012f, 1.223012f);
+			MenuList[5].GetComponent<StoreManager>().Subcategories_optionpage.GetComponent<Transform>().localPosition = (Vector3)new Vector2(0.0f, 93.0f-10.0f);
+			MenuList[5].GetComponent<StoreManager>().buttonCategoryList.GetComponent<RectTransform>().anchoredPosition = (Vector2)new Vector2(-32.0f, -229.0f);
+			MenuList[5].GetComponent<StoreManager>().buttonCategoryList.GetComponent<RectTransform>().sizeDelta = (Vector2)new Vector2(1516.0f, 734.0f);
+			MenuList[5].GetComponent<StoreManager>().buttonCategoryList.GetComponent<RectTransform>().localScale = new Vector3(1.244516f, 1.244516f, 1.244516f);
+			MenuList[5].GetComponent<StoreManager>().buttonCategoryParent.GetComponent<RectTransform>().anchoredPosition = (Vector2)new Vector2(-71.0f, -18.0f);
+			MenuList[5].GetComponent<StoreManager>().buttonCategoryParent.GetComponent<RectTransform>().localScale = new Vector3(1.200167f, 1.200167f, 1.200167f);
+			MenuList[5].GetComponent<StoreManager>().categoriesParent.GetComponent<RectTransform>().anchoredPosition = (Vector2)new Vector2(-53.0f, -4.0f);
+			MenuList[5].GetComponent<StoreManager>().categoriesParent.GetComponent<RectTransform>().localScale = new Vector3(1.223012f, 1.223012f, 1.223012f);
 			
 			
 			//store->assetinstaller
@@ -477,20 +477,20 @@ public class UIManager : MonoBehaviour {
 			MenuList[4].GetComponent<OptionsMenu>().csRefresh.GetComponent<RectTransform>().localPosition = (Vector3)new Vector2(407.0f+60.0f,-423.0f);
 			
 			//store
-			MenuList[13].GetComponent<StoreManager>().title.GetComponent<RectTransform>().localPosition = (Vector3)new Vector2(0, 509.0f-157.0f);
+			MenuList[5].GetComponent<StoreManager>().title.GetComponent<RectTransform>().localPosition = (Vector3)new Vector2(0, 509.0f-157.0f);
 			// This is -131 + 131 = 0.
-			MenuList[13].GetComponent<StoreManager>().categoriesParent.GetComponent<Transform>().localPosition = (Vector3)new Vector2(0.0f, -131.0f+131.0f);
-			MenuList[13].GetComponent<StoreManager>().Subcategories_optionpage.GetComponent<Transform>().localPosition = (Vector3)new Vector2(0.0f, 22.0f);
-			MenuList[13].GetComponent<StoreManager>().buttonCategoryList.GetComponent<RectTransform>().anchoredPosition = (Vector2)new Vector2(-34.0f, -175.0f);
-			MenuList[13].GetComponent<StoreManager>().buttonCategoryList.GetComponent<RectTransform>().sizeDelta = (Vector2)new Vector2(1516.0f, 650.0f);
-			MenuList[13].GetComponent<StoreManager>().buttonCategoryList.GetComponent<RectTransform>().localScale = new Vector3(1.249367f, 1.249367f, 1.249367f);
-			MenuList[13].GetComponent<StoreManager>().buttonCategoryParent.GetComponent<RectTransform>().anchoredPosition = (Vector2)new Vector2(-71.0f, -18.0f);
-			MenuList[13].GetComponent<StoreManager>().buttonCategoryParent.GetComponent<RectTransform>().localScale = new Vector3(1.200167f, 1.200167f, 1.200167f);
-			MenuList[13].GetComponent<StoreManager>().categoriesParent.GetComponent<RectTransform>().anchoredPosition = (Vector2)new Vector2(-79.0f, 43.0f);
-			MenuList[13].GetComponent<StoreManager>().categoriesParent.GetComponent<RectTransform>().localScale = new Vector3(1.194628f, 1.194628f, 1.194628f);
+			MenuList[5].GetComponent<StoreManager>().categoriesParent.GetComponent<Transform>().localPosition = (Vector3)new Vector2(0.0f, -131.0f+131.0f);
+			MenuList[5].GetComponent<StoreManager>().Subcategories_optionpage.GetComponent<Transform>().localPosition = (Vector3)new Vector2(0.0f, 22.0f);
+			MenuList[5].GetComponent<StoreManager>().buttonCategoryList.GetComponent<RectTransform>().anchoredPosition = (Vector2)new Vector2(-34.0f, -175.0f);
+			MenuList[5].GetComponent<StoreManager>().buttonCategoryList.GetComponent<RectTransform>().sizeDelta = (Vector2)new Vector2(1516.0f, 650.0f);
+			MenuList[5].GetComponent<StoreManager>().buttonCategoryList.GetComponent<RectTransform>().localScale = new Vector3(1.249367f, 1.249367f, 1.249367f);
+			MenuList[5].GetComponent<StoreManager>().buttonCategoryParent.GetComponent<RectTransform>().anchoredPosition = (Vector2)new Vector2(-71.0f, -18.0f);
+			MenuList[5].GetComponent<StoreManager>().buttonCategoryParent.GetComponent<RectTransform>().localScale = new Vector3(1.200167f, 1.200167f, 1.200167f);
+			MenuList[5].GetComponent<StoreManager>().categoriesParent.GetComponent<RectTransform>().anchoredPosition = (Vector2)new Vector2(-79.0f, 43.0f);
+			MenuList[5].GetComponent<StoreManager>().categoriesParent.GetComponent<RectTransform>().localScale = new Vector3(1.194628f, 1.194628f, 1.194628f);
 			// This is -1721 + 1000 = -721. Only this branch sets categoryText, so on other aspects
 			// it keeps its scene value.
-			MenuList[13].GetComponent<StoreManager>().categoryText.GetComponent<RectTransform>().anchoredPosition = new Vector2(-1721.0f+1000.0f,-115.0f);
+			MenuList[5].GetComponent<StoreManager>().categoryText.GetComponent<RectTransform>().anchoredPosition = new Vector2(-1721.0f+1000.0f,-115.0f);
 			
 		}
 	}
@@ -522,9 +522,9 @@ public class UIManager : MonoBehaviour {
 			//drive options
 			PlayerPrefs.SetInt ("gamedata_weather", 0);
 			PlayerPrefs.SetInt ("gamedata_time", 0);
-			PlayerPrefs.SetInt ("gamedata_from", 0);
+			PlayerPrefs.SetInt ("FromRoutes", 0);
 			// The drive defaults pick index 0 for most options, 3 for "to" and 4 for "noc".
-			PlayerPrefs.SetInt ("gamedata_to", 3);
+			PlayerPrefs.SetInt ("ToRoutes", 3);
 			PlayerPrefs.SetInt ("gamedata_engine", 0);
 			PlayerPrefs.SetInt ("gamedata_coach", 0);
 			PlayerPrefs.SetInt ("gamedata_noc", 4);

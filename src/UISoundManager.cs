@@ -11,7 +11,7 @@ public class UISoundManager : MonoBehaviour {
 		SoundObject = gameObject;
 		AS = SoundObject.GetComponents<AudioSource>();
 		// Returns 0 when the key was never saved.
-		ev = PlayerPrefs.GetInt ("engineV");
+		ev = (int)(PlayerPrefs.GetFloat ("sound0")*10);
 		volumeFactor = ev;
 		volumeControl (1);
 	}

@@ -24,7 +24,7 @@ public class Gameinstantiator : MonoBehaviour {
         routeinfo = MenuITS.allAssetManager.Infos[4].GetComponent<Routeinfo>();
         // Only the asset-bundle download state gets SignalController added to every child of
         // "signal"; the terrain objects are looked up only on the other branch.
-        if (routeinfo.routeClass[Game.gameData.tier].GetComponent<AssetBundleClass>().downloadState == DownloadStates.AssetBundleDownload) {
+        if (routeinfo.routeClass[Game.gameData.tier].GetComponent<AssetBundleClass>().downloadState != DownloadState.built_in) {
             signal = GameObject.Find("signal");
             signalChild = new GameObject[signal.transform.childCount];
             for (int i = 0; i < signalChild.Length; i++) {
