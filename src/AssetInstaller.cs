@@ -113,7 +113,7 @@ public class AssetInstaller : MonoBehaviour
 		Category.sprite = categorySymbols[(int)Assets.assetType];
 		Asset_Category_name.text = string.Empty + Assets.assetType.ToString().ToUpper();
 		Download_Count.text = string.Empty + 0;
-		if (Assets.downloadState == DownloadState.not_downloaded)
+		if (Assets.downloadState == DownloadState.built_in)
 		{
 			Download_Count.text = "--";
 		}
@@ -124,7 +124,7 @@ public class AssetInstaller : MonoBehaviour
 			MenuITS.allAssetManager.DownloadCountEvent += GetDownloadCount;
 			StartCoroutine(MenuITS.allAssetManager.GetDownloads(assets.id));
 		}
-		if (Assets.downloadState != DownloadState.not_downloaded)
+		if (Assets.downloadState != DownloadState.built_in)
 		{
 			if (is_Local)
 			{
