@@ -46,6 +46,12 @@ static class Program
 			Frames((int)Math.Ceiling(Num(w[1]) / dt));
 			return;
 		case "show": Show(); return;
+		case "key":
+			KeyCode key = Enum.Parse<KeyCode>(w[1]);
+			Input.SetKey(key, true);
+			EngineHost.Frame();
+			Input.SetKey(key, false);
+			return;
 		case "click" or "slide" or "toggle" or "press" or "release" or "drag" or "get": break;
 		default: Console.WriteLine("unknown command " + w[0]); return;
 		}
