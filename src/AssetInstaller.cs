@@ -49,7 +49,7 @@ public class AssetInstaller : MonoBehaviour
 	/// Divisors for compact download counts, paired by index with downloadrangeText; the index is
 	/// kept per asset in PlayerPrefs under "DownloadRange" + id.
 	/// </summary>
-	public int[] downloadrange = new int[2] { 10000, 100000000 };
+	public int[] downloadrange = new int[2] { 1000, 1000000 };
 
 	public string[] downloadrangeText = new string[2] { "K", "M" };
 
@@ -312,7 +312,7 @@ public class AssetInstaller : MonoBehaviour
 	public void GetDownloadCount(int id, int count)
 	{
 		// Integer division; bumps the stored range index when the count is at least 1000 units of
-		// the current divisor, e.g. 10,000,000 / 10000 = 1000 moves from K to M. The index is
+		// the current divisor, e.g. 1,000,000 / 1000 = 1000 moves from K to M. The index is
 		// never lowered and goes out of range past the last entry.
 		if (count / downloadrange[PlayerPrefs.GetInt("DownloadRange" + id)] >= 1000)
 		{
@@ -320,7 +320,7 @@ public class AssetInstaller : MonoBehaviour
 		}
 		if (count >= 1000)
 		{
-			// With index 0 a count of 1500 gives 1500 / 10000 = 0, shown as "0K".
+			// With index 0 a count of 1500 gives 1500 / 1000 = 1, shown as "1K".
 			Download_Count.text = string.Empty + count / downloadrange[PlayerPrefs.GetInt("DownloadRange" + id)] + downloadrangeText[PlayerPrefs.GetInt("DownloadRange" + id)];
 		}
 		else

@@ -10,18 +10,20 @@ using System.Threading;
 using System.Threading.Tasks;
 
 namespace UnityEngine {
-	// One transfer, shared by WWW and UnityWebRequest.
+	// One transfer, shared by WWW and UnityWebRequest. While it runs, asking isDone lets up to one frame's time pass,
+	// so the frames of a wait keep pace with the clock, as on the engine, and the game's stall limits hold.
 	sealed class WebTransfer {
 		static readonly HttpClient client = new HttpClient(new HttpClientHandler { UseProxy = false });
 		static readonly string server = Environment.GetEnvironmentVariable("UNITY_SERVER");
 		readonly CancellationTokenSource cancel = new CancellationTokenSource();
 		volatile bool done;
+		readonly Task task;
 		long received, length = -1;
 		public byte[] data = new byte[0];
 		public string error;
 
-		public WebTransfer(string url, HttpContent body) { _ = Run(url, body); }
-		public bool isDone { get { return done; } }
+		public WebTransfer(string url, HttpContent body) { task = Run(url, body); }
+		public bool isDone { get { return done || task.Wait(TimeSpan.FromSeconds(Time.deltaTime)); } }
 		public ulong receivedBytes { get { return (ulong)Interlocked.Read(ref received); } }
 		public float progress { get { long n = Interlocked.Read(ref length); return done ? 1f : n > 0 ? (float)Interlocked.Read(ref received) / n : 0f; } }
 		public string text { get { using (StreamReader r = new StreamReader(new MemoryStream(data), Encoding.UTF8)) return r.ReadToEnd(); } }
