@@ -20,7 +20,7 @@ public class MenuTests
 	}
 
 	// What each `show` printed, in order, up to the next command.
-	static string[] Screens(PlayerResult r) => r.Output.Split("== screen")[1..].Select(s => s.Split("\n> ")[0]).ToArray();
+	internal static string[] Screens(PlayerResult r) => r.Output.Split("== screen")[1..].Select(s => s.Split("\n> ")[0]).ToArray();
 
 	static string NewDir(string prefs = null)
 	{
@@ -30,7 +30,7 @@ public class MenuTests
 		return dir;
 	}
 
-	static void Pref(string dir, string key, string value) =>
+	internal static void Pref(string dir, string key, string value) =>
 		Assert.Contains("key=\"" + key + "\" value=\"" + value + "\"", File.ReadAllText(Path.Combine(dir, "PlayerPrefs.xml")));
 
 	[Fact]
