@@ -178,6 +178,8 @@ public class AccBrakeControls : MonoBehaviour
     {
         try
         {
+            // The next drag on either lever starts from the values set here.
+            oldAccCounter = accCounter; oldBrakeCounter = brakeCounter;
             accCounterTranslation = accCounter / 100f;
 
 

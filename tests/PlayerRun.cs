@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Runtime.CompilerServices;
 using Xunit;
 
 // The game keeps static state, and job tests share the player's files: one test at a time.
@@ -17,6 +18,12 @@ public record PlayerResult(int ExitCode, string Output, string Errors);
 public static class PlayerRun
 {
 	public static readonly string Root = FindRoot();
+
+	// The in-process tests keep their PlayerPrefs and downloads in a fresh folder, not the repository's
+	// .persistent; set before any test asks the engine for persistentDataPath.
+	[ModuleInitializer]
+	internal static void FreshDataFolder() =>
+		Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Directory.CreateTempSubdirectory("tests-").FullName);
 
 	static string FindRoot()
 	{
