@@ -178,8 +178,6 @@ public class AccBrakeControls : MonoBehaviour
     {
         try
         {
-            // The next drag on either lever starts from the values set here.
-            oldAccCounter = accCounter; oldBrakeCounter = brakeCounter;
             accCounterTranslation = accCounter / 100f;
 
 

@@ -119,8 +119,8 @@ public class DriveTests
 			+ Lever("brakeCollider", 960) + G(Brake) + "seconds 2\n" + G(speed)
 			+ $"click {Side}brake_btn\nframes 1\n" + G(Acc, Brake) + Watch(5, speed)
 			// A tap on the throttle after the emergency brake leaves it at 0.
-			+ $"press {Levers}/accCollider\nframes 1\nrelease {Levers}/accCollider\nframes 1\n" + G(Acc, fwdRev + "rev_btn Button interactable")
-			+ $"click {fwdRev}rev_btn\nframes 1\n" + G("player TrainController isReverse", fwdRev + "fwd_btn Button interactable")
+			+ $"press {Levers}/accCollider\nframes 1\nrelease {Levers}/accCollider\nframes 1\n" + G(Acc, fwdRev + "rev_btn Button enabled")
+			+ $"click {fwdRev}rev_btn\nframes 1\n" + G("player TrainController isReverse", fwdRev + "fwd_btn Button enabled", fwdRev + "rev_btn Button enabled")
 			+ Lever("brakeCollider", -960) + G(Brake, Pos) + Lever("accCollider", 480) + "seconds 6\n" + G(Pos));
 		Assert.Equal(new[] { "50", "0", "0" }, Values(r, Acc));
 		Has(r, Msg + "accel_percentage/Throttle Text text", "50%");
@@ -128,10 +128,12 @@ public class DriveTests
 		var speeds = Values(r, speed).Select(int.Parse).ToList();
 		Assert.True(speeds[0] > 10 && speeds[1] < speeds[0] && speeds[^1] == 0, string.Join(",", speeds));
 		Has(r, Ticker, "EMERGENCY BRAKE");
-		// At a standstill the direction buttons show; reversed, the train backs away.
-		Has(r, fwdRev + "rev_btn Button interactable", "True");
+		// At a standstill the reverse button shows (a hidden object is not found); reversed, the forward button
+		// takes its place and the train backs away.
+		Assert.Equal(new[] { "True" }, Values(r, fwdRev + "rev_btn Button enabled"));
 		Has(r, "player TrainController isReverse", "True");
-		Has(r, fwdRev + "fwd_btn Button interactable", "True");
+		Has(r, fwdRev + "fwd_btn Button enabled", "True");
+		Assert.Contains("no object " + fwdRev + "rev_btn", r.Output);
 		var at = Values(r, Pos).Select(float.Parse).ToList();
 		Assert.True(at[1] < at[0] - 1, string.Join(",", at));
 	}

@@ -125,7 +125,7 @@ public class MenuTests
 			// locked for a goods train, the others unticked and locked; one route is missing.
 			+ "click From/fromBtn6\nframes 1\nclick To/toBtn5\nframes 1\nshow\n"
 			+ "get RouteSelectionMenu/Stops/CHENNAI CENTRAL Toggle isOn\nget RouteSelectionMenu/Stops/ARAKKONAM JUNCTION Toggle isOn\n"
-			+ "get RouteSelectionMenu/Stops/ARAKKONAM JUNCTION Toggle interactable\n"
+			+ "toggle RouteSelectionMenu/Stops/ARAKKONAM JUNCTION on\nget RouteSelectionMenu/Stops/ARAKKONAM JUNCTION Toggle isOn\n"
 			// Chennai to Gudur lacks two routes: the download list, each opening its store page.
 			+ "click From/fromBtn0\nframes 1\nclick To/toBtn6\nframes 1\n" + Select + "show\n"
 			+ "click DownloadListMenu/List/Button1\nframes 1\nshow\nclick TopBar/Back\nframes 1\nkey Escape\nframes 1\n"
@@ -140,8 +140,9 @@ public class MenuTests
 		Assert.Contains("Stops/VAANIYAMBADI/Label", s[1]);
 		Assert.Contains("BottomBar/Select/label: Download", s[1]);
 		Assert.Contains("CHENNAI CENTRAL Toggle.isOn = True", r.Output);
-		Assert.Contains("ARAKKONAM JUNCTION Toggle.isOn = False", r.Output);
-		Assert.Contains("ARAKKONAM JUNCTION Toggle.interactable = False", r.Output);
+		// A locked stop refuses the tap.
+		Assert.Contains("locked RouteSelectionMenu/Stops/ARAKKONAM JUNCTION", r.Output);
+		Assert.DoesNotContain("ARAKKONAM JUNCTION Toggle.isOn = True", r.Output);
 		Assert.Contains("DownloadListMenu/List/Button0/Text: CHENNAI - SULLURPETA", s[2]);
 		Assert.Contains("DownloadListMenu/List/Button1/Text: SULLURPETA - GUDUR", s[2]);
 		Assert.Contains("StoreMenu/Details/Name: SULLURPETA - GUDUR", s[3]);

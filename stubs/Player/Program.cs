@@ -60,8 +60,13 @@ static class Program
 			Console.WriteLine("no object " + path);
 			return;
 		}
+		Selectable control = w[0] is "click" or "slide" or "toggle" ? go.GetComponent<Selectable>() : null;
+		if (control != null && !control.interactable) {
+			Console.WriteLine("locked " + path);
+			return;
+		}
 		switch (w[0]) {
-		case "click": go.GetComponent<Button>().onClick.Invoke(); break;
+		case "click": Tap(go); break;
 		case "slide": go.GetComponent<Slider>().value = Num(args[0]); break;
 		case "toggle": go.GetComponent<Toggle>().isOn = args[0] == "on"; break;
 		case "press": Pointer(go, true); break;
@@ -100,6 +105,16 @@ static class Program
 			if (!down && c is IPointerUpHandler u)
 				u.OnPointerUp(new PointerEventData(null));
 		}
+	}
+
+	// A tap on a UI button: the finger goes down and up within the frame, so the next frame sees
+	// GetMouseButtonDown and GetMouseButtonUp, and the button's onClick runs on the release, as on the device.
+	static void Tap(GameObject go)
+	{
+		Physics.pointerTarget = go;
+		Input.SetMouseButton(0, true);
+		Input.SetMouseButton(0, false);
+		go.GetComponent<Button>().onClick.Invoke();
 	}
 
 	static void Show()
