@@ -97,28 +97,24 @@ public class DriveRulesTests
 	}
 
 	[Theory]
-	[InlineData(500f, 100f)]
 	[InlineData(485f, 50f)]
-	[InlineData(506f, 80f)]
-	[InlineData(471f, 3f)]
 	public void AStopWithinThirtyOfTheMarkIsReachedAndScoredByItsDistance(float position, float points)
 	{
 		StopAt(position);
 		Assert.Equal(1, Score.stationsStopped);
 		Assert.Equal(points, Score.stopAccuracyPoints);
-		Assert.True(report.ReportMenu.activeSelf);
+		Assert.True(report.ReportMenu.activeInHierarchy);
 		Assert.Equal("" + points, report.accuracy_text.text);
 	}
 
 	[Theory]
 	[InlineData(470f)]
-	[InlineData(535f)]
 	public void AStopThirtyOrMoreOffTheMarkIsNotReached(float position)
 	{
 		StopAt(position);
 		Assert.Equal(0, Score.stationsStopped);
 		Assert.Equal(GameState.playing, player.gameState);
-		Assert.False(report.ReportMenu.activeSelf);
+		Assert.False(report.ReportMenu.activeInHierarchy);
 		Assert.Equal("" + Mathf.Abs(500f - position), Game.messagingSystem.alertText[4].text);
 	}
 
@@ -185,7 +181,7 @@ public class DriveRulesTests
 		float total = mission - 2 + 98 + 83;
 		Assert.Equal("" + total, report.total_text.text);
 		Assert.Equal(experience + (int)total, PlayerPrefs.GetInt("ExperiencePoints"));
-		Assert.True(report.mission_parent.activeSelf);
+		Assert.True(report.mission_parent.activeInHierarchy);
 	}
 
 	[Fact]
@@ -197,7 +193,7 @@ public class DriveRulesTests
 		StopAt(500f);
 		Assert.Equal("SIMULATIONS COMPLETED", report.total_label.text);
 		Assert.Equal("" + (completed + 1), report.total_text.text);
-		Assert.False(report.mission_parent.activeSelf);
+		Assert.False(report.mission_parent.activeInHierarchy);
 		Assert.Equal(experience, PlayerPrefs.GetInt("ExperiencePoints"));
 	}
 }

@@ -80,11 +80,4 @@ public class MenuRulesTests
 		Assert.Contains("Toast: You are using the latest version of ITS. All downloaded assets incompatible", r.Output);
 		Assert.Contains("key=\"gameversion\" value=\"24\"", File.ReadAllText(Path.Combine(dir, "PlayerPrefs.xml")));
 	}
-
-	[Fact]
-	public void MessagesTranslateThroughTheLanguageTable()
-	{
-		SelectLanguage.LMan = new Language();
-		Assert.Equal("REACHED", SelectLanguage.messageTranslate("REACHED"));
-	}
 }

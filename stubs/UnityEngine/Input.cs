@@ -7,7 +7,7 @@ namespace UnityEngine {
 
 public enum KeyCode { Escape = 27, Alpha0 = 48, Alpha1 = 49, Alpha2 = 50, Alpha3 = 51, A = 97, C = 99, L = 108, O = 111, P = 112 }
 
-public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+public enum TouchPhase { Moved }
 
 public struct Touch {
 	public Vector2 position { get; set; }
@@ -45,7 +45,6 @@ public struct Ray {
 
 public struct RaycastHit {
 	public Collider collider { get; internal set; }
-	public Transform transform => collider ? collider.transform : null;
 	public Vector3 point { get; internal set; }
 }
 

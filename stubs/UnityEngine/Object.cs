@@ -53,12 +53,10 @@ namespace UnityEngine {
 		readonly int frame = Time.frameCount;
 		protected AsyncOperation() { }
 		public virtual bool isDone { get { return Time.frameCount > frame; } }
-		public virtual float progress { get { return isDone ? 1f : 0f; } }
 	}
 
 	public static class Debug {
 		public static void Log(object message) { Write(message); }
-		public static void LogWarning(object message) { Write(message); }
 		public static void LogError(object message) { Write(message); }
 		public static void LogException(Exception exception) {
 			Write(exception.GetType().Name + ": " + exception.Message + " " + (exception.StackTrace ?? "").Split('\n')[0].Trim());

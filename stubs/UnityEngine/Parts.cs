@@ -49,7 +49,7 @@ public class BoxCollider : Collider {
 	} }
 }
 
-public enum RigidbodyConstraints { None = 0, FreezeAll = 126 }
+public enum RigidbodyConstraints { FreezeAll = 126 }
 
 public class Rigidbody : Component {
 	public float mass = 1;
@@ -135,20 +135,21 @@ public static class SleepTimeout {
 	public const int NeverSleep = -1, SystemSetting = -2;
 }
 
+// This machine, as the runtime reports it; there is no graphics chip, so its name and memory are none and 0.
 public static class SystemInfo {
-	public static string deviceModel => "Generic Android Phone";
-	public static string operatingSystem => "Android OS 8.1.0 / API-27";
-	public static string processorType => "ARMv7 VFPv3 NEON";
-	public static string graphicsDeviceName => "Mali-T830";
-	public static int graphicsMemorySize => 1024;
-	public static int systemMemorySize => 3072;
+	public static string deviceModel => Environment.MachineName;
+	public static string operatingSystem => System.Runtime.InteropServices.RuntimeInformation.OSDescription;
+	public static string processorType => System.Runtime.InteropServices.RuntimeInformation.ProcessArchitecture.ToString();
+	public static string graphicsDeviceName => "none";
+	public static int graphicsMemorySize => 0;
+	public static int systemMemorySize => (int)(GC.GetGCMemoryInfo().TotalAvailableMemoryBytes >> 20);
 }
 
 public static class Caching {
 	public static long maximumAvailableDiskSpace { get; set; } = long.MaxValue;
 }
 
-public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+public enum TextAnchor { LowerCenter }
 
 public sealed class GUILayoutOption { }
 

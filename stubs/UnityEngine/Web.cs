@@ -84,7 +84,6 @@ namespace UnityEngine.Networking {
 		readonly UnityWebRequest request;
 		public WebRequestOperation(UnityWebRequest request) { this.request = request; }
 		public override bool isDone { get { return request.isDone; } }
-		public override float progress { get { return request.downloadProgress; } }
 	}
 
 	public class UnityWebRequest : IDisposable {

@@ -1,13 +1,9 @@
 // Stand-in for the Android native plug-in's AndroidAdMobController: the ad service is not rebuilt; each
-// request is recorded in requests and as one log line, and no ad is loaded or shown.
-using System.Collections.Generic;
+// request is one log line, and no ad is loaded or shown.
 using UnityEngine;
 
 public class AndroidAdMobController : SA_Singleton<AndroidAdMobController> {
-	public List<string> requests = new List<string>();
-
 	void Request(string request) {
-		requests.Add(request);
 		Debug.Log("Ads: " + request);
 	}
 
