@@ -208,7 +208,9 @@ public class OptionsMenu : MonoBehaviour
             var c = a;
             // Two distinct copies of the index per pass, so each button's closure keeps its own
             // row number.
+            advanced_btns1[b].GetComponent<Button>().onClick.RemoveAllListeners();
             advanced_btns1[b].GetComponent<Button>().onClick.AddListener(delegate { AdvancedSelectBtn(b, 0); });
+            advanced_btns2[c].GetComponent<Button>().onClick.RemoveAllListeners();
             advanced_btns2[c].GetComponent<Button>().onClick.AddListener(delegate { AdvancedSelectBtn(c, 1); });
         }
     }
@@ -310,7 +312,9 @@ public class OptionsMenu : MonoBehaviour
 
         // Setting the values before hooking listeners keeps init from writing the same prefs
         // straight back.
+        engine_volume.GetComponent<Slider>().onValueChanged.RemoveAllListeners();
         engine_volume.GetComponent<Slider>().onValueChanged.AddListener(delegate{ SoundSelectBtn(0); });
+        master_volume.GetComponent<Slider>().onValueChanged.RemoveAllListeners();
         master_volume.GetComponent<Slider>().onValueChanged.AddListener(delegate{ SoundSelectBtn(1); });
     }
 
@@ -347,6 +351,7 @@ public class OptionsMenu : MonoBehaviour
         for (int a = 0; a < 9; a++)
         {
             var b = a;
+            camera_toggles[b].GetComponent<Toggle>().onValueChanged.RemoveAllListeners();
             camera_toggles[b].GetComponent<Toggle>().onValueChanged.AddListener(delegate{ CameraSelectBtn(b); });
         }
     }
@@ -442,6 +447,7 @@ public class OptionsMenu : MonoBehaviour
         for (int a = 0; a < 7; a++)
         {
             var b = a;
+            support_btns[b].GetComponent<Button>().onClick.RemoveAllListeners();
             support_btns[b].GetComponent<Button>().onClick.AddListener(delegate { SupportSelectBtn(b); });
         }
     }
@@ -488,10 +494,12 @@ public class OptionsMenu : MonoBehaviour
             var k = a;
             if (a == 2)
             {
+                graphicsObject[k].GetComponent<Button>().onClick.RemoveAllListeners();
                 graphicsObject[k].GetComponent<Button>().onClick.AddListener(delegate { GraphicSelectionBtn(k,k); });
             }
             else 
             {
+                graphicsObject[k].GetComponent<Button>().onClick.RemoveAllListeners();
                 graphicsObject[k].GetComponent<Button>().onClick.AddListener(delegate { GraphicSelectionBtn(k,k); });
             }
         }

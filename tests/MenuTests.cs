@@ -205,4 +205,12 @@ public class MenuTests
 		Assert.DoesNotContain("ComingSoon/Container", s[1]);
 		Assert.Contains("[active] mainCanvas/MenuScene(Clone)/MainMenu", s[2]);
 	}
+
+	[Fact]
+	public void OptionsOnTheThirdVisitOneTapDoesOneThing()
+	{
+		const string visit = "click MainMenu/Options\nframes 1\nclick TopBar/Back\nframes 1\n";
+		var r = Menu(NewDir(), visit + visit + "click MainMenu/Options\nframes 1\nclick OptionsMenu/Main/Support\nclick OptionsMenu/Support/Social\n");
+		Assert.Single(r.Output.Split('\n'), l => l == "OpenURL: https://social.example/studio-page");
+	}
 }
