@@ -107,6 +107,16 @@ namespace UnityEngine {
 			if (t == typeof(bool)) return bool.Parse(s);
 			if (t.IsPrimitive) return Convert.ChangeType(s, t, inv);
 			if (typeof(Object).IsAssignableFrom(t)) return Pick(s.StartsWith("@") ? Resources.Load(s.Substring(1)) : resolve(s), t);
+			// An event's persistent calls, the handlers a scene binds, as <Button m_OnClick="OptionsMenu OptionsMenu.ComingSooRefresh" />:
+			// each the path of the target object, a space, its component's class, '.' and the method; several separated by ';'.
+			if (typeof(Events.UnityEvent).IsAssignableFrom(t)) {
+				var e = (Events.UnityEvent)Activator.CreateInstance(t);
+				foreach (var call in s.Split(';')) {
+					int space = call.LastIndexOf(' '), dot = call.LastIndexOf('.');
+					e.persistentCalls.Add(new Events.PersistentCall { target = resolve(call.Substring(0, space)).GetComponent(call.Substring(space + 1, dot - space - 1)), methodName = call.Substring(dot + 1) });
+				}
+				return e;
+			}
 			bool list = t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>);
 			if (t.IsArray || list) {
 				var item = list ? t.GetGenericArguments()[0] : t.GetElementType();

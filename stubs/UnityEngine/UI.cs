@@ -33,8 +33,8 @@ namespace UnityEngine.UI {
 	}
 
 	public class Button : Selectable {
-		public class ButtonClickedEvent : UnityEvent { }
-		[NonSerialized] ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
+		[Serializable] public class ButtonClickedEvent : UnityEvent { }
+		ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
 		public ButtonClickedEvent onClick { get { return m_OnClick; } }
 	}
 
