@@ -222,8 +222,9 @@ public class DriveTests
 		// Past the red signal, the next switch ends the run; it does not count as completed.
 		InOrder(Values(r, Ticker), "RED SIGNAL PASSED", "RED SIGNAL PASSED: RUN OVER");
 		Has(r, Report + "Total/Value Text text", "0");
-		// With no tap the report goes back to the menu by itself after 10 s.
+		// With no tap the report goes back to the menu by itself after 10 s; the store badge, not set again, stays hidden.
 		Assert.Contains("[active] mainCanvas/MenuScene(Clone)/MainMenu", MenuTests.Screens(r)[0]);
+		Assert.DoesNotContain("Badge", MenuTests.Screens(r)[0]);
 	}
 
 	[Fact]
