@@ -28,7 +28,8 @@ public class CareerLevelSelections : SelectionMenu {
 	}
 
 	/// <summary>
-	/// An open level offers Begin, or Download when its route is missing.
+	/// An open level offers Begin, or Download when the engine, the coach or its route is missing,
+	/// in that order.
 	/// </summary>
 	public void ButtonClicked(int index)
 	{
@@ -38,7 +39,10 @@ public class CareerLevelSelections : SelectionMenu {
 		if (index == 0 || PlayerPrefs.GetInt("ChapterLevelUnlock" + Game.chapter + index) == 1)
 		{
 			bottomBar.bottomBarText.text = "LEVEL " + (index + 1);
-			NextButton("Begin", tier, MenuITS.allAssetManager.Infos[(int)AssetBundleType.route].GetComponent<Routeinfo>().routeClass[tier].GetComponent<AssetBundleClass>());
+			AssetBundleClass engine = MenuITS.allAssetManager.Infos[(int)AssetBundleType.engine].GetComponent<EngineInfo>().engineClass[PlayerPrefs.GetInt("gamedata_engine")].GetComponent<AssetBundleClass>();
+			AssetBundleClass coach = MenuITS.allAssetManager.Infos[(int)AssetBundleType.coach].GetComponent<CoachInfo>().coachClass[PlayerPrefs.GetInt("gamedata_coach")].GetComponent<AssetBundleClass>();
+			AssetBundleClass route = MenuITS.allAssetManager.Infos[(int)AssetBundleType.route].GetComponent<Routeinfo>().routeClass[tier].GetComponent<AssetBundleClass>();
+			NextButton("Begin", tier, !Available(engine) ? engine : !Available(coach) ? coach : route);
 		}
 		else
 		{

@@ -176,6 +176,16 @@ public class MenuTests
 	}
 
 	[Fact]
+	public void CareerLevelWithTheChosenEngineMissingOffersItsDownload()
+	{
+		// WAP-7, the last engine tapped on the engine screen (defaults written before), is not installed.
+		var r = Menu(NewDir("<int key=\"initPref1\" value=\"1\" /><int key=\"gamedata_engine\" value=\"2\" />"), "click MainMenu/Career\nframes 1\n" + Select + "show\n" + Select + "show\n");
+		string[] s = Screens(r);
+		Assert.Contains("BottomBar/Select/label: Download", s[0]);
+		Assert.Contains("StoreMenu/Details/Name: WAP-7", s[1]);
+	}
+
+	[Fact]
 	public void OptionsSaveSwitchesSlidersCamerasOpenLinksAndKeepLockedPages()
 	{
 		string dir = NewDir();
