@@ -155,6 +155,16 @@ public class DownloadTests : IClassFixture<AssetServerFixture>
 	}
 
 	[Fact]
+	public void TheSecondChapterInstallsAndItsFirstLevelOpens()
+	{
+		string dir = Prepared();
+		var r = Run(dir, "click MainMenu/Career\nframes 1\nclick CareerSelectionMenu/List/Button2\nframes 1\nclick BottomBar/Select\nframes 1\n"
+			+ "click StoreMenu/Details/Install\nseconds 3\nkey Escape\nframes 1\nclick BottomBar/Select\nframes 1\nshow\n");
+		Assert.True(File.Exists(Path.Combine(dir, "assets", "chapters", "chapter2.assetBundles")));
+		Assert.Contains("BottomBar/Title: LEVEL 1\n", MenuTests.Screens(r)[0]);
+	}
+
+	[Fact]
 	public void ComingSoonAndCreditsShowTheServersRecordAndRefreshFetchesItAgain()
 	{
 		var r = Run(null, "click MainMenu/Options\nframes 1\nclick OptionsMenu/Main/Support\nclick OptionsMenu/Support/Credits\n"
