@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Net.Sockets;
@@ -154,15 +155,28 @@ public class DownloadTests : IClassFixture<AssetServerFixture>
 	}
 
 	[Fact]
-	public void ComingSoonAndCreditsShowTheServersRecord()
+	public void TheSecondChapterInstallsAndItsFirstLevelOpens()
+	{
+		string dir = Prepared();
+		var r = Run(dir, "click MainMenu/Career\nframes 1\nclick CareerSelectionMenu/List/Button2\nframes 1\nclick BottomBar/Select\nframes 1\n"
+			+ "click StoreMenu/Details/Install\nseconds 3\nkey Escape\nframes 1\nclick BottomBar/Select\nframes 1\nshow\n");
+		Assert.True(File.Exists(Path.Combine(dir, "assets", "chapters", "chapter2.assetBundles")));
+		Assert.Contains("BottomBar/Title: LEVEL 1\n", MenuTests.Screens(r)[0]);
+	}
+
+	[Fact]
+	public void ComingSoonAndCreditsShowTheServersRecordAndRefreshFetchesItAgain()
 	{
 		var r = Run(null, "click MainMenu/Options\nframes 1\nclick OptionsMenu/Main/Support\nclick OptionsMenu/Support/Credits\n"
-			+ "frames 30\nshow\nkey Escape\nframes 1\nclick OptionsMenu/Main/ComingSoon\nframes 30\nshow\n");
+			+ "frames 30\nshow\nkey Escape\nframes 1\nclick OptionsMenu/Main/ComingSoon\nframes 30\nshow\n"
+			+ "click OptionsMenu/ComingSoon/Refresh\nframes 30\n");
 		string[] s = MenuTests.Screens(r);
 		Assert.Contains("OptionsMenu/Credits/Container/Text: Programming - the game team\\nArt - the art team", s[0]);
 		Assert.Contains("OptionsMenu/ComingSoon/Container/Version: 2.1\n", s[1]);
 		Assert.Contains("OptionsMenu/ComingSoon/Container/Features: New junction route, two more engines", s[1]);
 		Assert.Contains("OptionsMenu/ComingSoon/Container/Release: Next month\n", s[1]);
+		// Credits fetch the record, coming soon reuses it; Refresh, bound in the scene, fetches it again.
+		Assert.Equal(2, r.Output.Split('\n').Count(l => l == "log downloaded"));
 	}
 
 	[Fact]

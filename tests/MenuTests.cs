@@ -176,6 +176,16 @@ public class MenuTests
 	}
 
 	[Fact]
+	public void CareerLevelWithTheChosenEngineMissingOffersItsDownload()
+	{
+		// WAP-7, the last engine tapped on the engine screen (defaults written before), is not installed.
+		var r = Menu(NewDir("<int key=\"initPref1\" value=\"1\" /><int key=\"gamedata_engine\" value=\"2\" />"), "click MainMenu/Career\nframes 1\n" + Select + "show\n" + Select + "show\n");
+		string[] s = Screens(r);
+		Assert.Contains("BottomBar/Select/label: Download", s[0]);
+		Assert.Contains("StoreMenu/Details/Name: WAP-7", s[1]);
+	}
+
+	[Fact]
 	public void OptionsSaveSwitchesSlidersCamerasOpenLinksAndKeepLockedPages()
 	{
 		string dir = NewDir();
@@ -204,5 +214,13 @@ public class MenuTests
 		Assert.Contains("[active] mainCanvas/MenuScene(Clone)/OptionsMenu", s[1]);
 		Assert.DoesNotContain("ComingSoon/Container", s[1]);
 		Assert.Contains("[active] mainCanvas/MenuScene(Clone)/MainMenu", s[2]);
+	}
+
+	[Fact]
+	public void OptionsOnTheThirdVisitOneTapDoesOneThing()
+	{
+		const string visit = "click MainMenu/Options\nframes 1\nclick TopBar/Back\nframes 1\n";
+		var r = Menu(NewDir(), visit + visit + "click MainMenu/Options\nframes 1\nclick OptionsMenu/Main/Support\nclick OptionsMenu/Support/Social\n");
+		Assert.Single(r.Output.Split('\n'), l => l == "OpenURL: https://social.example/studio-page");
 	}
 }
