@@ -265,9 +265,12 @@ public class AITrainManager : MonoBehaviour
 
 	public IEnumerator ReRoute ()
 	{
-		// Waiting one frame lets the current Update finish. The train keeps its reservations until
-		// a new target is found, so a refresh meanwhile cannot hand it its old path again.
+		// Waiting one frame lets the current Update finish before the train unsubscribes from the
+		// track manager and clears its queued items.
 		yield return null;
+		
+		GameController.trackManager.unsubscribeAll (trainController);
+		trainController.FlushNextTrackItems ();
 		
 		int targetStationAI = -1;
 		TrackItem tempstation = null;
@@ -347,8 +350,6 @@ public class AITrainManager : MonoBehaviour
 		}
 
 		if (tempstation) {
-			GameController.trackManager.unsubscribeAll (trainController);
-			trainController.FlushNextTrackItems ();
 			// Heading the opposite way from the last leg makes the train get swapped end to end
 			// before it departs.
 			if (cityDirection != temp_fwdrev_AI_direction) {

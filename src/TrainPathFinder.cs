@@ -26,6 +26,11 @@ public class TrainPathFinder : PathFinder {
     TrainController trainController;
     TrackItem trainItem;
     bool isSearching;
+    // The signal closing a partial path: the route beyond it is known but not reserved yet.
+    TrackItem closingSignal;
+    // The station of the last path found. A train whose path was dropped while this is still its
+    // target has arrived there and is picking a new one.
+    int pathTarget = -1;
 
     void Awake()
     {
@@ -35,7 +40,8 @@ public class TrainPathFinder : PathFinder {
 
     /// <summary>
     /// Starts a frame late, because the refresh pass marks refreshState after starting it, and waits
-    /// while the train is off every track list (not registered yet, or on a connecting spline).
+    /// while the train is off every track list (not registered yet, or on a connecting spline) or
+    /// has arrived and has no new target yet.
     /// </summary>
     public IEnumerator findAllPaths()
     {
@@ -44,7 +50,7 @@ public class TrainPathFinder : PathFinder {
         isSearching = true;
         do
             yield return null;
-        while (!trainItem.isInitialized || trainController.is_connecting_spline);
+        while (!trainItem.isInitialized || trainController.is_connecting_spline || trainController.target_station == pathTarget);
         refreshPath();
         isSearching = false;
         bool again = refreshState == RefreshState.needs_refresh;
@@ -62,22 +68,25 @@ public class TrainPathFinder : PathFinder {
     }
 
     /// <summary>
-    /// Searches on from the end of the held path (the red signal closing it) or from the train, and
-    /// reserves the shortest route that is free to its platform; if none is, the shortest one up to
-    /// its last signal before the first item another train holds.
+    /// Searches on from the red signal closing the held path or from the train, and reserves the
+    /// shortest route that is free to its platform; if none is, the shortest one up to its last
+    /// signal before the first item another train holds. The whole route goes into selected_path
+    /// either way, so that the path ends at the platform.
     /// </summary>
     void reservePath()
     {
         TrackItem from = trainItem;
         Direction direction = trainController.direction;
-        if (selected_path != null && selected_path.path.Count > 0)
+        int kept = selected_path == null ? -1 : selected_path.path.IndexOf(closingSignal);
+        if (kept >= 0)
         {
-            from = selected_path.path[selected_path.path.Count - 1];
-            direction = selected_path.directions[selected_path.directions.Count - 1].direction;
+            from = closingSignal;
+            direction = selected_path.directions[kept].direction;
         }
+        TrackItem platform = getNextStationItem();
         dependantTrain = null;
-        isPossibilitiesFound = FindIfPathExists(from, direction, trainController.target_station);
-        List<PathType> candidates = paths.ToList().OrderBy(p => getDistance(from, p)).ToList();
+        List<PathType> candidates = platformPaths(from, direction).OrderBy(p => getDistance(from, p)).ToList();
+        isPossibilitiesFound = candidates.Count > 0;
         PathType chosen = null;
         int last = 0;
         for (int i = 0; i < candidates.Count && chosen == null; i++)
@@ -95,16 +104,21 @@ public class TrainPathFinder : PathFinder {
         {
             if (selected_path == null)
                 selected_path = new PathType();
-            // Item 0 is the train itself or the signal already held.
-            for (int i = 1; i <= last; i++)
+            // The route beyond the signal held is replaced; item 0 is the train itself or that signal.
+            selected_path.path.RemoveRange(kept + 1, selected_path.path.Count - kept - 1);
+            selected_path.directions.RemoveRange(kept + 1, selected_path.directions.Count - kept - 1);
+            for (int i = 1; i < chosen.path.Count; i++)
                 selected_path.Add(chosen.path[i], chosen.directions[i].direction);
             selected_path.removeTrains();
+            pathTarget = trainController.target_station;
             state = PathFinderState.partial_path;
+            closingSignal = chosen.path[last];
             if (last == chosen.path.Count - 1)
             {
                 state = PathFinderState.full_path;
                 selected_path.isFullyFound = true;
                 dependantTrain = null;
+                closingSignal = null;
             }
         }
         if (selected_path == null)
@@ -113,8 +127,33 @@ public class TrainPathFinder : PathFinder {
             return;
         }
         setSignals();
-        if (state == PathFinderState.full_path && selected_path.path.Count > 0 && pathFoundEvent != null)
+        if (getNextStationItem() != platform && pathFoundEvent != null)
             pathFoundEvent();
+    }
+
+    /// <summary>
+    /// The search's paths to the target station that end at a platform of the train's type or of
+    /// both. The search stops at the first platform of the station on a line, so a path that ends
+    /// at another type is searched on from there.
+    /// </summary>
+    List<PathType> platformPaths(TrackItem from, Direction direction)
+    {
+        List<PathType> found = new List<PathType>();
+        FindIfPathExists(from, direction, trainController.target_station);
+        foreach (PathType p in paths.ToList())
+        {
+            PlatformType type = p.path.Last().GetComponent<PlatformController>().platformType;
+            if (type == trainController.platformType || type == PlatformType.both)
+                found.Add(p);
+            else
+                foreach (PathType rest in platformPaths(p.path.Last(), p.directions.Last().direction))
+                {
+                    rest.path.InsertRange(0, p.path.Take(p.path.Count - 1));
+                    rest.directions.InsertRange(0, p.directions.Take(p.directions.Count - 1));
+                    found.Add(rest);
+                }
+        }
+        return found;
     }
 
     /// <summary>
@@ -151,13 +190,13 @@ public class TrainPathFinder : PathFinder {
     }
 
     /// <summary>
-    /// From the end of the path back: the signal closing a partial path red, the one before it
-    /// yellow, every other green.
+    /// From the end of the reserved part back: the signal closing a partial path red, the one before
+    /// it yellow, every other green.
     /// </summary>
     void setSignals()
     {
-        SignalState aspect = state == PathFinderState.full_path ? SignalState.Green : SignalState.Red;
-        for (int i = selected_path.path.Count - 1; i >= 0; i--)
+        SignalState aspect = closingSignal == null ? SignalState.Green : SignalState.Red;
+        for (int i = closingSignal == null ? selected_path.path.Count - 1 : selected_path.path.IndexOf(closingSignal); i >= 0; i--)
         {
             if (selected_path.path[i].trackItemType == TrackItemType.Signal)
             {
@@ -230,11 +269,11 @@ public class TrainPathFinder : PathFinder {
     }
 
     /// <summary>
-    /// The stop is the destination platform, the last item of a full path.
+    /// The stop is the destination platform, the last item of the path.
     /// </summary>
     public TrackItem getNextStationItem()
     {
-        if (state == PathFinderState.full_path && selected_path != null && selected_path.path.Count > 0)
+        if (selected_path != null && selected_path.path.Count > 0)
             return selected_path.path[selected_path.path.Count - 1];
         return null;
     }

@@ -167,16 +167,45 @@ public class PathRulesTests
 		RefreshAll();
 		Assert.Equal(PathFinderState.full_path, first.pathFinder.state);
 		Assert.Equal(PathFinderState.partial_path, second.pathFinder.state);
-		Assert.Equal(new[] { "S1" }, second.pathFinder.selected_path.path.ConvertAll(t => t.name));
 		Assert.Equal(SignalState.Red, s1.state);
 		Assert.Same(first, second.pathFinder.dependantTrain);
 
 		// Once the first train is past S2, the second may run to S2, which stays red.
 		DriveTo(first, lineB, 650f);
 		Frames(45);
-		Assert.Equal(new[] { "S1", "CP000", "CP001", "S2" }, second.pathFinder.selected_path.path.ConvertAll(t => t.name));
 		Assert.Equal(SignalState.Yellow, s1.state);
 		Assert.Equal(SignalState.Red, s2.state);
 		Assert.True(junction.switchTracks);
+	}
+
+	[Fact]
+	public void APathCutShortByARedSignalStillEndsAtThePlatformAndIsHandedOut()
+	{
+		var first = Train("T1", 250f);
+		var second = Train("T2", 100f);
+		EngineHost.Frame();
+		int found = 0;
+		second.pathFinder.pathFoundEvent += () => found++;
+		RefreshAll();
+		// Its callers take the last node as the target station and read the red signal ahead.
+		Assert.Equal(PathFinderState.partial_path, second.pathFinder.state);
+		Assert.Equal(1, found);
+		Assert.Equal(new[] { "S1", "CP000", "CP001", "S2", "P7" }, second.pathFinder.selected_path.path.ConvertAll(t => t.name));
+		Assert.Same(s1.GetComponent<TrackItem>(), second.pathFinder.getNextSignalItem());
+		Assert.Equal(100f, second.pathFinder.getDistanceToSignal(), 2);
+	}
+
+	[Fact]
+	public void AGoodsTrainIsRoutedToAGoodsPlatform()
+	{
+		var goods = Item(lineB.gameObject, "G7", lineB, 820f, TrackItemType.station).AddComponent<PlatformController>();
+		goods.station_id = 7;
+		goods.direction = Direction.forward;
+		goods.platformType = PlatformType.goods;
+		var train = Train("T1", 100f);
+		train.platformType = PlatformType.goods;
+		RefreshAll();
+		Assert.Equal(PathFinderState.full_path, train.pathFinder.state);
+		Assert.Same(goods.GetComponent<TrackItem>(), train.pathFinder.getNextStationItem());
 	}
 }
