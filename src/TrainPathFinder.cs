@@ -236,14 +236,15 @@ public class TrainPathFinder : PathFinder {
     }
 
     /// <summary>
-    /// The train has passed item: the events go out (unless the head already raised them) before the
-    /// release, which turns a signal red. The item leaves the path with every earlier one not still
-    /// waiting for the carriages, and the other trains may then take what was freed.
+    /// The train has passed item: the events go out (unless the head already raised them, as it has
+    /// for a junction checkpoint no longer on the path) before the release, which turns a signal
+    /// red. The item leaves the path with every earlier one not still waiting for the carriages, and
+    /// the other trains may then take what was freed.
     /// </summary>
     public void track_item_crossed(TrackItem item, TrackItem train)
     {
         int i = selected_path == null ? -1 : selected_path.path.IndexOf(item);
-        if (i < 0 || !selected_path.directions[i].isCrossed)
+        if (i < 0 ? item.trackItemType != TrackItemType.trackchange : !selected_path.directions[i].isCrossed)
             ItemCrossedEvent(item);
         item.removeSubscription(train, i >= 0 && i + 1 < selected_path.path.Count ? selected_path.path[i + 1] : null);
         for (int j = i; j >= 0; j--)

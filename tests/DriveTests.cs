@@ -72,7 +72,8 @@ public class DriveTests
 				door, crowd0, "Sun Light intensity", "NightLight Light intensity")
 			+ "seconds 9\n" + G("TrackSet/Signals/SB0 SignalController state", "TrackSet/Junctions/X0 ConnectingTrack switchTracks")
 			+ Lever("accCollider", 480) + Watch(29, Track) + Lever("accCollider", -480) + Watch(14) + G(door, crowd1)
-			+ Watch(12) + Lever("accCollider", 480) + Watch(33) + Lever("accCollider", -480) + Watch(14) + G(crowd1)
+			// An AI train leaves the next platform late: till the path clears, the render camera shows it and the levers hide.
+			+ Watch(24) + Lever("accCollider", 480) + Watch(33) + Lever("accCollider", -480) + Watch(14) + G(crowd1)
 			+ $"show\nclick {Hud}/ReportMenuManager/ReportMenu/ok_btn\nframes 30\nshow\n", dir);
 		// Two AI trains spawn, one on each line; the player train stands at the bay platform, doors open, people waiting.
 		Has(r, "GameScene/GameScript(Clone) Game row", "2");
@@ -211,16 +212,18 @@ public class DriveTests
 	}
 
 	[Fact]
-	public void APlayerHeldAtARedSignalThatPassesItRunsOver()
+	public void APlayerThatPassesARedSignalRunsOver()
 	{
-		// Seed 10: an AI train holds the switch, so the path ends at the bay signal, which stays red.
-		var r = Drive(10, Begin(0, 1) + "seconds 16\n" + G("TrackSet/Signals/SB0 SignalController state", "player TrainPathFinder state",
-			"player TrainPathFinder dependantTrain") + Lever("accCollider", 960) + Watch(18, Report + "Total/Value Text text") + "seconds 10\nshow\n");
+		// Seed 2: an AI train holds the way out, so the path is cut short at the bay signal, which stays red; about 35 s
+		// in it turns yellow, and the path is cut short at the next signal, which stays red while the train runs up to it.
+		var r = Drive(2, Begin(0, 2) + "seconds 16\n" + G("TrackSet/Signals/SB0 SignalController state", "player TrainPathFinder state",
+			"player TrainPathFinder dependantTrain") + "seconds 22\n" + Lever("accCollider", 960) + Watch(45, Report + "Total/Value Text text")
+			+ "seconds 10\nshow\n");
 		Has(r, "TrackSet/Signals/SB0 SignalController state", "Red");
 		Has(r, "player TrainPathFinder state", "partial_path");
 		Has(r, "player TrainPathFinder dependantTrain", "CHENNAI MAIL0 (TrainController)");
 		// Past the red signal, the next switch ends the run; it does not count as completed.
-		InOrder(Values(r, Ticker), "RED SIGNAL PASSED", "RED SIGNAL PASSED: RUN OVER");
+		InOrder(Values(r, Ticker), "YELLOW SIGNAL PASSED: DRIVE WITH CAUTION", "RED SIGNAL PASSED", "RED SIGNAL PASSED: RUN OVER");
 		Has(r, Report + "Total/Value Text text", "0");
 		// With no tap the report goes back to the menu by itself after 10 s.
 		Assert.Contains("[active] mainCanvas/MenuScene(Clone)/MainMenu", MenuTests.Screens(r)[0]);
@@ -229,11 +232,12 @@ public class DriveTests
 	[Fact]
 	public void TheRenderCameraShowsTheTrainThePlayerWaitsFor()
 	{
-		// Seed 3: starting at Arakkonam, an AI train ahead holds the line, so the player train has no path.
+		// Seed 3: starting at Arakkonam, an AI train ahead holds the line, so the player train has no path, then a path
+		// cut short at the red signal ahead, until that signal clears (about 96 s in).
 		string cam = "GameScene/RenderTrainCam(Clone)", text = cam + "/Camera/renderTop/RenderCamText TextMesh text";
 		string[] on = { cam + " RenderCamScript isRenderCamActive", Levers + "/accCollider Transform position" };
 		var r = Drive(3, Begin(1, 2) + "seconds 22\n" + G(on) + G(Hud + "/HUD/no_path_message Text text", text, "player TrainPathFinder state")
-			+ "seconds 22\n" + G(on));
+			+ "seconds 80\n" + G(on));
 		Assert.Equal(new[] { "True", "False" }, Values(r, on[0]));
 		Has(r, Hud + "/HUD/no_path_message Text text", "waiting for CHENNAI MAIL1");
 		Has(r, text, "Aerial view - CHENNAI MAIL");
