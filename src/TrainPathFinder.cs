@@ -236,10 +236,10 @@ public class TrainPathFinder : PathFinder {
     }
 
     /// <summary>
-    /// The train has passed item: the events go out (unless the head already raised them, as it has
-    /// for a junction checkpoint no longer on the path) before the release, which turns a signal
-    /// red. The item leaves the path with every earlier one not still waiting for the carriages, and
-    /// the other trains may then take what was freed.
+    /// The train has passed item: the events go out (unless the head already raised them, or item is
+    /// a junction checkpoint no longer on the path) before the release, which turns a signal red.
+    /// The item leaves the path with every earlier one not still waiting for the carriages, and the
+    /// other trains may then take what was freed.
     /// </summary>
     public void track_item_crossed(TrackItem item, TrackItem train)
     {
