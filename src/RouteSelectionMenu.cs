@@ -280,9 +280,9 @@ public class RouteSelectionMenu : MonoBehaviour {
 					}
 
 				}else{
-					// When no shared route is found, tier falls back to the last route_id of the
-					// departure station.
-					if(i==fromObject.GetComponent<CityClass>().route_id.Count-1)
+					// When no shared route is found, tier falls back to the departure's route that
+					// the next station on the path lies on.
+					if(CityList_Route[0].cities[1].route_id.Contains(fromObject.GetComponent<CityClass>().route_id[i]))
 						Game.gameData.tier=fromObject.GetComponent<CityClass>().route_id[i];
 				}
 				

@@ -160,6 +160,22 @@ public class MenuTests
 	}
 
 	[Fact]
+	public void AJourneyFromAJunctionToAnotherRouteStartsOnTheRouteTowardsIt()
+	{
+		// Every route installed: Chennai (routes 1, 0) to Gudur (route 2) and Sullurpeta (routes 1, 2) to
+		// Arakkonam (route 0) both leave on route 1, the one their path takes.
+		string dir = NewDir();
+		Directory.CreateDirectory(Path.Combine(dir, "assets", "routes"));
+		foreach (string b in new[] { "route1", "route2" })
+			File.Copy(Path.Combine(PlayerRun.Root, "stubs", "AssetServer", "files", "routes", b + ".assetBundles"),
+				Path.Combine(dir, "assets", "routes", b + ".assetBundles"));
+		var r = Menu(dir, Drive + "click DriveSelectionMenu/Express\nframes 1\nclick ExpressModeMenu/List/Button0\nframes 1\n" + Select
+			+ "click From/fromBtn0\nframes 1\nclick To/toBtn6\nframes 1\n" + Select + "get GameData GameData tier\nkey Escape\nframes 1\n"
+			+ "click From/fromBtn6\nframes 1\nclick To/toBtn3\nframes 1\n" + Select + "get GameData GameData tier\n");
+		Assert.Equal(2, r.Output.Split('\n').Count(l => l == "GameData GameData.tier = 1"));
+	}
+
+	[Fact]
 	public void CareerLockedLevelStaysLockedAndAnOpenOneStarts()
 	{
 		var r = Menu(null, "click MainMenu/Career\nframes 1\n" + Select + "click CareerLevelMenu/Squares/Button1\nframes 1\nshow\n"
