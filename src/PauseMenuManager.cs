@@ -4,7 +4,7 @@ using UnityEngine.UI;
 /// <summary>
 /// The pause button and the HUD parts PlayerTrainManager hides at stops. Pausing stops game time,
 /// so the trains and every timed wait stand still until the next press; the back key does the same
-/// as the button.
+/// as the button while it shows. Leaving the drive lets time run again.
 /// </summary>
 public class PauseMenuManager : MonoBehaviour {
 	public GameObject Hud_Component;
@@ -22,7 +22,7 @@ public class PauseMenuManager : MonoBehaviour {
 	}
 
 	public void MyUpdate() {
-		if (Input.GetKeyUp(KeyCode.Escape)) {
+		if (Input.GetKeyUp(KeyCode.Escape) && pause_btn.activeInHierarchy) {
 			PauseBtnFunc();
 		}
 	}
@@ -30,5 +30,9 @@ public class PauseMenuManager : MonoBehaviour {
 	public void PauseBtnFunc() {
 		isPaused = !isPaused;
 		Time.timeScale = isPaused ? 0f : 1f;
+	}
+
+	void OnDestroy() {
+		Time.timeScale = 1f;
 	}
 }

@@ -196,6 +196,16 @@ public class DriveTests
 	}
 
 	[Fact]
+	public void TheBackKeyOnTheReportDoesNotPauseAndTheReportLeavesByItself()
+	{
+		string paused = Hud + " PauseMenuManager isPaused";
+		var r = Drive(1, Begin(0, 1) + "seconds 17\n" + Lever("accCollider", 480) + "seconds 29\n" + Lever("accCollider", -480)
+			+ "seconds 14\nkey Escape\nframes 1\n" + G(paused) + "seconds 11\nshow\n");
+		Has(r, paused, "False");
+		Assert.Contains("[active] mainCanvas/MenuScene(Clone)/MainMenu", MenuTests.Screens(r)[0]);
+	}
+
+	[Fact]
 	public void TheSpeedLimitShowsAndAnOverspeedIsPenalised()
 	{
 		string color = Msg + "SpeedPanel/Speed Text color", penalty = "player/ScoreManager ScoreManager speedPenalty";

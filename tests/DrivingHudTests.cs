@@ -57,6 +57,15 @@ public class DrivingHudTests
 	}
 
 	[Fact]
+	public void LeavingAPausedDriveLetsTimeRunAgain()
+	{
+		var pause = new GameObject("PauseMenu").AddComponent<PauseMenuManager>();
+		pause.PauseBtnFunc();
+		Object.DestroyImmediate(pause.gameObject);
+		Assert.Equal(1f, Time.timeScale);
+	}
+
+	[Fact]
 	public void PeopleManagerSetsAndRemovesThePlatformCrowd()
 	{
 		var sample = new GameObject("PeopleSample");
