@@ -77,6 +77,7 @@ public class CameraControls : MonoBehaviour {
 			totalCams = 10;
 			CamposObjects = new GameObject[totalCams];
 			isCameraEnabled = new bool[totalCams];
+			cameraEnabledCount = 0;
 
 			// Only the first nine preference keys are read, so the last slot is never set from a
 			// saved preference.

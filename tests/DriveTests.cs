@@ -28,6 +28,9 @@ public class DriveTests
 	static string Lever(string lever, int dy) =>
 		$"press {Levers}/{lever}\nframes 1\ndrag {Levers}/{lever} {dy}\nrelease {Levers}/{lever}\nframes 1\n";
 
+	// The first leg driven with care, from Begin to the report at the stop.
+	static readonly string FirstLeg = "seconds 17\n" + Lever("accCollider", 480) + "seconds 29\n" + Lever("accCollider", -480) + "seconds 14\n";
+
 	// `get` of each "PATH Component member".
 	static string G(params string[] gets) => string.Concat(gets.Select(g => "get " + g + "\n"));
 
@@ -163,6 +166,17 @@ public class DriveTests
 	}
 
 	[Fact]
+	public void ASecondDriveWithOnlyViewsZeroAndEightCountsTwoViewsAndTheCameraButtonDoesNotHang()
+	{
+		string views = string.Concat(Enumerable.Range(1, 7).Select(i => $"toggle OptionsMenu/Camera/Camera{i} off\n"));
+		var r = Drive(1, "frames 30\nclick MainMenu/Options\nframes 1\nclick OptionsMenu/Main/Camera\n" + views + "frames 30\nclick TopBar/Back\nframes 1\n"
+			+ Begin(0, 1) + FirstLeg + $"click {Hud}/ReportMenuManager/ReportMenu/ok_btn\nframes 30\n" + Begin(0, 1) + "seconds 24\n"
+			+ $"click {Side}camera_btn\nframes 1\n" + G(Hud + " CameraControls cameraEnabledCount", Hud + " CameraControls CamCount"));
+		Has(r, Hud + " CameraControls cameraEnabledCount", "2");
+		Has(r, Hud + " CameraControls CamCount", "0");
+	}
+
+	[Fact]
 	public void NightAndRainSetTheLightsSkyAndRain()
 	{
 		var r = Drive(1, Begin(0, 1, "Night", "Rain") + "seconds 24\n" + G("WeatherInitialiser WeatherInitialiser weatherIndex",
@@ -199,8 +213,7 @@ public class DriveTests
 	public void TheBackKeyOnTheReportDoesNotPauseAndTheReportLeavesByItself()
 	{
 		string paused = Hud + " PauseMenuManager isPaused";
-		var r = Drive(1, Begin(0, 1) + "seconds 17\n" + Lever("accCollider", 480) + "seconds 29\n" + Lever("accCollider", -480)
-			+ "seconds 14\nkey Escape\nframes 1\n" + G(paused) + "seconds 11\nshow\n");
+		var r = Drive(1, Begin(0, 1) + FirstLeg + "key Escape\nframes 1\n" + G(paused) + "seconds 11\nshow\n");
 		Has(r, paused, "False");
 		Assert.Contains("[active] mainCanvas/MenuScene(Clone)/MainMenu", MenuTests.Screens(r)[0]);
 	}
