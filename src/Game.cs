@@ -502,9 +502,7 @@ public class Game : MonoBehaviour
 					}
 
 
-					// This is gated on Passenger, while the player branch does the same hiding
-					// only for goods coaches.
-					if ((coach_model.transform.GetChild (0).transform.FindChild ("Goods-Asset")!=null)&&(coach_bundle.GetComponent<CoachClass>().coachType==CoachType.Passenger))
+					if ((coach_model.transform.GetChild (0).transform.FindChild ("Goods-Asset")!=null)&&(coach_bundle.GetComponent<CoachClass>().coachType==CoachType.Goods))
 					{
 						int Count = coach_model.transform.GetChild (0).transform.FindChild ("Goods-Asset").gameObject.transform.childCount;
 						int random = Random.Range(0, Count+1);

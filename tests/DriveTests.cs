@@ -177,6 +177,16 @@ public class DriveTests
 	}
 
 	[Fact]
+	public void AnAIGoodsTrainsWagonsCarryOneRandomLoad()
+	{
+		// Seed 3: a goods AI train is placed; the draw leaves the first of the wagon's two loads showing.
+		string load = "Wagon(Clone)/Goods-Asset/Goods-Asset-0";
+		var r = Drive(3, Begin(0, 1) + "seconds 8\n" + G(load + "1 Transform childCount", load + "2 Transform childCount"));
+		Has(r, load + "1 Transform childCount", "0");
+		Assert.Contains("no object " + load + "2", r.Output);
+	}
+
+	[Fact]
 	public void NightAndRainSetTheLightsSkyAndRain()
 	{
 		var r = Drive(1, Begin(0, 1, "Night", "Rain") + "seconds 24\n" + G("WeatherInitialiser WeatherInitialiser weatherIndex",
