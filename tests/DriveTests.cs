@@ -70,9 +70,9 @@ public class DriveTests
 		string dir = Directory.CreateTempSubdirectory("drive-").FullName;
 		string door = "left_door_clockwise Transform localEulerAngles", crowd0 = "TrackSet/Platforms/S0-P1f/people StationScript totalPeople";
 		string crowd1 = "TrackSet/Platforms/S1-P1f/people StationScript totalPeople";
-		var r = Drive(1, Begin(0, 2, stop: "ARAKKONAM JUNCTION") + "seconds 8\n"
+		var r = Drive(2, Begin(0, 2, stop: "ARAKKONAM JUNCTION") + "seconds 8\n"
 			+ G("GameScene/GameScript(Clone) Game row", "CHENNAI MAIL0 TrainController current_track", "CHENNAI MAIL1 TrainController current_track",
-				door, crowd0, "Sun Light intensity", "NightLight Light intensity")
+				door, crowd0, "Sun Light enabled", "Sun Light intensity", "NightLight Light intensity")
 			+ "seconds 9\n" + G("TrackSet/Signals/SB0 SignalController state", "TrackSet/Junctions/X0 ConnectingTrack switchTracks")
 			+ Lever("accCollider", 480) + Watch(29, Track) + Lever("accCollider", -480) + Watch(14) + G(door, crowd1)
 			+ Watch(12) + Lever("accCollider", 480) + Watch(33) + Lever("accCollider", -480) + Watch(14) + G(crowd1)
@@ -82,8 +82,9 @@ public class DriveTests
 		Has(r, "CHENNAI MAIL0 TrainController current_track", "Up (CurvySpline)");
 		Has(r, "CHENNAI MAIL1 TrainController current_track", "Down (CurvySpline)");
 		Assert.Equal(new[] { "(-0.0, 0.0, 90.0)", "(-0.0, 0.0, 90.0)" }, Values(r, door));
-		Has(r, crowd0, "10");
+		Has(r, crowd0, "11");
 		// Day and spring: the sun is up, the night light off.
+		Has(r, "Sun Light enabled", "True");
 		Has(r, "Sun Light intensity", "0.12");
 		Assert.Contains("no object NightLight", r.Output);
 		// The path is reserved: its signal is clear and the switch set; the train runs off the bay through it.
@@ -94,7 +95,7 @@ public class DriveTests
 			"REACHED:\tARAKKONAM JUNCTION", "DOORS OPEN: PASSENGERS BOARDING", "PASSENGERS ON BOARD: PATH CLEAR",
 			"GREEN SIGNAL PASSED", "APPROACHING STATION:\tVAANIYAMBADI", "JOURNEY COMPLETE");
 		// The crowd waits at the stop and is cleared once the train has left.
-		Has(r, crowd1, "10");
+		Has(r, crowd1, "11");
 		Assert.Contains("no component StationScript on TrackSet/Platforms/S1-P1f/people", r.Output);
 		// The first drive measures the frame rate: 30 frames a second is the medium level.
 		Assert.Contains("Toast: Graphics set to Medium", r.Output);
@@ -116,7 +117,7 @@ public class DriveTests
 	{
 		string speed = Msg + "SpeedPanel/Speed Text text", fwdRev = Hud + "/HUD/FwdRev/";
 		// Options: the brake lever of the complex controls.
-		var r = Drive(1, "frames 30\nclick MainMenu/Options\nframes 1\nclick OptionsMenu/Main/Gameplay\nframes 1\n"
+		var r = Drive(2, "frames 30\nclick MainMenu/Options\nframes 1\nclick OptionsMenu/Main/Gameplay\nframes 1\n"
 			+ "click OptionsMenu/Gameplay/Row0/On\nframes 30\nclick TopBar/Back\nframes 1\n" + Begin(0, 1) + "seconds 24\n"
 			+ Lever("accCollider", 480) + G(Acc, Msg + "accel_percentage/Throttle Text text") + "seconds 8\n" + G(speed)
 			+ Lever("brakeCollider", 960) + G(Brake) + "seconds 2\n" + G(speed)
@@ -148,7 +149,7 @@ public class DriveTests
 		string[] lights = { Engine + "cabinlight Light intensity", Engine + "headlight Light intensity" };
 		string horn = "player/trainsoundmanager(Clone)/EngineSoundObject/Horn AudioSource isPlaying", count = Hud + " CameraControls CamCount";
 		string view = $"click {Side}camera_btn\nframes 1\n" + G(count, "Main Camera(Clone) Transform parent", "Main Camera(Clone) MouseOrbit enabled");
-		var r = Drive(1, Begin(0, 1) + "seconds 24\n" + G(lights) + $"click {Side}cabinlight_btn\nclick {Side}headlight_btn\nframes 1\n"
+		var r = Drive(2, Begin(0, 1) + "seconds 24\n" + G(lights) + $"click {Side}cabinlight_btn\nclick {Side}headlight_btn\nframes 1\n"
 			+ G(lights) + G(Side + "cabinlight_btn Image color") + $"press {Side}horn_btn\nframes 1\n" + G(horn)
 			+ $"release {Side}horn_btn\nframes 1\n" + G(horn) + string.Concat(Enumerable.Repeat(view, 8)), dir);
 		// By day the lights start off; the buttons turn them on and tint green.
@@ -169,7 +170,7 @@ public class DriveTests
 	public void ASecondDriveWithOnlyViewsZeroAndEightCountsTwoViewsAndTheCameraButtonDoesNotHang()
 	{
 		string views = string.Concat(Enumerable.Range(1, 7).Select(i => $"toggle OptionsMenu/Camera/Camera{i} off\n"));
-		var r = Drive(1, "frames 30\nclick MainMenu/Options\nframes 1\nclick OptionsMenu/Main/Camera\n" + views + "frames 30\nclick TopBar/Back\nframes 1\n"
+		var r = Drive(2, "frames 30\nclick MainMenu/Options\nframes 1\nclick OptionsMenu/Main/Camera\n" + views + "frames 30\nclick TopBar/Back\nframes 1\n"
 			+ Begin(0, 1) + FirstLeg + $"click {Hud}/ReportMenuManager/ReportMenu/ok_btn\nframes 30\n" + Begin(0, 1) + "seconds 24\n"
 			+ $"click {Side}camera_btn\nframes 1\n" + G(Hud + " CameraControls cameraEnabledCount", Hud + " CameraControls CamCount"));
 		Has(r, Hud + " CameraControls cameraEnabledCount", "2");
@@ -179,9 +180,9 @@ public class DriveTests
 	[Fact]
 	public void AnAIGoodsTrainsWagonsCarryOneRandomLoad()
 	{
-		// Seed 3: a goods AI train is placed; the draw leaves the first of the wagon's two loads showing.
+		// Seed 7: a goods AI train is placed; the draw leaves the first of the wagon's two loads showing.
 		string load = "Wagon(Clone)/Goods-Asset/Goods-Asset-0";
-		var r = Drive(3, Begin(0, 1) + "seconds 8\n" + G(load + "1 Transform childCount", load + "2 Transform childCount"));
+		var r = Drive(7, Begin(0, 1) + "seconds 8\n" + G(load + "1 Transform childCount", load + "2 Transform childCount"));
 		Has(r, load + "1 Transform childCount", "0");
 		Assert.Contains("no object " + load + "2", r.Output);
 	}
@@ -189,7 +190,7 @@ public class DriveTests
 	[Fact]
 	public void NightAndRainSetTheLightsSkyAndRain()
 	{
-		var r = Drive(1, Begin(0, 1, "Night", "Rain") + "seconds 24\n" + G("WeatherInitialiser WeatherInitialiser weatherIndex",
+		var r = Drive(2, Begin(0, 1, "Night", "Rain") + "seconds 24\n" + G("WeatherInitialiser WeatherInitialiser weatherIndex",
 			"WeatherInitialiser WeatherInitialiser timeIndex", "NightLight Light intensity", "Sun Light intensity", "Sun Lightning enabled",
 			"Rain AudioSource isPlaying", "Main Camera(Clone)/Rain/FX_Rain0 Transform position", "Main Camera(Clone)/Rain/FX_Rain1 Transform position",
 			"medium_terrain Transform position", Engine + "headlight Light intensity", Hud + " InputController cablightcheck"));
@@ -212,7 +213,7 @@ public class DriveTests
 	public void PauseStopsTimeAndTheButtonOrBackKeyResumes()
 	{
 		string paused = Hud + " PauseMenuManager isPaused", pause = $"click {Hud}/GameMenu/pause_btn\nframes 1\n";
-		var r = Drive(1, Begin(0, 1) + "seconds 24\n" + Lever("accCollider", 480) + "seconds 5\n" + pause + G(paused, Pos)
+		var r = Drive(2, Begin(0, 1) + "seconds 24\n" + Lever("accCollider", 480) + "seconds 5\n" + pause + G(paused, Pos)
 			+ "seconds 3\n" + G(Pos) + "key Escape\nframes 1\n" + G(paused) + "seconds 2\n" + G(Pos) + pause + G(Pos) + "seconds 2\n" + G(Pos));
 		Assert.Equal(new[] { "True", "False" }, Values(r, paused));
 		var at = Values(r, Pos).Select(float.Parse).ToList();
@@ -223,7 +224,7 @@ public class DriveTests
 	public void TheBackKeyOnTheReportDoesNotPauseAndTheReportLeavesByItself()
 	{
 		string paused = Hud + " PauseMenuManager isPaused";
-		var r = Drive(1, Begin(0, 1) + FirstLeg + "key Escape\nframes 1\n" + G(paused) + "seconds 11\nshow\n");
+		var r = Drive(2, Begin(0, 1) + FirstLeg + "key Escape\nframes 1\n" + G(paused) + "seconds 11\nshow\n");
 		Has(r, paused, "False");
 		Assert.Contains("[active] mainCanvas/MenuScene(Clone)/MainMenu", MenuTests.Screens(r)[0]);
 	}
@@ -232,7 +233,7 @@ public class DriveTests
 	public void TheSpeedLimitShowsAndAnOverspeedIsPenalised()
 	{
 		string color = Msg + "SpeedPanel/Speed Text color", penalty = "player/ScoreManager ScoreManager speedPenalty";
-		var r = Drive(1, Begin(0, 1) + "seconds 17\nshow\n" + Lever("accCollider", 960) + Watch(24, color, penalty));
+		var r = Drive(2, Begin(0, 1) + "seconds 17\nshow\n" + Lever("accCollider", 960) + Watch(24, color, penalty));
 		string s = MenuTests.Screens(r)[0];
 		Assert.Contains(Msg + "LimitPanel/Limit: 60", s);
 		Assert.Contains(Msg + "LimitDistPanel/LimitDistance: 278", s);
@@ -246,8 +247,8 @@ public class DriveTests
 	[Fact]
 	public void APlayerHeldAtARedSignalThatPassesItRunsOver()
 	{
-		// Seed 10: an AI train holds the switch, so the path ends at the bay signal, which stays red.
-		var r = Drive(10, Begin(0, 1) + "seconds 16\n" + G("TrackSet/Signals/SB0 SignalController state", "player TrainPathFinder state",
+		// Seed 3: an AI train holds the switch, so the path ends at the bay signal, which stays red.
+		var r = Drive(3, Begin(0, 1) + "seconds 16\n" + G("TrackSet/Signals/SB0 SignalController state", "player TrainPathFinder state",
 			"player TrainPathFinder dependantTrain") + Lever("accCollider", 960) + Watch(18, Report + "Total/Value Text text") + "seconds 10\nshow\n");
 		Has(r, "TrackSet/Signals/SB0 SignalController state", "Red");
 		Has(r, "player TrainPathFinder state", "partial_path");
@@ -262,10 +263,10 @@ public class DriveTests
 	[Fact]
 	public void TheRenderCameraShowsTheTrainThePlayerWaitsFor()
 	{
-		// Seed 3: starting at Arakkonam, an AI train ahead holds the line, so the player train has no path.
+		// Seed 2: starting at Arakkonam, an AI train ahead holds the line, so the player train has no path.
 		string cam = "GameScene/RenderTrainCam(Clone)", text = cam + "/Camera/renderTop/RenderCamText TextMesh text";
 		string[] on = { cam + " RenderCamScript isRenderCamActive", Levers + "/accCollider Transform position" };
-		var r = Drive(3, Begin(1, 2) + "seconds 22\n" + G(on) + G(Hud + "/HUD/no_path_message Text text", text, "player TrainPathFinder state")
+		var r = Drive(2, Begin(1, 2) + "seconds 22\n" + G(on) + G(Hud + "/HUD/no_path_message Text text", text, "player TrainPathFinder state")
 			+ "seconds 22\n" + G(on));
 		Assert.Equal(new[] { "True", "False" }, Values(r, on[0]));
 		Has(r, Hud + "/HUD/no_path_message Text text", "waiting for CHENNAI MAIL1");
