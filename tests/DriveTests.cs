@@ -72,7 +72,7 @@ public class DriveTests
 		string crowd1 = "TrackSet/Platforms/S1-P1f/people StationScript totalPeople";
 		var r = Drive(2, Begin(0, 2, stop: "ARAKKONAM JUNCTION") + "seconds 8\n"
 			+ G("GameScene/GameScript(Clone) Game row", "CHENNAI MAIL0 TrainController current_track", "CHENNAI MAIL1 TrainController current_track",
-				door, crowd0, "Sun Light enabled", "Sun Light intensity", "NightLight Light intensity")
+				door, crowd0, "TrackSet/Stations/S0 AudioSource isPlaying", "Sun Light enabled", "Sun Light intensity", "NightLight Light intensity")
 			+ "seconds 9\n" + G("TrackSet/Signals/SB0 SignalController state", "TrackSet/Junctions/X0 ConnectingTrack switchTracks")
 			+ Lever("accCollider", 480) + Watch(29, Track) + Lever("accCollider", -480) + Watch(14) + G(door, crowd1)
 			+ Watch(12) + Lever("accCollider", 480) + Watch(33) + Lever("accCollider", -480) + Watch(14) + G(crowd1)
@@ -83,6 +83,8 @@ public class DriveTests
 		Has(r, "CHENNAI MAIL1 TrainController current_track", "Down (CurvySpline)");
 		Assert.Equal(new[] { "(-0.0, 0.0, 90.0)", "(-0.0, 0.0, 90.0)" }, Values(r, door));
 		Has(r, crowd0, "11");
+		// The station's announcement plays.
+		Has(r, "TrackSet/Stations/S0 AudioSource isPlaying", "True");
 		// Day and spring: the sun is up, the night light off.
 		Has(r, "Sun Light enabled", "True");
 		Has(r, "Sun Light intensity", "0.12");
