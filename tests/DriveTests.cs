@@ -103,11 +103,11 @@ public class DriveTests
 		Assert.Contains("Toast: Graphics set to Medium", r.Output);
 		MenuTests.Pref(dir, "checkFrame", "1");
 		MenuTests.Pref(dir, "graphics", "1");
-		// The report: 64 stop points on average over the two stops, one overspeed penalty before the 60 board,
+		// The report: 63 stop points on average over the two stops, one overspeed penalty before the 60 board,
 		// 2 comfort points off for taking the switch above the limit; OK goes back to the menu.
 		string[] s = MenuTests.Screens(r);
 		Assert.Contains(Report + "Comfort/Value: 98", s[0]);
-		Assert.Contains(Report + "Accuracy/Value: 64", s[0]);
+		Assert.Contains(Report + "Accuracy/Value: 63", s[0]);
 		Assert.Contains(Report + "Penalty/Value: 1", s[0]);
 		Assert.Contains(Report + "Total/Label: SIMULATIONS COMPLETED\n" + Report + "Total/Value: 1", s[0]);
 		MenuTests.Pref(dir, "SimulationsCompleted", "1");
@@ -244,6 +244,22 @@ public class DriveTests
 		InOrder(Values(r, color), "RGBA(1.000, 0.820, 0.000, 1.000)", "RGBA(1.000, 0.000, 0.000, 1.000)");
 		Has(r, Ticker, "OVER THE SPEED LIMIT");
 		InOrder(Values(r, penalty), "0", "1");
+	}
+
+	[Theory]
+	[InlineData(0, 1, 2, "60")] // Chennai to Arakkonam
+	[InlineData(1, 1, 3, "80")] // Arakkonam to Vaaniyambadi
+	[InlineData(2, 1, 2, "80")] // Vaaniyambadi to Bengaluru
+	[InlineData(3, 1, 2, "80")] // Bengaluru to Vaaniyambadi
+	[InlineData(2, 2, 2, "80")] // Vaaniyambadi to Arakkonam
+	[InlineData(1, 3, 2, "80")] // Arakkonam to Chennai
+	public void EachLegShowsItsLimitAndACarefulDriveIsNotPenalised(int from, int to, int seed, string limit)
+	{
+		string shown = Msg + "LimitPanel/Limit Text text", penalty = "player/ScoreManager ScoreManager speedPenalty";
+		var r = Drive(seed, Begin(from, to) + "seconds 17\n" + Lever("accCollider", 480) + "seconds 14\n" + G(shown)
+			+ Lever("accCollider", -480) + "seconds 14\n" + G(penalty));
+		Has(r, shown, limit);
+		Has(r, penalty, "0");
 	}
 
 	[Fact]
