@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>The driving HUD's route panels, on a copy of the game's own InputController prefab.</summary>
+/// <summary>The driving HUD's route panels, on a copy of the game's own InputController prefab, and the pause.</summary>
 public class DrivingHudTests
 {
 	[Fact]
@@ -16,5 +16,14 @@ public class DrivingHudTests
 		Assert.False(hud.SignalDisplay.activeInHierarchy);
 		hud.PathFound(false);
 		Assert.False(hud.text_parent[(int)AlertType.next_station].activeInHierarchy);
+	}
+
+	[Fact]
+	public void LeavingAPausedDriveLetsTimeRunAgain()
+	{
+		var pause = new GameObject("PauseMenu").AddComponent<PauseMenuManager>();
+		pause.PauseBtnFunc();
+		Object.DestroyImmediate(pause.gameObject);
+		Assert.Equal(1f, Time.timeScale);
 	}
 }
