@@ -111,9 +111,8 @@ static class Program
 	// GetMouseButtonDown and GetMouseButtonUp, and the button's onClick runs on the release, as on the device.
 	static void Tap(GameObject go)
 	{
-		Physics.pointerTarget = go;
-		Input.SetMouseButton(0, true);
-		Input.SetMouseButton(0, false);
+		Pointer(go, true);
+		Pointer(go, false);
 		go.GetComponent<Button>().onClick.Invoke();
 	}
 
