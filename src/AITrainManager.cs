@@ -192,7 +192,7 @@ public class AITrainManager : MonoBehaviour
 					}
 				}
 			} else {
-				if (state == AIState.signalStop || state == AIState.stop) {
+				if (state == AIState.signalStop) {
 					state = AIState.run;
 				}
 				if (trainController.pathFinder.selected_path.path.Count <= 1) {

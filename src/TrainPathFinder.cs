@@ -31,11 +31,20 @@ public class TrainPathFinder : PathFinder {
     // The station of the last path found. A train whose path was dropped while this is still its
     // target has arrived there and is picking a new one.
     int pathTarget = -1;
+    // The station the last search was for. A new target gets a search of its own, as the refresh
+    // asked for when the train let go of its path is dropped while another pass runs.
+    int searchedTarget = -1;
 
     void Awake()
     {
         trainController = GetComponent<TrainController>();
         trainItem = GetComponent<TrackItem>();
+    }
+
+    void Update()
+    {
+        if (selected_path == null && trainController.target_station != searchedTarget)
+            StartCoroutine(findAllPaths());
     }
 
     /// <summary>
@@ -51,6 +60,7 @@ public class TrainPathFinder : PathFinder {
         do
             yield return null;
         while (!trainItem.isInitialized || trainController.is_connecting_spline || trainController.target_station == pathTarget);
+        searchedTarget = trainController.target_station;
         refreshPath();
         isSearching = false;
         bool again = refreshState == RefreshState.needs_refresh;

@@ -70,7 +70,7 @@ public class DriveTests
 		string dir = Directory.CreateTempSubdirectory("drive-").FullName;
 		string door = "left_door_clockwise Transform localEulerAngles", crowd0 = "TrackSet/Platforms/S0-P1f/people StationScript totalPeople";
 		string crowd1 = "TrackSet/Platforms/S1-P1f/people StationScript totalPeople";
-		var r = Drive(2, Begin(0, 2, stop: "ARAKKONAM JUNCTION") + "seconds 8\n"
+		var r = Drive(10, Begin(0, 2, stop: "ARAKKONAM JUNCTION") + "seconds 8\n"
 			+ G("GameScene/GameScript(Clone) Game row", "CHENNAI MAIL0 TrainController current_track", "CHENNAI MAIL1 TrainController current_track",
 				door, crowd0, "TrackSet/Stations/S0 AudioSource isPlaying", "Sun Light enabled", "Sun Light intensity", "NightLight Light intensity")
 			+ "seconds 9\n" + G("TrackSet/Signals/SB0 SignalController state", "TrackSet/Junctions/X0 ConnectingTrack switchTracks")
@@ -120,7 +120,7 @@ public class DriveTests
 	{
 		string speed = Msg + "SpeedPanel/Speed Text text", fwdRev = Hud + "/HUD/FwdRev/";
 		// Options: the brake lever of the complex controls.
-		var r = Drive(2, "frames 30\nclick MainMenu/Options\nframes 1\nclick OptionsMenu/Main/Gameplay\nframes 1\n"
+		var r = Drive(3, "frames 30\nclick MainMenu/Options\nframes 1\nclick OptionsMenu/Main/Gameplay\nframes 1\n"
 			+ "click OptionsMenu/Gameplay/Row0/On\nframes 30\nclick TopBar/Back\nframes 1\n" + Begin(0, 1) + "seconds 24\n"
 			+ Lever("accCollider", 480) + G(Acc, Msg + "accel_percentage/Throttle Text text") + "seconds 8\n" + G(speed)
 			+ Lever("brakeCollider", 960) + G(Brake) + "seconds 2\n" + G(speed)
@@ -152,7 +152,7 @@ public class DriveTests
 		string[] lights = { Engine + "cabinlight Light intensity", Engine + "headlight Light intensity" };
 		string horn = "player/trainsoundmanager(Clone)/EngineSoundObject/Horn AudioSource isPlaying", count = Hud + " CameraControls CamCount";
 		string view = $"click {Side}camera_btn\nframes 1\n" + G(count, "Main Camera(Clone) Transform parent", "Main Camera(Clone) MouseOrbit enabled");
-		var r = Drive(2, Begin(0, 1) + "seconds 24\n" + G(lights) + $"click {Side}cabinlight_btn\nclick {Side}headlight_btn\nframes 1\n"
+		var r = Drive(3, Begin(0, 1) + "seconds 24\n" + G(lights) + $"click {Side}cabinlight_btn\nclick {Side}headlight_btn\nframes 1\n"
 			+ G(lights) + G(Side + "cabinlight_btn Image color") + $"press {Side}horn_btn\nframes 1\n" + G(horn)
 			+ $"release {Side}horn_btn\nframes 1\n" + G(horn) + string.Concat(Enumerable.Repeat(view, 8)), dir);
 		// By day the lights start off; the buttons turn them on and tint green.
@@ -173,7 +173,7 @@ public class DriveTests
 	public void ASecondDriveWithOnlyViewsZeroAndEightCountsTwoViewsAndTheCameraButtonDoesNotHang()
 	{
 		string views = string.Concat(Enumerable.Range(1, 7).Select(i => $"toggle OptionsMenu/Camera/Camera{i} off\n"));
-		var r = Drive(2, "frames 30\nclick MainMenu/Options\nframes 1\nclick OptionsMenu/Main/Camera\n" + views + "frames 30\nclick TopBar/Back\nframes 1\n"
+		var r = Drive(3, "frames 30\nclick MainMenu/Options\nframes 1\nclick OptionsMenu/Main/Camera\n" + views + "frames 30\nclick TopBar/Back\nframes 1\n"
 			+ Begin(0, 1) + FirstLeg + $"click {Hud}/ReportMenuManager/ReportMenu/ok_btn\nframes 30\n" + Begin(0, 1) + "seconds 24\n"
 			+ $"click {Side}camera_btn\nframes 1\n" + G(Hud + " CameraControls cameraEnabledCount", Hud + " CameraControls CamCount"));
 		Has(r, Hud + " CameraControls cameraEnabledCount", "2");
@@ -183,9 +183,9 @@ public class DriveTests
 	[Fact]
 	public void AnAIGoodsTrainsWagonsCarryOneRandomLoad()
 	{
-		// Seed 7: a goods AI train is placed; the draw leaves the first of the wagon's two loads showing.
+		// Seed 6: a goods AI train is placed; the draw leaves the first of the wagon's two loads showing.
 		string load = "Wagon(Clone)/Goods-Asset/Goods-Asset-0";
-		var r = Drive(7, Begin(0, 1) + "seconds 8\n" + G(load + "1 Transform childCount", load + "2 Transform childCount"));
+		var r = Drive(6, Begin(0, 1) + "seconds 8\n" + G(load + "1 Transform childCount", load + "2 Transform childCount"));
 		Has(r, load + "1 Transform childCount", "0");
 		Assert.Contains("no object " + load + "2", r.Output);
 	}
@@ -193,7 +193,7 @@ public class DriveTests
 	[Fact]
 	public void NightAndRainSetTheLightsSkyAndRain()
 	{
-		var r = Drive(2, Begin(0, 1, "Night", "Rain") + "seconds 24\n" + G("WeatherInitialiser WeatherInitialiser weatherIndex",
+		var r = Drive(3, Begin(0, 1, "Night", "Rain") + "seconds 24\n" + G("WeatherInitialiser WeatherInitialiser weatherIndex",
 			"WeatherInitialiser WeatherInitialiser timeIndex", "NightLight Light intensity", "Sun Light intensity", "Sun Lightning enabled",
 			"Rain AudioSource isPlaying", "Main Camera(Clone)/Rain/FX_Rain0 Transform position", "Main Camera(Clone)/Rain/FX_Rain1 Transform position",
 			"medium_terrain Transform position", Engine + "headlight Light intensity", Hud + " InputController cablightcheck"));
@@ -216,7 +216,7 @@ public class DriveTests
 	public void PauseStopsTimeAndTheButtonOrBackKeyResumes()
 	{
 		string paused = Hud + " PauseMenuManager isPaused", pause = $"click {Hud}/GameMenu/pause_btn\nframes 1\n";
-		var r = Drive(2, Begin(0, 1) + "seconds 24\n" + Lever("accCollider", 480) + "seconds 5\n" + pause + G(paused, Pos)
+		var r = Drive(3, Begin(0, 1) + "seconds 24\n" + Lever("accCollider", 480) + "seconds 5\n" + pause + G(paused, Pos)
 			+ "seconds 3\n" + G(Pos) + "key Escape\nframes 1\n" + G(paused) + "seconds 2\n" + G(Pos) + pause + G(Pos) + "seconds 2\n" + G(Pos));
 		Assert.Equal(new[] { "True", "False" }, Values(r, paused));
 		var at = Values(r, Pos).Select(float.Parse).ToList();
@@ -227,7 +227,7 @@ public class DriveTests
 	public void TheBackKeyOnTheReportDoesNotPauseAndTheReportLeavesByItself()
 	{
 		string paused = Hud + " PauseMenuManager isPaused";
-		var r = Drive(2, Begin(0, 1) + FirstLeg + "key Escape\nframes 1\n" + G(paused) + "seconds 11\nshow\n");
+		var r = Drive(3, Begin(0, 1) + FirstLeg + "key Escape\nframes 1\n" + G(paused) + "seconds 11\nshow\n");
 		Has(r, paused, "False");
 		Assert.Contains("[active] mainCanvas/MenuScene(Clone)/MainMenu", MenuTests.Screens(r)[0]);
 	}
@@ -236,7 +236,7 @@ public class DriveTests
 	public void TheSpeedLimitShowsAndAnOverspeedIsPenalised()
 	{
 		string color = Msg + "SpeedPanel/Speed Text color", penalty = "player/ScoreManager ScoreManager speedPenalty";
-		var r = Drive(2, Begin(0, 1) + "seconds 17\nshow\n" + Lever("accCollider", 960) + Watch(24, color, penalty));
+		var r = Drive(3, Begin(0, 1) + "seconds 17\nshow\n" + Lever("accCollider", 960) + Watch(24, color, penalty));
 		string s = MenuTests.Screens(r)[0];
 		Assert.Contains(Msg + "LimitPanel/Limit: 60", s);
 		Assert.Contains(Msg + "LimitDistPanel/LimitDistance: 278", s);
@@ -262,10 +262,10 @@ public class DriveTests
 	[Fact]
 	public void APlayerThatPassesARedSignalRunsOver()
 	{
-		// Seed 6: an AI train holds the way out, so the path is cut short at the bay signal, which stays red; later
+		// Seed 13: an AI train holds the way out, so the path is cut short at the bay signal, which stays red; later
 		// it turns yellow, and the path is cut short at the next signal, which stays red while the train runs up to it.
-		var r = Drive(6, Begin(0, 2) + "seconds 16\n" + G("TrackSet/Signals/SB0 SignalController state", "player TrainPathFinder state",
-			"player TrainPathFinder dependantTrain") + "seconds 22\n" + Lever("accCollider", 960) + Watch(45, Report + "Total/Value Text text")
+		var r = Drive(13, Begin(0, 2) + "seconds 16\n" + G("TrackSet/Signals/SB0 SignalController state", "player TrainPathFinder state",
+			"player TrainPathFinder dependantTrain") + "seconds 94\n" + Lever("accCollider", 960) + Watch(45, Report + "Total/Value Text text")
 			+ "seconds 10\nshow\n");
 		Has(r, "TrackSet/Signals/SB0 SignalController state", "Red");
 		Has(r, "player TrainPathFinder state", "partial_path");
@@ -281,18 +281,46 @@ public class DriveTests
 	[Fact]
 	public void TheRenderCameraShowsTheTrainThePlayerWaitsFor()
 	{
-		// Seed 2: starting at Arakkonam, an AI train ahead holds the line, so the player train has no path, then a path
-		// cut short at the red signal ahead, until that signal clears (about 90 s in).
+		// Seed 2: an AI train leaving Arakkonam holds the line, so the player train's path is cut short at the bay
+		// signal, until it clears (about 30 s in).
 		string cam = "GameScene/RenderTrainCam(Clone)", text = cam + "/Camera/renderTop/RenderCamText TextMesh text";
 		string[] on = { cam + " RenderCamScript isRenderCamActive", Levers + "/accCollider Transform position" };
-		var r = Drive(2, Begin(1, 2) + "seconds 22\n" + G(on) + G(Hud + "/HUD/no_path_message Text text", text, "player TrainPathFinder state")
-			+ "seconds 80\n" + G(on));
+		var r = Drive(2, Begin(0, 1) + "seconds 22\n" + G(on) + G(Hud + "/HUD/no_path_message Text text", text, "player TrainPathFinder state")
+			+ "seconds 20\n" + G(on));
 		Assert.Equal(new[] { "True", "False" }, Values(r, on[0]));
-		Has(r, Hud + "/HUD/no_path_message Text text", "waiting for CHENNAI MAIL1");
+		Has(r, Hud + "/HUD/no_path_message Text text", "waiting for CHENNAI MAIL0");
 		Has(r, text, "Aerial view - CHENNAI MAIL");
-		Has(r, "player TrainPathFinder state", "no_path");
+		Has(r, "player TrainPathFinder state", "partial_path");
 		// The controls are hidden while it shows and come back once the line is free.
 		Assert.Contains("no object " + Levers + "/accCollider", r.Output);
 		Assert.Single(Values(r, on[1]));
+	}
+
+	[Fact]
+	public void TheAITrainsWaitForEachOtherInNoRing()
+	{
+		// Seed 8, Arakkonam to Chennai with the player standing: by 200 s two AI trains, turned round at Bengaluru and
+		// at Vaaniyambadi, each waited for the other's platform. Each wait may end at the player, but never loops.
+		string[] names = { "CHENNAI MAIL0", "CHENNAI MAIL1", "CHENNAI MAIL2", "CHENNAI MAIL3", "Green Arrow1", "Super Link Express3" };
+		var r = Drive(8, Begin(1, 3) + "seconds 200\n" + G(names.Select(n => n + " TrainPathFinder dependantTrain").ToArray()));
+		var waits = names.ToDictionary(n => n, n => Values(r, n + " TrainPathFinder dependantTrain").SingleOrDefault()?.Replace(" (TrainController)", ""));
+		foreach (string n in names)
+		{
+			var seen = new List<string>();
+			for (string t = n; t != null && waits.ContainsKey(t); t = waits[t])
+			{
+				Assert.DoesNotContain(t, seen);
+				seen.Add(t);
+			}
+		}
+	}
+
+	[Fact]
+	public void AJourneyOnADownloadedRouteGetsItsWholePath()
+	{
+		// Routes 1 and 2 installed: Sullurpeta to Arakkonam starts on route 1, whose path to Chennai used to stay cut short.
+		string dir = MenuTests.InstallRoutes(Directory.CreateTempSubdirectory("drive-").FullName);
+		var r = Drive(2, Begin(6, 3) + "seconds 30\n" + G("player TrainPathFinder state"), dir);
+		Has(r, "player TrainPathFinder state", "full_path");
 	}
 }

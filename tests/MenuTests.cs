@@ -22,6 +22,16 @@ public class MenuTests
 	// What each `show` printed, in order, up to the next command.
 	internal static string[] Screens(PlayerResult r) => r.Output.Split("== screen")[1..].Select(s => s.Split("\n> ")[0]).ToArray();
 
+	// Routes 1 and 2 installed in the data folder dir, as the store leaves them.
+	internal static string InstallRoutes(string dir)
+	{
+		Directory.CreateDirectory(Path.Combine(dir, "assets", "routes"));
+		foreach (string b in new[] { "route1", "route2" })
+			File.Copy(Path.Combine(PlayerRun.Root, "stubs", "AssetServer", "files", "routes", b + ".assetBundles"),
+				Path.Combine(dir, "assets", "routes", b + ".assetBundles"));
+		return dir;
+	}
+
 	static string NewDir(string prefs = null)
 	{
 		string dir = Directory.CreateTempSubdirectory("menu-").FullName;
@@ -164,11 +174,7 @@ public class MenuTests
 	{
 		// Every route installed: Chennai (routes 1, 0) to Gudur (route 2) and Sullurpeta (routes 1, 2) to
 		// Arakkonam (route 0) both leave on route 1, the one their path takes.
-		string dir = NewDir();
-		Directory.CreateDirectory(Path.Combine(dir, "assets", "routes"));
-		foreach (string b in new[] { "route1", "route2" })
-			File.Copy(Path.Combine(PlayerRun.Root, "stubs", "AssetServer", "files", "routes", b + ".assetBundles"),
-				Path.Combine(dir, "assets", "routes", b + ".assetBundles"));
+		string dir = InstallRoutes(NewDir());
 		var r = Menu(dir, Drive + "click DriveSelectionMenu/Express\nframes 1\nclick ExpressModeMenu/List/Button0\nframes 1\n" + Select
 			+ "click From/fromBtn0\nframes 1\nclick To/toBtn6\nframes 1\n" + Select + "get GameData GameData tier\nkey Escape\nframes 1\n"
 			+ "click From/fromBtn6\nframes 1\nclick To/toBtn3\nframes 1\n" + Select + "get GameData GameData tier\n");
