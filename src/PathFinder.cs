@@ -25,8 +25,8 @@ public class PathFinder : MonoBehaviour {
     {
         paths.Clear();
         paths.TrimExcess();
-        // Searches from item2 towards item1; the backward search runs only if the forward one
-        // finds nothing.
+        // Searches from item1 towards item2 (FindPath takes the target first); the backward search
+        // runs only if the forward one finds nothing.
         FindPath(item2, new PathType(), item1,Direction.forward);
         if(paths.Count>0)
         {
@@ -165,12 +165,12 @@ public class PathFinder : MonoBehaviour {
     }
 
     /// <summary>
-    /// Same walk as above but stops on reaching the exact item. There is no visited set, so a
-    /// closed loop of track recurses until the stack runs out.
+    /// Same walk as above but stops on reaching the exact item, and a branch that comes back to an
+    /// item already on it ends there, so a closed loop of track ends the search.
     /// </summary>
     void FindPath(TrackItem dest, PathType path, TrackItem current_node, Direction direction)
     {
-        if (current_node != null)
+        if (current_node != null && !path.path.Contains(current_node))
         {
             path.Add(current_node, direction);
             if (current_node == dest)

@@ -17,6 +17,7 @@ public class PlatformController : MonoBehaviour
     public bool IsPossible;
 
     public List<int> possible_targets_ids = new List<int>();
+    HashSet<PlatformController> reached_targets = new HashSet<PlatformController>();
 	IEnumerator Start () 
     {
         while (Game.pathfinder == null) 
@@ -45,11 +46,12 @@ public class PlatformController : MonoBehaviour
 	}
 
     /// <summary>
-    /// Every platform reached must already have possible_targets. The recursion ends only if the
-    /// target links contain no cycle.
+    /// Every platform reached must already have possible_targets. Each platform is followed once,
+    /// so target links that form a cycle end the recursion.
     /// </summary>
     public void calculatePossibleTargets() 
     {
+        reached_targets.Clear();
         for (int i = 0; i < possible_targets.Count; i++)
         {          
 			addPossibleTarget(possible_targets[i]);
@@ -60,6 +62,8 @@ public class PlatformController : MonoBehaviour
 
     private void addPossibleTarget(PlatformController _pc) 
     {
+        if (!reached_targets.Add(_pc))
+            return;
         possible_targets_ids.Add(_pc.station_id);
         for (int i = 0; i < _pc.possible_targets.Count; i++)
         {
