@@ -5,7 +5,7 @@ using System.Collections.Generic;
 public class AITrainManager : MonoBehaviour
 {
 
-	static public int rounding = 0;
+	public int rounding = 0;
 
 	public AIState state = AIState.stop;
 
@@ -415,10 +415,8 @@ public class AITrainManager : MonoBehaviour
 
 	public TrackItem ReassigningPosition (TrackItem _player)
 	{
-		// rounding is static, so every AI train shares one cursor into its own Realignning_pos
-		// list; it wraps to 0 only when it equals this train's count exactly, so a value left
-		// above the count by a train with more carriages skips realignment here until another
-		// train resets it.
+		// rounding walks this train's Realignning_pos one gap per coupled car and wraps to 0
+		// once all gaps are used.
 		if (rounding == Realignning_pos.Count) {
 			rounding = 0;
 		}

@@ -540,7 +540,7 @@ public class Game : MonoBehaviour
 					} else if (expressclassList [express_random].GetComponent<ExpressClass>().type == ExpressType.important) {
 						tempAI.GetComponent<AITrainManager> ().expressName = "" + expressclassList [express_random].GetComponent<ExpressClass>().name + "" + row;
 					} else {
-						getUniqueID (0, trainName.Length);
+						getUniqueID (1, trainName.Length);
 						tempAI.GetComponent<AITrainManager> ().expressName = "" + trainName [uniqueID] + "" + row;
 					}
 				
@@ -585,11 +585,13 @@ public class Game : MonoBehaviour
 
 	/// <summary>
 	/// Picks an index in [0, length) that is not yet in usedIDs[type] and stores it in uniqueID and
-	/// in that list. On a repeat it draws again by recursion, so once every index of that type is
-	/// used it recurses until the stack overflows. Type 0 is shared by freight and passenger names
-	/// here, so an index taken from one name array also blocks that index for the other.
+	/// in that list. On a repeat it draws again by recursion; once every index of that type is
+	/// used, the list starts again. Type 0 is for freight names, type 1 for passenger names.
 	/// </summary>
 	private void getUniqueID(int type,int length) {
+		if (usedIDs [type].Count >= length) {
+			usedIDs [type].Clear ();
+		}
 		int x = Random.Range (0, length);
 		// The first draw of a type is always accepted, because there is nothing to compare it with
 		// yet.

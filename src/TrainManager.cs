@@ -289,7 +289,7 @@ using UnityEngine;
 				}
 				
 				// Only the largest type can reach here with 0, and it still adds one model, so
-				// coachlength can exceed coaches and overflow the array below.
+				// coachlength can exceed coaches; only the first coaches.Length models are used below.
 				if (bulb2[child_no]==0)
 				{
 					coachlength.Add(coachModel_parent.transform.GetChild(child_no).gameObject);
@@ -297,7 +297,7 @@ using UnityEngine;
 				
 			}
 			bulb1=coachlength.Count;
-			for (int count1 = 0; count1 < coachlength.Count ; count1++)
+			for (int count1 = 0; count1 < coaches.Length ; count1++)
 			{
 				coaches [count1] = GameObject.Instantiate (coachlength[count1]);
 				coaches [count1].transform.parent = train_parents.transform;
