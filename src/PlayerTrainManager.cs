@@ -1018,7 +1018,7 @@ public class PlayerTrainManager : MonoBehaviour
                 {
                     condition = true;
                     speedlimit_item = trainController.track_item[(int)TrackItemType.speedlimit];
-                    stored_distance[(int)TrackItemType.speedlimit] = Mathf.Abs(speedlimit_item.track_position - trainController.current_position);
+                    dist_to_trackitem[(int)TrackItemType.speedlimit] = Mathf.Abs(speedlimit_item.track_position - trainController.current_position);
                 }
                 else
                 {
@@ -1311,14 +1311,17 @@ public class PlayerTrainManager : MonoBehaviour
 
     public void CheckForStation()
     {
-        // Reverse running swaps min_value and max_value on every call, so the station window flips
-        // between 15/30 and 30/15 each frame while reversing, rather than staying inverted.
+        // Reverse running swaps min_value and max_value once, so the station window stays 30/15
+        // while reversing, and goes back to 15/30 when reversing ends.
         if (trainController.isReverse)
         {
             // temp_station is only scratch space for the swap and holds no station data.
-            temp_station = min_value;
-            min_value = max_value;
-            max_value = temp_station;
+            if (min_value < max_value)
+            {
+                temp_station = min_value;
+                min_value = max_value;
+                max_value = temp_station;
+            }
             if (trainController.direction == Direction.forward)
             {
                 actualTrainDirection = Direction.backward;
@@ -1331,6 +1334,9 @@ public class PlayerTrainManager : MonoBehaviour
         else
         {
             actualTrainDirection = trainController.direction;
+            temp_station = Mathf.Min(min_value, max_value);
+            max_value = Mathf.Max(min_value, max_value);
+            min_value = temp_station;
         }
         if (!trainController.isReverse)
         {
@@ -1621,7 +1627,7 @@ public class PlayerTrainManager : MonoBehaviour
     #region Temp Over Speed Function
     IEnumerator OverspeedingCheckRoutine()
     {
-        if (speed > current_speedlimit)
+        if (speed > current_speedlimit && current_speedlimit != -10)
         {
             OverSpeedingRed(true);
         }

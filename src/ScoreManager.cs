@@ -32,6 +32,9 @@ public class ScoreManager : MonoBehaviour {
 		stationsStopped = 0;
 		missionPoints = 0;
 		experiencePoints = 0;
+		if (speedComfortCheckRoutine != null) {
+			StopCoroutine(speedComfortCheckRoutine);
+		}
 		speedComfortCheckRoutine = StartCoroutine(SpeedComfortCheckRoutine());
 		Debug.Log("stopAccuracyPoints1\t" + stopAccuracyPoints);
 		Debug.Log("stopAverageAccuracyPoints2\t" + stopAverageAccuracyPoints);

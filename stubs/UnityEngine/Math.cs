@@ -101,6 +101,8 @@ public static class Mathf {
 	public static float Abs(float f) => MathF.Abs(f);
 	public static int Abs(int value) => Math.Abs(value);
 	public static float Floor(float f) => MathF.Floor(f);
+	public static float Min(float a, float b) => MathF.Min(a, b);
+	public static float Max(float a, float b) => MathF.Max(a, b);
 	public static int RoundToInt(float f) => (int)MathF.Round(f); // halves to even, as the engine
 	public static float Clamp(float value, float min, float max) => value < min ? min : value > max ? max : value;
 	public static float Clamp01(float value) => Clamp(value, 0, 1);
