@@ -44,12 +44,11 @@ public class CamRotate : MonoBehaviour
             }
         }
 
-        // In camera 0, yaw is clamped to start 15 degrees below the yaw of the "campos0" child,
-        // and xMaxLimit keeps its inspector value.
+        // In camera 0, yaw is clamped to 15 degrees either side of the yaw of the "campos0" child.
         if (((Game.inputController.cameracontrols.CamCount == 0)))                 //for this particular cam, only orbital motion is allowed
         {
             xMinLimit = Game.inputController.cameracontrols.train_player.transform.GetChild(0).gameObject.transform.FindChild("campos0").transform.localEulerAngles.y - 15f;
-            xMinLimit = Game.inputController.cameracontrols.train_player.transform.GetChild(0).gameObject.transform.FindChild("campos0").transform.localEulerAngles.y - 15f;
+            xMaxLimit = Game.inputController.cameracontrols.train_player.transform.GetChild(0).gameObject.transform.FindChild("campos0").transform.localEulerAngles.y + 15f;
 
 
             x = ClampAngle(x, xMinLimit, xMaxLimit);

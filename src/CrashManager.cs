@@ -44,7 +44,7 @@ public class CrashManager : MonoBehaviour {
         // moving the transforms while the pieces fall.
         for (int i = 0; i < rig.Length; i++)
         {
-            Destroy(rig[i]);
+            DestroyImmediate(rig[i]);
         }
 
         for (int j = 0; j < comCont.Length; j++)

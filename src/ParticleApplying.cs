@@ -21,7 +21,7 @@ public class ParticleApplying : MonoBehaviour {
 
         transform.position = new Vector3(mycam.transform.position.x, mycam.transform.position.y,mycam.transform.position.z);
 
-        transform.eulerAngles = new Vector3(0, mycam.transform.rotation.y - 90f, 0);
+        transform.eulerAngles = new Vector3(0, mycam.transform.eulerAngles.y - 90f, 0);
 	
 	}
 }

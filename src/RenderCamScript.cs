@@ -108,8 +108,9 @@ public class RenderCamScript : MonoBehaviour{
 				if (Game.playerTrainManager.trainController.pathFinder.selected_path == null || signalRedCheck) {
 					if (PlayerTrainManager.speed == 0) {
 						GameObject dependantTrain = Game.playerTrainManager.trainController.pathFinder.dependantTrain.gameObject;
-						// dependantTrainsList is never cleared, so the chain from earlier checks
-						// stays and the last entry is the most recently added train.
+						// The list holds this check's chain only, so the last entry is the train at
+						// its end.
+						dependantTrainsList.Clear ();
 						dependantTrainsList.Add (dependantTrain);
 						while (dependantTrain.GetComponent<TrainPathFinder> ().dependantTrain != null) {
 							dependantTrain = dependantTrain.GetComponent<TrainPathFinder> ().dependantTrain.gameObject;
@@ -205,8 +206,8 @@ public class RenderCamScript : MonoBehaviour{
 			}
 
 			previous_state = view_state;
-			RenderCamRefresh (RenderCamView.aerial);
 			previousTarget = currentTarget;
+			RenderCamRefresh (RenderCamView.aerial);
             currentTarget = mytarget;
 
             // upHeight is computed but not used; the arc always peaks 130 above the new target.

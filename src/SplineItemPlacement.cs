@@ -23,9 +23,8 @@ public class SplineItemPlacement : MonoBehaviour
 	}
 
 	IEnumerator setHeightThread() {
-		// Heights rise evenly from minHeight, but perHeight divides by the total child count, so
-		// the ramp ends below maxHeight unless endPoint spans every point.
-		float perHeight = (maxHeight-minHeight)/resultSpline.transform.childCount;
+		// Heights rise evenly from minHeight at startPoint to maxHeight at endPoint.
+		float perHeight = (maxHeight-minHeight)/(endPoint-startPoint);
 
 		Debug.Log("perHeight: " + perHeight);
 

@@ -51,7 +51,7 @@ public class TrainSoundManager : MonoBehaviour
     {
         if (!isMute)
         {
-            for (int i = 0; i < 4; i++)
+            for (int i = 0; i < 6; i++)
             {
                 if (speed > min[i] && speed < max[i])
                 {

@@ -77,9 +77,7 @@ public class Gameinstantiator : MonoBehaviour {
                 }
             }
             GameObject[] Low_data_length = GameObject.FindGameObjectsWithTag("static");
-            // Starts at index 1, so the first object FindGameObjectsWithTag returns is not marked
-            // static.
-            for (int i = 1; i < Low_data_length.Length; i++) {
+            for (int i = 0; i < Low_data_length.Length; i++) {
                 Low_data_length[i].gameObject.isStatic = true;
                 yield return null;
             }

@@ -13,8 +13,9 @@ public class panthograph : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
             // The whole loop runs inside a single frame, so the pantograph moves up instantly
-            // rather than animating.
-            while (panthograph1.transform.eulerAngles.x < 90)
+            // rather than animating. The steps are counted here, since an x angle read back past
+            // 90 comes out folded below 90.
+            for (float x = panthograph1.transform.eulerAngles.x; x < 90; x += 0.1f)
             {
                 Debug.Log("" + panthograph1.transform.eulerAngles.x);
                 panthograph1.transform.eulerAngles = new Vector3(panthograph1.transform.eulerAngles.x + 0.1f, panthograph1.transform.eulerAngles.y, panthograph1.transform.eulerAngles.z);
