@@ -134,6 +134,20 @@ public class DriveRulesTests
 	}
 
 	[Fact]
+	public void ReversingBackToAPassedMarkTheStopCountsFromThirtyBeyondIt()
+	{
+		player.onTrackItemCrossed(station);
+		player.onTrackItemCrossed(signal);
+		train.isReverse = true;
+		train.direction = Direction.backward;
+		// A frame still rolling back, then the stop 20 beyond the mark.
+		train.current_speed = 5f;
+		player.CheckForStation();
+		StopAt(520f);
+		Assert.Equal(1, Score.stationsStopped);
+	}
+
+	[Fact]
 	public void TheSpeedPenaltyComesOnTheSecondConsecutiveCheckOverTheLimit()
 	{
 		// No limit has been met yet, so any speed is over it; the check repeats every 7 s.

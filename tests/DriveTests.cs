@@ -154,7 +154,8 @@ public class DriveTests
 		string view = $"click {Side}camera_btn\nframes 1\n" + G(count, "Main Camera(Clone) Transform parent", "Main Camera(Clone) MouseOrbit enabled");
 		var r = Drive(3, Begin(0, 1) + "seconds 24\n" + G(lights) + $"click {Side}cabinlight_btn\nclick {Side}headlight_btn\nframes 1\n"
 			+ G(lights) + G(Side + "cabinlight_btn Image color") + $"press {Side}horn_btn\nframes 1\n" + G(horn)
-			+ $"release {Side}horn_btn\nframes 1\n" + G(horn) + string.Concat(Enumerable.Repeat(view, 8)), dir);
+			+ $"release {Side}horn_btn\nframes 1\n" + G(horn) + string.Concat(Enumerable.Repeat(view, 8))
+			+ G("Main Camera(Clone) CamRotate xMinLimit", "Main Camera(Clone) CamRotate xMaxLimit"), dir);
 		// By day the lights start off; the buttons turn them on and tint green.
 		Assert.Contains("no object " + Engine + "cabinlight\n", r.Output);
 		Has(r, lights[0], "1");
@@ -166,6 +167,9 @@ public class DriveTests
 		Assert.Equal(new[] { "campos1", "null", "null", "campos4", "null", "null", "null", "pos0" },
 			Values(r, "Main Camera(Clone) Transform parent").Select(p => p.Split(' ')[0]));
 		Assert.Equal("True", Values(r, "Main Camera(Clone) MouseOrbit enabled")[5]);
+		// Back in the cab, the look round spans 15 degrees either side of the cab's heading.
+		Has(r, "Main Camera(Clone) CamRotate xMinLimit", "-15");
+		Has(r, "Main Camera(Clone) CamRotate xMaxLimit", "15");
 		MenuTests.Pref(dir, "lastCameraAngle", "0");
 	}
 

@@ -208,4 +208,28 @@ public class PathRulesTests
 		Assert.Equal(PathFinderState.full_path, train.pathFinder.state);
 		Assert.Same(goods.GetComponent<TrackItem>(), train.pathFinder.getNextStationItem());
 	}
+
+	[Fact]
+	public void OnAClosedLoopOfTrackTheSearchesEnd()
+	{
+		// A second switch from B at 700 back to A at 100 closes a loop, on which a platform of station 3 (A at 250)
+		// reaches itself and station 7.
+		var loop = new GameObject("Loop");
+		loop.AddComponent<CurvySpline>();
+		loop.AddComponent<ConnectingTrack>().directionCompatible = new[] { Direction.forward, Direction.backward };
+		Item(loop, "CP000", lineB, 700f, TrackItemType.trackchange).AddComponent<CurvySplineSegment>();
+		Item(loop, "CP001", lineA, 100f, TrackItemType.trackchange).AddComponent<CurvySplineSegment>();
+		var stop = Item(lineA.gameObject, "P3", lineA, 250f, TrackItemType.station).AddComponent<PlatformController>();
+		stop.station_id = 3;
+		stop.direction = Direction.forward;
+		// The switches take two frames to join their ends; the platforms search once the path finder is there.
+		Frames(2);
+		Game.pathfinder = new GameObject("PathFinder").AddComponent<PathFinder>();
+		Frames(15);
+		GameController.trackManager.calculateTargetsForAllPlatforms();
+		Assert.Equal(new[] { 3, 7 }, stop.possible_targets_ids);
+		var nowhere = new GameObject("Nowhere").AddComponent<TrackItem>();
+		Assert.False(Game.pathfinder.FindIfPathExists(s1.GetComponent<TrackItem>(), Direction.forward, nowhere));
+		Assert.True(Game.pathfinder.FindIfPathExists(s1.GetComponent<TrackItem>(), Direction.forward, platform));
+	}
 }
