@@ -144,7 +144,6 @@ public class AssetBundleDownload : MonoBehaviour
                 }
              
                 downloadResultEvent(_drd);
-                removeFromList(_drd);
 
             }
 
@@ -156,6 +155,7 @@ public class AssetBundleDownload : MonoBehaviour
             {
                 _drd.ab.Unload(false);
             }
+            removeFromList(_drd);
 
         }
         else
@@ -234,15 +234,7 @@ public class AssetBundleDownload : MonoBehaviour
 
 					if (assetsCache [i].GetAllAssetNames () [0].Contains (_drd.asset_name))
 					{
-                        AssetBundleRequest abr = assetsCache[i].LoadAssetAsync(_drd.asset_name);
-
-
-
-                        while (!abr.isDone)
-                        {
-                        }
-
-                        _drd.asset=(GameObject)abr.asset;
+                        _drd.asset=(GameObject)assetsCache[i].LoadAsset(_drd.asset_name);
                         Debug.Log("asset found"+_drd.asset.name+ _drd.asset.transform.childCount);
                         _drd.ab = assetsCache[i];
                         _drd.success = true;
@@ -261,7 +253,7 @@ public class AssetBundleDownload : MonoBehaviour
             }
             removeFromList(_drd);
         }
-        _drd.instance.GetComponent<DownloadInstance>().downloadResultEvent-= OnDownloadComplete;
+        _drd.instance.GetComponent<DownloadInstance>().downloadResultEvent-= OnLoadComplete;
 		Destroy (_drd.instance);
     }
 
@@ -351,6 +343,7 @@ public class AssetBundleDownload : MonoBehaviour
 
         }
 		InstanceList.Clear ();
+		StopAllCoroutines ();
 
     }
 public void removeFromMemory()

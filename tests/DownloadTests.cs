@@ -180,6 +180,37 @@ public class DownloadTests : IClassFixture<AssetServerFixture>
 	}
 
 	[Fact]
+	public void ALoadRefusedForACachedBundleTakesItFromTheCacheAndAStoppedDownloadSavesNothing()
+	{
+		var download = new GameObject("assetBundleDownload").AddComponent<AssetBundleDownload>();
+		string bundle = Path.Combine(PlayerRun.Root, "stubs", "AssetServer", "files", "engines", "engine3.assetBundles");
+		download.assetsCache.Add(AssetBundle.LoadFromFile(bundle));
+		var refused = new DownloadResultDataNew("engine3") { alreadyExists = true, instance = new GameObject("engine3").AddComponent<DownloadInstance>().gameObject };
+		var load = new Thread(() => download.OnLoadComplete(refused)) { IsBackground = true };
+		load.Start();
+		Assert.True(load.Join(5000));
+		Assert.True(refused.success);
+		download.removeFromMemory();
+		// A download stopped before its first frame saves nothing.
+		var engine = new GameObject("Engine3").AddComponent<AssetBundleClass>();
+		engine.asset_name = "engine3";
+		engine.server_link = "file://" + bundle;
+		download.downloadAsset(engine);
+		download.stopAllDownloads();
+		for (int f = 0; f < 10; f++)
+			EngineHost.Frame();
+		Assert.False(File.Exists(Path.Combine(Application.persistentDataPath, "assets", "engine3.assetBundles")));
+	}
+
+	[Fact]
+	public void AFailedAssetIndexDownloadIsNotedAndEndsTheCheck()
+	{
+		var check = new GameObject("AssetsManager").AddComponent<AssetsManager>();
+		for (var step = check.downloadWhatsRequired(); step.MoveNext();) { }
+		Assert.Contains("Error Downloading XML", check.status);
+	}
+
+	[Fact]
 	public void DownloadCountTextShowsThousandsAndMillions()
 	{
 		MenuITS.allAssetManager ??= new GameObject("AllAssetManager").AddComponent<AllAssetManager>();
