@@ -147,6 +147,7 @@ public class AssetsManager : MonoBehaviour
 
             online_asset_bundles = Deserialize<AssetType[]>(www.text);
             isInitialized = true;
+            status += "\nSerialized" + online_asset_bundles[0].label;
 
 
         }
@@ -156,7 +157,6 @@ public class AssetsManager : MonoBehaviour
 
         }
 
-        status += "\nSerialized" + online_asset_bundles[0].label;
 
 
         yield return null;
@@ -244,6 +244,8 @@ public class AssetsManager : MonoBehaviour
 
 					downloadResultEvent(result);
 				}
+				bundle.Unload(false);
+				yield break;
 			}
 
             status += "\nAsset loaded" + asset_bundles_temp[i].label;

@@ -150,6 +150,7 @@ public class DownloadInstance : MonoBehaviour
 
                             downloadResultEvent(result);
                         }
+                        yield break;
                     }
                  
 
