@@ -43,6 +43,7 @@ public class WrapperClass : MonoBehaviour
         {
             if (GUI.Button(new Rect(offset * (i + 1) + (bwidth * i), Screen.height / 5, bwidth, Screen.height / 5), "Asset " + i+"from web") )
             {
+				assMan.downloadResultEvent -= onDownloaded;
 				assMan.downloadResultEvent += onDownloaded;
 				StartCoroutine(assMan.LoadAsset(i));
             }
@@ -54,6 +55,7 @@ public class WrapperClass : MonoBehaviour
             {
            if (assMan.checkIfExists(i) != CheckResult.not_downloaded)
                 {
+                    assMan.downloadResultEvent -= onDownloaded;
                     assMan.downloadResultEvent += onDownloaded;
 					StartCoroutine(assMan.LoadAssetFromLocal(i));
                 }
