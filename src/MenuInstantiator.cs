@@ -101,8 +101,8 @@ public class MenuInstantiator : MonoBehaviour
 			{
 
 				Download();
-				// OnLoadComplete sets tempInfo when it succeeds; the wait loop below spins until
-				// that happens.
+				// OnLoadComplete sets tempInfo, to the built-in copy when the local one fails; the
+				// wait loop below spins until that happens.
 				MenuITS.assetBundleDownload.downloadResultEvent += this.OnLoadComplete;
 				MenuITS.assetBundleDownload.loadFromLocal(MenuITS.GameInfoAssetBundle, BundleType.Permanent);
 			}
@@ -110,7 +110,6 @@ public class MenuInstantiator : MonoBehaviour
 			{
 				this.tempInfo = (GameObject)Instantiate(Resources.Load("gameinfo"));
 			}
-			// If a local load fails, tempInfo stays null and this wait never ends.
 			while (this.tempInfo == null)
 			{
 				yield return null;
@@ -172,7 +171,8 @@ public class MenuInstantiator : MonoBehaviour
 
 	/// <summary>
 	/// Reloads the game info and the six catalogues after downloaded assets were deleted, falling
-	/// back to built-in copies when no local bundle exists.
+	/// back to built-in copies when no local bundle exists; the copies and the train manager that
+	/// start-up made are replaced.
 	/// </summary>
 	private IEnumerator loadInfos()
 	{
@@ -192,6 +192,7 @@ public class MenuInstantiator : MonoBehaviour
 		{
 			yield return null;
 		}
+		Destroy(this.temp_allAssetManager.GetComponent<AllAssetManager>().gameInfo);
 		this.temp_allAssetManager.GetComponent<AllAssetManager>().gameInfo = this.tempInfo;
 		GameObject gameInfo = this.temp_allAssetManager.GetComponent<AllAssetManager>().gameInfo;
 		int i;
@@ -213,10 +214,12 @@ public class MenuInstantiator : MonoBehaviour
 				yield return null;
 			}
 			this.tempInfo.transform.parent = this.temp_allAssetManager.transform;
+			Destroy(this.temp_allAssetManager.GetComponent<AllAssetManager>().Infos[i]);
 			this.temp_allAssetManager.GetComponent<AllAssetManager>().Infos[i] = this.tempInfo;
 		}
 		MenuITS.allAssetManager = this.temp_allAssetManager.GetComponent<AllAssetManager>();
 		MonoBehaviour.DontDestroyOnLoad(MenuITS.allAssetManager);
+		Destroy(Game.trainManager.gameObject);
 		GameObject tempTrainManager = (GameObject)Instantiate(Resources.Load("TrainManager"));
 		tempTrainManager.name = "TrainManager";
 		MonoBehaviour.DontDestroyOnLoad(tempTrainManager);
@@ -263,7 +266,7 @@ public class MenuInstantiator : MonoBehaviour
 
 	/// <summary>
 	/// Shared result handler for local loads. It unsubscribes itself, so each request needs its own
-	/// subscription.
+	/// subscription. A local catalogue that fails to load is replaced by its built-in copy.
 	/// </summary>
 	public void OnLoadComplete(DownloadResultDataNew _drdn)
 	{
@@ -297,6 +300,20 @@ public class MenuInstantiator : MonoBehaviour
 				
 			}
 			MenuITS.uiManager.downloadState = AssetDownloadState.Not_downloading;
+			if (_drdn.id == MenuITS.GameInfoAssetBundle.id)
+			{
+				this.tempInfo = (GameObject)Instantiate(Resources.Load("gameinfo"));
+			}
+			else
+			{
+				for (int i = 0; i < 6; i++)
+				{
+					if (this.temp_allAssetManager.GetComponent<AllAssetManager>().gameInfo.transform.GetChild(i).GetComponent<AssetBundleClass>().id == _drdn.id)
+					{
+						this.tempAssetIns(i);
+					}
+				}
+			}
 		}
 	}
 
@@ -397,9 +414,8 @@ public class MenuInstantiator : MonoBehaviour
 						yield return null;
 					}
 					// Compares child by child at the same index, so the catalogue order must match
-					// between old and new copies. The count comes from the old copy, so every old
-					// child index must also exist in the new one.
-					int count = MenuITS.allAssetManager.Infos[i].transform.childCount;
+					// between old and new copies; only the indices both copies hold are compared.
+					int count = Math.Min(MenuITS.allAssetManager.Infos[i].transform.childCount, this.tempInfo.transform.childCount);
 					int k = 0;
 					while (k < count)
 					{

@@ -74,9 +74,11 @@ public class MenuRulesTests
 		Directory.CreateDirectory(Path.GetDirectoryName(bundle));
 		File.WriteAllText(bundle, "<AssetBundle />");
 		File.WriteAllText(Path.Combine(dir, "PlayerPrefs.xml"), "<PlayerPrefs><int key=\"gameversion\" value=\"23\" /></PlayerPrefs>");
-		var r = PlayerRun.Run("frames 30\n", dir);
+		var r = PlayerRun.Run("frames 30\nget AllAssetManager Transform childCount\n", dir);
 		Assert.True(r.ExitCode == 0, r.Output + r.Errors);
 		Assert.False(File.Exists(bundle), r.Output);
+		// The catalogues loaded again replace those of the start, not join them.
+		Assert.Contains("AllAssetManager Transform.childCount = 6", r.Output);
 		Assert.Contains("Toast: You are using the latest version of ITS. All downloaded assets incompatible", r.Output);
 		Assert.Contains("key=\"gameversion\" value=\"24\"", File.ReadAllText(Path.Combine(dir, "PlayerPrefs.xml")));
 	}
