@@ -405,22 +405,22 @@ public class StoreManager : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Picks an asset index not already among the featured entries and appends it to
-	/// uniqueidNotChanged. Each call is meant to fill slot k, with uniqueRange equal to k.
+	/// Picks an asset index not already among the featured entries of the same category and
+	/// appends it to uniqueidNotChanged. Each call is meant to fill slot k, with uniqueRange equal
+	/// to k.
 	/// </summary>
 	public void uniqueIdFun(int k){
-		// Clears this slot first so an earlier value cannot block the pick; the other unused slots
-		// stay 0, so index 0 is never chosen while any slot is still empty.
 		uniqueIdRange [uniqueRange] = -1;
+		// Only the slots filled so far with this category block a pick; once every asset of the
+		// category is featured, one repeats, so the draw always ends.
+		int taken = uniqueidCategoryNotChanged.FindAll (c => c == CategorySelection).Count - 1;
 		while (uniqueRange <= k) {
 			uniqueIdBool = true;
-			// The comparison runs across all featured slots, so two different categories cannot
-			// share the same asset index, even though the assets differ.
 			int temp = UnityEngine.Random.Range (0, Button_Count);
 
-			for (int j=0; j<uniqueIdRange.Length; j++) {
+			for (int j=0; j<uniqueRange && taken<Button_Count; j++) {
 
-				if (uniqueIdRange[j] == temp) {
+				if (uniqueIdRange[j] == temp && uniqueidCategoryNotChanged[j] == CategorySelection) {
 					uniqueIdBool = false;
 					break;
 				} 

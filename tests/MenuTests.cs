@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Xunit;
@@ -72,6 +73,22 @@ public class MenuTests
 		File.WriteAllText(file, File.ReadAllText(file).Replace("\"gameplay1\" value=\"1\"", "\"gameplay1\" value=\"0\""));
 		Menu(dir, "");
 		Pref(dir, "gameplay1", "0");
+	}
+
+	[Fact]
+	public void LocalCataloguesThatFailGiveWayToTheBuiltInOnesAndTheStoreFeaturesAOneEngineCatalogue()
+	{
+		string dir = NewDir("<int key=\"gameversion\" value=\"24\" />"), info = Path.Combine(dir, "assets", "info");
+		Directory.CreateDirectory(info);
+		File.WriteAllText(Path.Combine(info, "gameinfo.assetBundles"), "broken");
+		File.WriteAllText(Path.Combine(info, "coachinfo.assetBundles"), "broken");
+		File.WriteAllText(Path.Combine(info, "engineinfo.assetBundles"), "<AssetBundle>" + File.ReadAllText(Path.Combine(PlayerRun.Root,
+			"Resources", "EngineInfo.prefab")).Replace("Engine0;Engine1;Engine2", "EngineInfo/Engine0") + "</AssetBundle>");
+		// The seed features the single engine first.
+		var r = PlayerRun.Run("frames 30\nget AllAssetManager/CoachInfo(Clone)/Coach1 CoachClass coachType\nclick MainMenu/Store\nframes 1\nshow\n",
+			dir, new Dictionary<string, string> { ["UNITY_RANDOM_SEED"] = "1" }, 60);
+		Assert.Contains("CoachClass.coachType = Goods", r.Output);
+		Assert.Contains("TopSelling/SampleButtonsCategories0(Clone)/Name: WAP-4", Screens(r)[0]);
 	}
 
 	[Fact]
