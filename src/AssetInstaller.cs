@@ -73,6 +73,8 @@ public class AssetInstaller : MonoBehaviour
 
 	public GameObject installing;
 
+	private Coroutine progress;
+
 	private void Start()
 	{
 	}
@@ -187,7 +189,7 @@ public class AssetInstaller : MonoBehaviour
 			// once to this screen.
 			MenuITS.assetBundleDownload.downloadResultEvent += OnDownloadComplete;
 			MenuITS.assetBundleDownload.downloadAsset(Assets, BundleType.Temporary);
-			StartCoroutine(Progressbar(assets));
+			progress = StartCoroutine(Progressbar(assets));
 		}
 	}
 
@@ -196,7 +198,7 @@ public class AssetInstaller : MonoBehaviour
 		percentage = 0;
 		processValue = 0f;
 		// Stops at 99 rather than 100 so the bar swaps to the installing indicator once the
-		// transfer is nearly done; it never stops if the percentage stays below 99.
+		// transfer is nearly done; the download's result stops it in any case.
 		while (percentage < 99)
 		{
 			percentage = (int)DownloadInstance.percentage;
@@ -230,13 +232,11 @@ public class AssetInstaller : MonoBehaviour
 				Installed.SetActive(value: false);
 				Delete.gameObject.SetActive(value: false);
 				Install.gameObject.SetActive(value: true);
-				// Reads the id of the field assets, not the Assets argument; both are the same
-				// only when deleting the shown asset.
-				if (PlayerPrefs.GetInt("AssetState" + assets.id) == 1)
+				if (PlayerPrefs.GetInt("AssetState" + Assets.id) == 1)
 				{
 					Update_Assets.gameObject.SetActive(value: false);
 					Update_Assets.onClick.RemoveAllListeners();
-					PlayerPrefs.SetInt("AssetState" + assets.id, 0);
+					PlayerPrefs.SetInt("AssetState" + Assets.id, 0);
 				}
 				Install.onClick.AddListener(delegate
 				{
@@ -260,10 +260,11 @@ public class AssetInstaller : MonoBehaviour
 	{
 		// Unsubscribed first so a later download cannot call this handler again.
 		MenuITS.assetBundleDownload.downloadResultEvent -= OnDownloadComplete;
+		StopCoroutine(progress);
 		if (_drdn.success)
 		{
 			downloadstate = AssetDownloadState.Not_downloading;
-			assets.downloadState = DownloadState.fully_downloaded;
+			Current_InstallAsset.downloadState = DownloadState.fully_downloaded;
 			Installed.SetActive(value: true);
 			Install.gameObject.SetActive(value: false);
 			Delete.gameObject.SetActive(value: true);
@@ -273,21 +274,21 @@ public class AssetInstaller : MonoBehaviour
 			});
 			Install.onClick.RemoveAllListeners();
 			Update_Assets.onClick.RemoveAllListeners();
-			StartCoroutine(MenuITS.allAssetManager.SetDownloads(assets.id));
+			StartCoroutine(MenuITS.allAssetManager.SetDownloads(Current_InstallAsset.id));
 			// Clears the update-pending flag so reopening the screen shows the asset as installed.
-			if (PlayerPrefs.GetInt("AssetState" + assets.id) == 1)
+			if (PlayerPrefs.GetInt("AssetState" + Current_InstallAsset.id) == 1)
 			{
-				PlayerPrefs.SetInt("AssetState" + assets.id, 0);
+				PlayerPrefs.SetInt("AssetState" + Current_InstallAsset.id, 0);
 			}
 		}
 		else
 		{
 			downloadstate = AssetDownloadState.Not_downloading;
-			if (PlayerPrefs.GetInt("AssetState" + assets.id) == 1)
+			if (PlayerPrefs.GetInt("AssetState" + Current_InstallAsset.id) == 1)
 			{
 				Update_Assets.onClick.RemoveAllListeners();
 				Update_Assets.gameObject.SetActive(value: false);
-				PlayerPrefs.SetInt("AssetState" + assets.id, 0);
+				PlayerPrefs.SetInt("AssetState" + Current_InstallAsset.id, 0);
 			}
 			Install.onClick.RemoveAllListeners();
 			Install.onClick.AddListener(delegate
