@@ -233,9 +233,10 @@ public class OptionsMenu : MonoBehaviour
     /// </summary>
     public IEnumerator MoveSelect(int index, int toggle, bool graphics)
     {
-        // The guard passes whenever graphicsElement is false, so a gameplay row is blocked only
-        // while a graphics slide is also running.
-        if (!advanced_is_selecting[index] || graphicsElement == false)
+        // A slide waits while the same selector is still sliding, so two quick taps never pull it
+        // both ways at once and it stops where the last tap put it.
+        while (graphics ? graphicsElement : advanced_is_selecting[index])
+            yield return null;
         {
             float speed = 1.5f;
             float pos1 = 0f;

@@ -212,7 +212,9 @@ public class MenuTests
 	{
 		string dir = NewDir();
 		var r = Menu(dir, "click MainMenu/Options\nframes 1\nclick OptionsMenu/Gameplay/Row0/On\nframes 20\n"
-			+ "click OptionsMenu/Main/Graphics\nclick OptionsMenu/Graphics/High\nframes 20\n"
+			// Two quick taps on the graphics row: the selector ends on the last.
+			+ "click OptionsMenu/Main/Graphics\nclick OptionsMenu/Graphics/Low\nclick OptionsMenu/Graphics/High\nframes 40\n"
+			+ "get OptionsMenu/Graphics/Select RectTransform anchoredPosition\n"
 			+ "click OptionsMenu/Main/Audio\nslide OptionsMenu/Audio/EngineVolume 3\nslide OptionsMenu/Audio/MasterVolume 5\n"
 			+ "click OptionsMenu/Main/Camera\ntoggle OptionsMenu/Camera/Camera8 off\n"
 			+ "click OptionsMenu/Main/Language\nclick OptionsMenu/Main/GooglePlay\nget OptionsMenu OptionsMenu currentOptionMenu\n"
@@ -224,6 +226,7 @@ public class MenuTests
 		string[] s = Screens(r);
 		Pref(dir, "gameplay0", "1");
 		Pref(dir, "graphics", "2");
+		Assert.Contains("Select RectTransform.anchoredPosition = (17.2, 0.0)", r.Output);
 		Pref(dir, "sound0", "0.3");
 		Pref(dir, "sound1", "0.5");
 		Pref(dir, "camera8", "0");
