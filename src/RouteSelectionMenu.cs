@@ -446,11 +446,14 @@ public class RouteSelectionMenu : MonoBehaviour {
 	   }
 	     
 		// The saved "to" index is reused only while it still fits the new list. Otherwise the last
-		// entry is chosen. With an empty list that gives -1.
+		// entry is chosen. With an empty list there is nothing to choose, and Select no longer
+		// starts the previous departure's journey.
 		if(toRoutes.Count-1 >=PlayerPrefs.GetInt("ToRoutes")){
 	   ButtonClicked(PlayerPrefs.GetInt("ToRoutes"),2);
-		}else{
+		}else if(toRoutes.Count>0){
 		ButtonClicked(toRoutes.Count-1,2);
+		}else{
+		bottomBar.select.GetComponent<Button>().onClick.RemoveAllListeners();
 		}
 		}
 

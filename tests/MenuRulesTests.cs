@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
@@ -64,6 +65,22 @@ public class MenuRulesTests
 		Assert.Equal(new[] { "C", "G", "S" }, Route(c, s, false));
 		// From the branch forward over J, then forward along route 0.
 		Assert.Equal(new[] { "S", "G", "C", "A", "B" }, Route(s, b, true));
+	}
+
+	[Fact]
+	public void ADepartureThatReachesNoStationLeavesNothingToSelect()
+	{
+		// A lone station: no destination to choose, and Select no longer starts the last journey.
+		bool started = false;
+		menu.fromRoutes.Add(City("L", 7, 3).gameObject);
+		menu.fromButtons.Add(new GameObject("fromBtn0").AddComponent<Image>().gameObject.AddComponent<Button>());
+		menu.bottomBar = new GameObject("BottomBar").AddComponent<BottomBar>();
+		menu.bottomBar.select = new GameObject("Select");
+		menu.bottomBar.select.AddComponent<Button>().onClick.AddListener(() => started = true);
+		menu.ButtonClicked(0, 1);
+		menu.bottomBar.select.GetComponent<Button>().onClick.Invoke();
+		Assert.Empty(menu.toRoutes);
+		Assert.False(started);
 	}
 
 	[Fact]
