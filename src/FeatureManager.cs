@@ -20,7 +20,7 @@ public class FeatureManager : MonoBehaviour {
 
     public static void handleException(string s)
     {
-        if (!exceptionFlag)
+        if (exceptionFlag)
         {
             exceptionFlag = false;
             AndroidToast.ShowToastNotification("An exception has been encountered. Please help us resolve it by sending the mail.",5);

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -7,8 +8,8 @@ using Xunit;
 
 /// <summary>
 /// The rules the menu rests on: RouteSelectionMenu's route search on a small network built in code, where
-/// junction J (no station) joins the main line C-A-B (route 0) to the branch G-S (route 1); and the
-/// catalogue version check at start-up.
+/// junction J (no station) joins the main line C-A-B (route 0) to the branch G-S (route 1); the
+/// catalogue version check at start-up; and the report of a caught exception.
 /// </summary>
 public class MenuRulesTests
 {
@@ -81,6 +82,19 @@ public class MenuRulesTests
 		menu.bottomBar.select.GetComponent<Button>().onClick.Invoke();
 		Assert.Empty(menu.toRoutes);
 		Assert.False(started);
+	}
+
+	[Fact]
+	public void TheFirstCaughtExceptionOfASessionIsReportedWithAToast()
+	{
+		var output = new StringWriter();
+		TextWriter console = Console.Out;
+		Console.SetOut(output);
+		FeatureManager.exceptionFlag = true;
+		FeatureManager.handleException("trace");
+		FeatureManager.handleException("trace");
+		Console.SetOut(console);
+		Assert.Single(output.ToString().Split('\n'), l => l.StartsWith("Toast: An exception has been encountered."));
 	}
 
 	[Fact]
