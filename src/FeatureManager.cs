@@ -69,7 +69,7 @@ public class FeatureManager : MonoBehaviour {
     public static string MyEscapeURL(string url)
     {
         string s =WWW.EscapeURL(url);
-		s.Replace(" ","%20");
+		s = s.Replace("+","%20");
         return s;
 
     }

@@ -233,7 +233,7 @@ public class MenuTests
 		Assert.Contains("OptionsMenu.currentOptionMenu = camera", r.Output);
 		Assert.Contains("Text.color = RGBA(0.004, 0.004, 0.004, 0.196)", r.Output);
 		Assert.Contains("OpenURL: http://play.google.com/store/apps/details?id=", r.Output);
-		Assert.Contains("OpenURL: mailto:support@trainsim.example?subject=Reporting+Issue", r.Output);
+		Assert.Contains("OpenURL: mailto:support@trainsim.example?subject=Reporting%20Issue%20in%20Indian%20Train%20Simulator&body=Game%20Version", r.Output);
 		Assert.Contains("OpenURL: https://social.example/groups/community", r.Output);
 		Assert.DoesNotContain("Credits/Container", s[0]);
 		Assert.Contains("[active] mainCanvas/MenuScene(Clone)/OptionsMenu", s[1]);
