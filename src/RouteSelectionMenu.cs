@@ -573,8 +573,8 @@ public class RouteSelectionMenu : MonoBehaviour {
                 }else
                 {
 					int route_id_prev=0;
-					for(int j=0;j<root.previous_cities[0].previous_cities.Count;j++){
-						if(root==root.previous_cities[0].previous_cities[j]){
+					for(int j=0;j<root.previous_cities[0].next_cities.Count;j++){
+						if(root==root.previous_cities[0].next_cities[j]){
 							route_id_prev=root.previous_cities[0].route_id[j];
 						}
 					}
