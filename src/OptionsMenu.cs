@@ -375,10 +375,9 @@ public class OptionsMenu : MonoBehaviour
     public void ComingSoonSelectBtn()
     {
         cominSoon_container.SetActive(false);
-        // A new ComingSoonFeature is attached for each request and removed by the event handler
-        // once data arrives.
-        gameObject.AddComponent<ComingSoonFeature>();
-        gameObject.GetComponent<ComingSoonFeature>().comingSoonDataEvent += ComingSoonEventFired;
+        // A new ComingSoonFeature is attached for each request, with the handler on it even while
+        // an earlier one still loads; the event handler removes a loader once data arrives.
+        gameObject.AddComponent<ComingSoonFeature>().comingSoonDataEvent += ComingSoonEventFired;
         
     }
     public void CreditsButton()
@@ -386,9 +385,8 @@ public class OptionsMenu : MonoBehaviour
         creditMenu.SetActive(true);
         menus[7].SetActive(false);
         credits_Container.SetActive(false);
-        // Credits reuse the same loader component but subscribe a different handler.
-        gameObject.AddComponent<ComingSoonFeature>();
-        gameObject.GetComponent<ComingSoonFeature>().comingSoonDataEvent += CreditsEventFired;
+        // Credits attach a loader of their own, like coming soon, with a different handler.
+        gameObject.AddComponent<ComingSoonFeature>().comingSoonDataEvent += CreditsEventFired;
     }
 
 

@@ -169,14 +169,17 @@ public class DownloadTests : IClassFixture<AssetServerFixture>
 	{
 		var r = Run(null, "click MainMenu/Options\nframes 1\nclick OptionsMenu/Main/Support\nclick OptionsMenu/Support/Credits\n"
 			+ "frames 30\nshow\nkey Escape\nframes 1\nclick OptionsMenu/Main/ComingSoon\nframes 30\nshow\n"
-			+ "click OptionsMenu/ComingSoon/Refresh\nframes 30\n");
+			+ "click OptionsMenu/ComingSoon/Refresh\nclick OptionsMenu/ComingSoon/Refresh\nframes 30\n"
+			+ "click OptionsMenu/Main/Support\nclick OptionsMenu/Support/Credits\nframes 30\nshow\n");
 		string[] s = MenuTests.Screens(r);
 		Assert.Contains("OptionsMenu/Credits/Container/Text: Programming - the game team\\nArt - the art team", s[0]);
 		Assert.Contains("OptionsMenu/ComingSoon/Container/Version: 2.1\n", s[1]);
 		Assert.Contains("OptionsMenu/ComingSoon/Container/Features: New junction route, two more engines", s[1]);
 		Assert.Contains("OptionsMenu/ComingSoon/Container/Release: Next month\n", s[1]);
-		// Credits fetch the record, coming soon reuses it; Refresh, bound in the scene, fetches it again.
-		Assert.Equal(2, r.Output.Split('\n').Count(l => l == "log downloaded"));
+		// Credits fetch the record, coming soon reuses it; Refresh, bound in the scene, fetches it again,
+		// once for each of two quick taps; the credits opened then still show.
+		Assert.Equal(3, r.Output.Split('\n').Count(l => l == "log downloaded"));
+		Assert.Contains("OptionsMenu/Credits/Container/Text: Programming", s[2]);
 	}
 
 	[Fact]
