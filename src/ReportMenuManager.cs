@@ -96,9 +96,7 @@ public class ReportMenuManager : MonoBehaviour {
     }
 
     public void OkBtn() {
-        // StopCoroutine is given a new enumerator rather than autoExitRoutine, so the pending auto
-        // exit is not the one stopped.
-        StopCoroutine(AutoExitRoutine());
+        StopCoroutine(autoExitRoutine);
         ReportMenu.SetActive(false);
 
         Game.loadingScreenGame.SetActive(true);

@@ -136,12 +136,12 @@ public class RouteSelectionMenu : MonoBehaviour {
             {
 				for(int j=0;j<go.GetComponent<CityClass>().route_id.Count;j++)
                 {
-					// A station counts as available if any of its routes is downloaded or stored
-					// locally. The break only happens on the local check, so a later route can
-					// still set isAvailable back to false.
+					// A station counts as available if any of its routes is built in or stored
+					// locally; the first such route ends the search.
 					if(routeinfo.routeClass[go.GetComponent<CityClass>().route_id[j]].GetComponent<AssetBundleClass>().downloadState==DownloadState.built_in)
                     {
 						go.GetComponent<CityClass>().isAvailable=true;
+						break;
                     }
                     else
                     {

@@ -26,6 +26,7 @@ public class TierSelectionMenu : MonoBehaviour {
 			// A per-iteration copy so each listener receives its own button index.
 			int ibtn = i;
 
+			btns[i].onClick.RemoveAllListeners();
 			btns[i].onClick.AddListener(delegate {
 				ButtonClicked(ibtn);
 				}

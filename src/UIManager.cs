@@ -247,8 +247,7 @@ public class UIManager : MonoBehaviour {
 			MenuList[4].GetComponent<OptionsMenu>().CreditsScrollBar.GetComponent<RectTransform>().sizeDelta = new Vector2(44.0f, 963.0f);
 			MenuList[4].GetComponent<OptionsMenu>().CreditsScrollBackground.GetComponent<RectTransform>().sizeDelta = new Vector2(1178.5f, 963.0f);
 			MenuList[4].GetComponent<OptionsMenu>().CreditsScrollBar.GetComponent<RectTransform>().localPosition = (Vector3)new Vector2(568.0f,-376.0f);
-			// The credits background Y here is -189, while the scroll bar above uses -376.
-			MenuList[4].GetComponent<OptionsMenu>().CreditsScrollBackground.GetComponent<RectTransform>().localPosition = (Vector3)new Vector2(-43.5f,-189.0f);
+			MenuList[4].GetComponent<OptionsMenu>().CreditsScrollBackground.GetComponent<RectTransform>().localPosition = (Vector3)new Vector2(-43.5f,-376.0f);
 			
 			//store
 			MenuList[5].GetComponent<StoreManager>().title.GetComponent<RectTransform>().localPosition = (Vector3)new Vector2(0, 504.0f);
