@@ -233,9 +233,10 @@ public class OptionsMenu : MonoBehaviour
     /// </summary>
     public IEnumerator MoveSelect(int index, int toggle, bool graphics)
     {
-        // The guard passes whenever graphicsElement is false, so a gameplay row is blocked only
-        // while a graphics slide is also running.
-        if (!advanced_is_selecting[index] || graphicsElement == false)
+        // A slide waits while the same selector is still sliding, so two quick taps never pull it
+        // both ways at once and it stops where the last tap put it.
+        while (graphics ? graphicsElement : advanced_is_selecting[index])
+            yield return null;
         {
             float speed = 1.5f;
             float pos1 = 0f;
@@ -374,10 +375,9 @@ public class OptionsMenu : MonoBehaviour
     public void ComingSoonSelectBtn()
     {
         cominSoon_container.SetActive(false);
-        // A new ComingSoonFeature is attached for each request and removed by the event handler
-        // once data arrives.
-        gameObject.AddComponent<ComingSoonFeature>();
-        gameObject.GetComponent<ComingSoonFeature>().comingSoonDataEvent += ComingSoonEventFired;
+        // A new ComingSoonFeature is attached for each request, with the handler on it even while
+        // an earlier one still loads; the event handler removes a loader once data arrives.
+        gameObject.AddComponent<ComingSoonFeature>().comingSoonDataEvent += ComingSoonEventFired;
         
     }
     public void CreditsButton()
@@ -385,9 +385,8 @@ public class OptionsMenu : MonoBehaviour
         creditMenu.SetActive(true);
         menus[7].SetActive(false);
         credits_Container.SetActive(false);
-        // Credits reuse the same loader component but subscribe a different handler.
-        gameObject.AddComponent<ComingSoonFeature>();
-        gameObject.GetComponent<ComingSoonFeature>().comingSoonDataEvent += CreditsEventFired;
+        // Credits attach a loader of their own, like coming soon, with a different handler.
+        gameObject.AddComponent<ComingSoonFeature>().comingSoonDataEvent += CreditsEventFired;
     }
 
 

@@ -136,12 +136,12 @@ public class RouteSelectionMenu : MonoBehaviour {
             {
 				for(int j=0;j<go.GetComponent<CityClass>().route_id.Count;j++)
                 {
-					// A station counts as available if any of its routes is downloaded or stored
-					// locally. The break only happens on the local check, so a later route can
-					// still set isAvailable back to false.
+					// A station counts as available if any of its routes is built in or stored
+					// locally; the first such route ends the search.
 					if(routeinfo.routeClass[go.GetComponent<CityClass>().route_id[j]].GetComponent<AssetBundleClass>().downloadState==DownloadState.built_in)
                     {
 						go.GetComponent<CityClass>().isAvailable=true;
+						break;
                     }
                     else
                     {
@@ -446,11 +446,14 @@ public class RouteSelectionMenu : MonoBehaviour {
 	   }
 	     
 		// The saved "to" index is reused only while it still fits the new list. Otherwise the last
-		// entry is chosen. With an empty list that gives -1.
+		// entry is chosen. With an empty list there is nothing to choose, and Select no longer
+		// starts the previous departure's journey.
 		if(toRoutes.Count-1 >=PlayerPrefs.GetInt("ToRoutes")){
 	   ButtonClicked(PlayerPrefs.GetInt("ToRoutes"),2);
-		}else{
+		}else if(toRoutes.Count>0){
 		ButtonClicked(toRoutes.Count-1,2);
+		}else{
+		bottomBar.select.GetComponent<Button>().onClick.RemoveAllListeners();
 		}
 		}
 
@@ -570,8 +573,8 @@ public class RouteSelectionMenu : MonoBehaviour {
                 }else
                 {
 					int route_id_prev=0;
-					for(int j=0;j<root.previous_cities[0].previous_cities.Count;j++){
-						if(root==root.previous_cities[0].previous_cities[j]){
+					for(int j=0;j<root.previous_cities[0].next_cities.Count;j++){
+						if(root==root.previous_cities[0].next_cities[j]){
 							route_id_prev=root.previous_cities[0].route_id[j];
 						}
 					}

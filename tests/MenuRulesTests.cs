@@ -1,13 +1,15 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
 /// The rules the menu rests on: RouteSelectionMenu's route search on a small network built in code, where
-/// junction J (no station) joins the main line C-A-B (route 0) to the branch G-S (route 1); and the
-/// catalogue version check at start-up.
+/// junction J (no station) joins the main line C-A-B (route 0) to the branch G-S (route 1); the
+/// catalogue version check at start-up; and the report of a caught exception.
 /// </summary>
 public class MenuRulesTests
 {
@@ -64,6 +66,35 @@ public class MenuRulesTests
 		Assert.Equal(new[] { "C", "G", "S" }, Route(c, s, false));
 		// From the branch forward over J, then forward along route 0.
 		Assert.Equal(new[] { "S", "G", "C", "A", "B" }, Route(s, b, true));
+	}
+
+	[Fact]
+	public void ADepartureThatReachesNoStationLeavesNothingToSelect()
+	{
+		// A lone station: no destination to choose, and Select no longer starts the last journey.
+		bool started = false;
+		menu.fromRoutes.Add(City("L", 7, 3).gameObject);
+		menu.fromButtons.Add(new GameObject("fromBtn0").AddComponent<Image>().gameObject.AddComponent<Button>());
+		menu.bottomBar = new GameObject("BottomBar").AddComponent<BottomBar>();
+		menu.bottomBar.select = new GameObject("Select");
+		menu.bottomBar.select.AddComponent<Button>().onClick.AddListener(() => started = true);
+		menu.ButtonClicked(0, 1);
+		menu.bottomBar.select.GetComponent<Button>().onClick.Invoke();
+		Assert.Empty(menu.toRoutes);
+		Assert.False(started);
+	}
+
+	[Fact]
+	public void TheFirstCaughtExceptionOfASessionIsReportedWithAToast()
+	{
+		var output = new StringWriter();
+		TextWriter console = Console.Out;
+		Console.SetOut(output);
+		FeatureManager.exceptionFlag = true;
+		FeatureManager.handleException("trace");
+		FeatureManager.handleException("trace");
+		Console.SetOut(console);
+		Assert.Single(output.ToString().Split('\n'), l => l.StartsWith("Toast: An exception has been encountered."));
 	}
 
 	[Fact]

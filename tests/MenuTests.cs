@@ -229,7 +229,9 @@ public class MenuTests
 	{
 		string dir = NewDir();
 		var r = Menu(dir, "click MainMenu/Options\nframes 1\nclick OptionsMenu/Gameplay/Row0/On\nframes 20\n"
-			+ "click OptionsMenu/Main/Graphics\nclick OptionsMenu/Graphics/High\nframes 20\n"
+			// Two quick taps on the graphics row: the selector ends on the last.
+			+ "click OptionsMenu/Main/Graphics\nclick OptionsMenu/Graphics/Low\nclick OptionsMenu/Graphics/High\nframes 40\n"
+			+ "get OptionsMenu/Graphics/Select RectTransform anchoredPosition\n"
 			+ "click OptionsMenu/Main/Audio\nslide OptionsMenu/Audio/EngineVolume 3\nslide OptionsMenu/Audio/MasterVolume 5\n"
 			+ "click OptionsMenu/Main/Camera\ntoggle OptionsMenu/Camera/Camera8 off\n"
 			+ "click OptionsMenu/Main/Language\nclick OptionsMenu/Main/GooglePlay\nget OptionsMenu OptionsMenu currentOptionMenu\n"
@@ -241,13 +243,14 @@ public class MenuTests
 		string[] s = Screens(r);
 		Pref(dir, "gameplay0", "1");
 		Pref(dir, "graphics", "2");
+		Assert.Contains("Select RectTransform.anchoredPosition = (17.2, 0.0)", r.Output);
 		Pref(dir, "sound0", "0.3");
 		Pref(dir, "sound1", "0.5");
 		Pref(dir, "camera8", "0");
 		Assert.Contains("OptionsMenu.currentOptionMenu = camera", r.Output);
 		Assert.Contains("Text.color = RGBA(0.004, 0.004, 0.004, 0.196)", r.Output);
 		Assert.Contains("OpenURL: http://play.google.com/store/apps/details?id=", r.Output);
-		Assert.Contains("OpenURL: mailto:support@trainsim.example?subject=Reporting+Issue", r.Output);
+		Assert.Contains("OpenURL: mailto:support@trainsim.example?subject=Reporting%20Issue%20in%20Indian%20Train%20Simulator&body=Game%20Version", r.Output);
 		Assert.Contains("OpenURL: https://social.example/groups/community", r.Output);
 		Assert.DoesNotContain("Credits/Container", s[0]);
 		Assert.Contains("[active] mainCanvas/MenuScene(Clone)/OptionsMenu", s[1]);
