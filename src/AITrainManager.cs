@@ -151,11 +151,11 @@ public class AITrainManager : MonoBehaviour
 			}
 
 		} else {
-			if (trainController.is_item_exist [0]) {
-				if (trainController.track_item [0].transform.parent.GetComponent<ConnectingTrack> ().switchTracks) {
+			if (trainController.is_item_exist [(int)TrackItemType.trackchange]) {
+				if (trainController.track_item [(int)TrackItemType.trackchange].transform.parent.GetComponent<ConnectingTrack> ().switchTracks) {
 					// A switching track item within 100 units sets approchingTrackchanger only
 					// from run, so a signal or station state is not overridden.
-					if (Mathf.Abs (trainController.current_position - trainController.track_item [0].track_position) < 100) {
+					if (Mathf.Abs (trainController.current_position - trainController.track_item [(int)TrackItemType.trackchange].track_position) < 100) {
 						if (state == AIState.run) {
 							state = AIState.approchingTrackchanger;
 
@@ -175,12 +175,12 @@ public class AITrainManager : MonoBehaviour
 	public void CheckForsignal ()
 	{
 		if (trainController.pathFinder.selected_path != null) {
-			if (stored_track_item [3] != null) {
-				if (stored_track_item [3].gameObject.GetComponent<SignalController> ().state == SignalState.Red) {
+			if (stored_track_item [(int)TrackItemType.Signal] != null) {
+				if (stored_track_item [(int)TrackItemType.Signal].gameObject.GetComponent<SignalController> ().state == SignalState.Red) {
 
 					// A red signal stops the train only within 100 units; further back, a train
 					// held by a signal or a stop state starts moving again until it gets close.
-					if (dist_to_trackitem [3] < 100) {
+					if (dist_to_trackitem [(int)TrackItemType.Signal] < 100) {
 						state = AIState.signalStop;
 						
 					} else if (state == AIState.signalStop || state == AIState.stop) {
@@ -196,10 +196,10 @@ public class AITrainManager : MonoBehaviour
 					state = AIState.run;
 				}
 				if (trainController.pathFinder.selected_path.path.Count <= 1) {
-					if (trainController.is_item_exist [3]) {
+					if (trainController.is_item_exist [(int)TrackItemType.Signal]) {
 						
-						if (Mathf.Abs (trainController.track_item [3].track_position - trainController.current_position) < 100) {
-							if (trainController.track_item [3].GetComponent<SignalController> ().state == SignalState.Red 
+						if (Mathf.Abs (trainController.track_item [(int)TrackItemType.Signal].track_position - trainController.current_position) < 100) {
+							if (trainController.track_item [(int)TrackItemType.Signal].GetComponent<SignalController> ().state == SignalState.Red 
 								&& trainController.pathFinder.state != PathFinderState.full_path) {
 								if (state != AIState.signalStop) {
 									state = AIState.signalStop;
@@ -225,14 +225,14 @@ public class AITrainManager : MonoBehaviour
 	public void checkForStationNear ()
 	{
 		stationNear = false;
-		if (trainController.is_item_exist [2]) {
-			if (trainController.track_item [2].gameObject.GetComponent <PlatformController> ().direction == trainController.direction) {
-				if (trainController.track_item [2].gameObject.GetComponent <PlatformController> ().station_id == trainController.target_station) {
+		if (trainController.is_item_exist [(int)TrackItemType.station]) {
+			if (trainController.track_item [(int)TrackItemType.station].gameObject.GetComponent <PlatformController> ().direction == trainController.direction) {
+				if (trainController.track_item [(int)TrackItemType.station].gameObject.GetComponent <PlatformController> ().station_id == trainController.target_station) {
 					stationNear = true;
 					// The train is told to stop within 30 units of its target platform, but the
 					// reroute starts only once the actual speed is below 1, so it arrives before
 					// it leaves again.
-					if (Mathf.Abs (trainController.track_item [2].track_position - trainController.current_position) < 30) {
+					if (Mathf.Abs (trainController.track_item [(int)TrackItemType.station].track_position - trainController.current_position) < 30) {
 						state = AIState.stop;
 						if (Mathf.Abs (trainController.current_speed) < 1) {
 							isStation = true;
@@ -250,8 +250,8 @@ public class AITrainManager : MonoBehaviour
 	public void checkForStation ()
 	{
 		if (trainController.pathFinder.selected_path != null) {
-			if (stored_track_item [2] != null) {
-				if (dist_to_trackitem [2] < 200) {
+			if (stored_track_item [(int)TrackItemType.station] != null) {
+				if (dist_to_trackitem [(int)TrackItemType.station] < 200) {
 				
 					if (state != AIState.stop && state != AIState.signalStop) {
 						state = AIState.approachingStation;

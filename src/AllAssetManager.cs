@@ -6,8 +6,8 @@ using System.Linq;
 using UnityEngine.UI;
 
 /// <summary>
-/// Looks up content and route stations from the objects assigned in the inspector. Infos[4] must
-/// carry the Routeinfo.
+/// Looks up content and route stations from the objects assigned in the inspector. The route slot
+/// of Infos must carry the Routeinfo.
 /// </summary>
 public class AllAssetManager : MonoBehaviour
 {
@@ -126,7 +126,7 @@ public class AllAssetManager : MonoBehaviour
 	public CityClass GetCityClassFromID(int id)
 	{
 		List<GameObject> cityList = new List<GameObject> ();
-		cityList = Infos [4].GetComponent<Routeinfo> ().cities;
+		cityList = Infos [(int)AssetBundleType.route].GetComponent<Routeinfo> ().cities;
 		CityClass returnClass = null;
 		for (int i = 0; i < cityList.Count; i++) {
 			if (cityList [i].GetComponent<CityClass> ().stationid == id) {
@@ -144,7 +144,7 @@ public class AllAssetManager : MonoBehaviour
 	{
 		List<CityClass> cityClassList = new List<CityClass> ();
 		List<GameObject> cityList = new List<GameObject> ();
-		cityList = Infos [4].GetComponent<Routeinfo> ().cities;
+		cityList = Infos [(int)AssetBundleType.route].GetComponent<Routeinfo> ().cities;
 		for (int i = 0; i < cityList.Count; i++) {
 			if (cityList [i].GetComponent<CityClass> ().stationid != -1) {
 				for (int j = 0; j < cityList [i].GetComponent<CityClass> ().route_id.Count; j++) {

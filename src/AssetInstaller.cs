@@ -176,7 +176,7 @@ public class AssetInstaller : MonoBehaviour
 	{
 		// Only starts when the shared state is nonzero, then sets Downloading, so a second install
 		// is ignored while one runs if Downloading equals 0.
-		if (downloadstate != 0)
+		if (downloadstate != AssetDownloadState.Downloading)
 		{
 			downloadstate = AssetDownloadState.Downloading;
 			Current_InstallAsset = Assets;
@@ -212,7 +212,7 @@ public class AssetInstaller : MonoBehaviour
 
 	public void Update_Asset(AssetBundleClass Assets)
 	{
-		if (downloadstate != 0)
+		if (downloadstate != AssetDownloadState.Downloading)
 		{
 			Update_Assets.gameObject.SetActive(value: false);
 			// Local data is removed first, then the same asset is downloaded again.
@@ -223,7 +223,7 @@ public class AssetInstaller : MonoBehaviour
 
 	public void delete(AssetBundleClass Assets)
 	{
-		if (downloadstate != 0)
+		if (downloadstate != AssetDownloadState.Downloading)
 		{
 			Delete.onClick.RemoveAllListeners();
 			if (MenuITS.assetBundleDownload.deleteLocalData(Assets))

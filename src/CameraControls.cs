@@ -95,9 +95,9 @@ public class CameraControls : MonoBehaviour {
 					isCameraEnabled[totalCams - 1] = true;
 				}
 			}
-			// Lights start off when time equals 4 and on otherwise; the two button handlers then
+			// Lights start off at night and on otherwise; the two button handlers then
 			// apply these flags.
-			if(Game.gameData.time == 4) {
+			if(Game.gameData.time == (int)Game.Time.Night) {
 				Game.inputController.headlightcheck = false;
 				Game.inputController.cablightcheck = false;
 			}
@@ -313,15 +313,15 @@ public class CameraControls : MonoBehaviour {
 	/// the train is closer to the new one, then moves to it.
 	/// </summary>
 	public void SignalCamera() {
-		if(assign == SignalAssign.NoSignalAssigned && player_engine.GetComponent<TrainController>().is_item_exist[3] && player_engine.GetComponent<TrainController>().track_item[3] != null) {
-			prev_signal = player_engine.GetComponent<TrainController>().track_item[3];
-			current_signal = player_engine.GetComponent<TrainController>().track_item[3];
+		if(assign == SignalAssign.NoSignalAssigned && player_engine.GetComponent<TrainController>().is_item_exist[(int)TrackItemType.Signal] && player_engine.GetComponent<TrainController>().track_item[(int)TrackItemType.Signal] != null) {
+			prev_signal = player_engine.GetComponent<TrainController>().track_item[(int)TrackItemType.Signal];
+			current_signal = player_engine.GetComponent<TrainController>().track_item[(int)TrackItemType.Signal];
 			mainCamera.transform.parent = current_signal.transform.FindChild("campos" + CamCount);
 			mainCamera.transform.position = mainCamera.transform.parent.position;
 			assign = SignalAssign.SignalAssigned;
 		}
-		if((assign == SignalAssign.SignalAssigned) && player_engine.GetComponent<TrainController>().is_item_exist[3] && (prev_signal != player_engine.GetComponent<TrainController>().track_item[3])) {
-			current_signal = player_engine.GetComponent<TrainController>().track_item[3];
+		if((assign == SignalAssign.SignalAssigned) && player_engine.GetComponent<TrainController>().is_item_exist[(int)TrackItemType.Signal] && (prev_signal != player_engine.GetComponent<TrainController>().track_item[(int)TrackItemType.Signal])) {
+			current_signal = player_engine.GetComponent<TrainController>().track_item[(int)TrackItemType.Signal];
 			assign = SignalAssign.NextSignalFound;
 		}
 		if(assign == SignalAssign.NextSignalFound) {

@@ -106,7 +106,7 @@ public class Game : MonoBehaviour
 
 		// Graphics level 0 switches the crowd objects off entirely, so peopleManager keeps
 		// whatever value it held before.
-		if (PlayerPrefs.GetInt ("graphics") == 0) {
+		if (PlayerPrefs.GetInt ("graphics") == (int)Settings.colormode.low) {
 
 			if (GameObject.Find ("PeopleManager")) {
 				GameObject.Find ("PeopleManager").SetActive (false);

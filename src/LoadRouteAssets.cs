@@ -34,7 +34,7 @@ public class LoadRouteAssets : MonoBehaviour
 		this.routeinfo = null;
 		// Index 4 of Infos is the RouteInfo catalogue, in the order used by
 		// MenuInstantiator.tempAssetIns.
-		this.routeinfo = MenuITS.allAssetManager.Infos[4].GetComponent<Routeinfo>();
+		this.routeinfo = MenuITS.allAssetManager.Infos[(int)AssetBundleType.route].GetComponent<Routeinfo>();
 		this.InstantiateAbsentChapter();
 	}
 
@@ -116,8 +116,8 @@ public class LoadRouteAssets : MonoBehaviour
 		// The graphics level must not exceed 2, the last index of Details.
 		while (i <= PlayerPrefs.GetInt("graphics"))
 		{
-			// For time value 4 only the low-detail group is built, whatever the graphics setting.
-			if (Game.gameData.time == 4 && i > 0)
+			// At night only the low-detail group is built, whatever the graphics setting.
+			if (Game.gameData.time == (int)Game.Time.Night && i > 0)
 			{
 				break;
 			}

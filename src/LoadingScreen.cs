@@ -17,6 +17,6 @@ public class LoadingScreen : MonoBehaviour {
 		transform.parent = null;
 		DontDestroyOnLoad(gameObject);
 		MenuITS.assetBundleDownload.removeFromMemory();
-		Application.LoadLevel(Game.gameData.tier == 0 ? "Trackset0" : "TrackSet_Server");
+		Application.LoadLevel(Game.gameData.tier == (int)Tier.Tier1 ? "Trackset0" : "TrackSet_Server");
 	}
 }

@@ -68,10 +68,10 @@ public class OptionsMenu : MonoBehaviour
         for (int a = 0; a < 8; a++)
             menu_lock[a] = false;
 
-        // Entries 4 and 5 stay locked, so their buttons get no click listener and ActivateScreen
-        // greys their label and icon instead.
-        menu_lock[4] = true;
-        menu_lock[5] = true;
+        // Google Play and language stay locked, so their buttons get no click listener and
+        // ActivateScreen greys their label and icon instead.
+        menu_lock[(int)OptionsMenuType.google_play] = true;
+        menu_lock[(int)OptionsMenuType.language] = true;
 
         // Copying the loop index into b gives each listener its own value; capturing a directly
         // would hand every button the final value 8.
@@ -86,9 +86,9 @@ public class OptionsMenu : MonoBehaviour
                 main_btns[a].onClick.AddListener(delegate { ActivateScreen((OptionsMenuType) b); });
             }
         }
-        // menus[8] is outside the range ActivateScreen hides, so it stays visible while sections
-        // switch.
-        menus[8].SetActive(true);
+        // The main menu is outside the range ActivateScreen hides, so it stays visible while
+        // sections switch.
+        menus[(int)OptionsMenuType.main].SetActive(true);
         AdvancedMenuInit();
         GraphicsSelectionInit();
         SoundMenuInit();
@@ -383,7 +383,7 @@ public class OptionsMenu : MonoBehaviour
     public void CreditsButton()
     {
         creditMenu.SetActive(true);
-        menus[7].SetActive(false);
+        menus[(int)OptionsMenuType.support].SetActive(false);
         credits_Container.SetActive(false);
         // Credits attach a loader of their own, like coming soon, with a different handler.
         gameObject.AddComponent<ComingSoonFeature>().comingSoonDataEvent += CreditsEventFired;

@@ -400,7 +400,7 @@ public class PlayerTrainManager : MonoBehaviour
             scoremanager.stationsStopped++;
             // Stop accuracy maps 0 off the mark to 100 points and 30 off to 0. For example, 15 off
             // scores 50.
-            scoremanager.stopAccuracyPoints += (int)AccBrakeControls.Remap(Mathf.Abs(dist_to_trackitem[2]), 0, 30, 100, 0);
+            scoremanager.stopAccuracyPoints += (int)AccBrakeControls.Remap(Mathf.Abs(dist_to_trackitem[(int)TrackItemType.station]), 0, 30, 100, 0);
             Game.inputController.cameracontrols.StationCamera(Game.target_station);
             // The run ends after the last target. next_station_index must be below total-1 to go
             // on.
@@ -456,7 +456,7 @@ public class PlayerTrainManager : MonoBehaviour
                     // destroyed with this scene.
                     GameObject.DontDestroyOnLoad(Game.loadingScreenMenu);
                     MenuITS.assetBundleDownload.removeFromMemory();
-                    if (Game.gameData.tier == 0)
+                    if (Game.gameData.tier == (int)Tier.Tier1)
                     {
                         Application.LoadLevel("Trackset0");
                     }
@@ -511,11 +511,11 @@ public class PlayerTrainManager : MonoBehaviour
 			CloseDoor();
             if (firsttime)
 			{
-				for(int i=0;i<MenuITS.allAssetManager.Infos[0].transform.childCount;i++)
+				for(int i=0;i<MenuITS.allAssetManager.Infos[(int)AssetBundleType.engine].transform.childCount;i++)
 				{
-					if(Game.gameData.engine_id == MenuITS.allAssetManager.Infos[0].transform.GetChild(i).GetComponent<AssetBundleClass>().id)
+					if(Game.gameData.engine_id == MenuITS.allAssetManager.Infos[(int)AssetBundleType.engine].transform.GetChild(i).GetComponent<AssetBundleClass>().id)
 					{
-						if(MenuITS.allAssetManager.Infos[0].transform.GetChild(i).GetComponent<EngineClass>().motiveType==MotiveType.electric)
+						if(MenuITS.allAssetManager.Infos[(int)AssetBundleType.engine].transform.GetChild(i).GetComponent<EngineClass>().motiveType==MotiveType.electric)
 						{
 							Game.inputController.cameracontrols.Panthograph_Ani(transform.parent.gameObject,false,trainController.direction);
 						}
@@ -902,10 +902,9 @@ public class PlayerTrainManager : MonoBehaviour
             }
         }
 
-        // Slot 3 is read as the signal distance here, so the index must stay equal to
-        // TrackItemType.Signal. The 3 subtracted in the text means the display reads zero three
-        // units before the signal, and the panel hides inside that gap.
-        if (dist_to_trackitem[3] < near_limit && dist_to_trackitem[3] > 3 && trainController.isReverse == false && condition)
+        // The 3 subtracted in the text means the display reads zero three units before the
+        // signal, and the panel hides inside that gap.
+        if (dist_to_trackitem[(int)TrackItemType.Signal] < near_limit && dist_to_trackitem[(int)TrackItemType.Signal] > 3 && trainController.isReverse == false && condition)
         {
             if (!withinSignalRange)
             {
@@ -913,7 +912,7 @@ public class PlayerTrainManager : MonoBehaviour
                 refreshSignalLights();
                 setSignalActive(true);
             }
-			Game.messagingSystem.alertText [0].text = ((int)dist_to_trackitem [3] - 3) + string.Empty;
+			Game.messagingSystem.alertText [0].text = ((int)dist_to_trackitem [(int)TrackItemType.Signal] - 3) + string.Empty;
         
         }
 		else

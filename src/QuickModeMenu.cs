@@ -160,7 +160,7 @@ public class QuickModeMenu : MonoBehaviour
         MenuITS.uiManager.DrawMenu(MenuType.downloadManager);
         // Uses the fixed asset slot 4 and the route at currentBtn; both must exist in the loaded
         // route info.
-        AssetBundleClass bundle_data = MenuITS.allAssetManager.Infos[4].GetComponent<Routeinfo>().routeClass[currentBtn].GetComponent<AssetBundleClass>();
+        AssetBundleClass bundle_data = MenuITS.allAssetManager.Infos[(int)AssetBundleType.route].GetComponent<Routeinfo>().routeClass[currentBtn].GetComponent<AssetBundleClass>();
 
         MenuITS.uiManager.AssetInstaller.AssetsInstall_Screen(currentBtn, MenuITS.assetBundleDownload.checkIfLocal(bundle_data), bundle_data);
     }

@@ -96,9 +96,9 @@ public class RenderCamScript : MonoBehaviour{
 			
 			bool signalRedCheck = false;
 			if (Game.playerTrainManager.trainController.pathFinder.selected_path != null) {
-				if (Game.playerTrainManager.stored_track_item [3] != null) {
-					if (Game.playerTrainManager.stored_track_item [3].GetComponent<SignalController> ().state == SignalState.Red) {
-						if (Game.playerTrainManager.dist_to_trackitem [3] < 300 && Game.playerTrainManager.dist_to_trackitem [3] > 0) {
+				if (Game.playerTrainManager.stored_track_item [(int)TrackItemType.Signal] != null) {
+					if (Game.playerTrainManager.stored_track_item [(int)TrackItemType.Signal].GetComponent<SignalController> ().state == SignalState.Red) {
+						if (Game.playerTrainManager.dist_to_trackitem [(int)TrackItemType.Signal] < 300 && Game.playerTrainManager.dist_to_trackitem [(int)TrackItemType.Signal] > 0) {
 							signalRedCheck = true;
 						}
 					}

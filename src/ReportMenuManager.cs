@@ -50,10 +50,10 @@ public class ReportMenuManager : MonoBehaviour {
         StartCoroutine(meterFillUp(100, scoremanager.stopAverageAccuracyPoints, accuracyMeter, accuracy_text));
 
         if (gamemode == GameMode.career_mode) {
-            // 100 points per station, plus 100 for time value 4 and 100 for weather 3 or 4; e.g. 3
+            // 100 points per station, plus 100 at night and 100 for weather 3 or 4; e.g. 3
             // stations in weather 3 gives 400.
             scoremanager.missionPoints = Game.gameData.stationid.Count * 100;
-            if (Game.gameData.time == 4) {
+            if (Game.gameData.time == (int)Game.Time.Night) {
                 scoremanager.missionPoints += 100;
             }
             if (Game.gameData.weather == 3 || Game.gameData.weather == 4) {

@@ -60,7 +60,7 @@ public class RouteSelectionMenu : MonoBehaviour {
 
 		coach = null;
 		routeinfo = null;
-		routeinfo = MenuITS.allAssetManager.Infos[4].GetComponent<Routeinfo>(); // route asset
+		routeinfo = MenuITS.allAssetManager.Infos[(int)AssetBundleType.route].GetComponent<Routeinfo>();
 		coach = MenuITS.allAssetManager.GetAssetFromID(Game.gameData.coach_id);
         totalRoutes = routeinfo.routeClass.Length;
 		// The auto-scroll target is the saved button index times the button height plus 6 spacing.

@@ -255,16 +255,16 @@ public class StoreManager : MonoBehaviour {
 	/// </summary>
 	public void ButtonCount(int Category_Int){
 		if (Category_Int == 0) {
-			Button_Count = MenuITS.allAssetManager.Infos [0].GetComponent<EngineInfo> ().engineClass.Length;
+			Button_Count = MenuITS.allAssetManager.Infos [(int)AssetBundleType.engine].GetComponent<EngineInfo> ().engineClass.Length;
 		} else if (Category_Int == 1) {
-			Button_Count = MenuITS.allAssetManager.Infos [1].GetComponent<CoachInfo> ().coachClass.Length;
+			Button_Count = MenuITS.allAssetManager.Infos [(int)AssetBundleType.coach].GetComponent<CoachInfo> ().coachClass.Length;
 		}  else if (Category_Int == 2) {
-			Button_Count = MenuITS.allAssetManager.Infos [2].GetComponent<CareerInfo>().chapterClass.Length;
+			Button_Count = MenuITS.allAssetManager.Infos [(int)AssetBundleType.chapter].GetComponent<CareerInfo>().chapterClass.Length;
 		} else if (Category_Int == 3) {
-			Button_Count = MenuITS.allAssetManager.Infos [3].GetComponent<SoundInfo>().soundClass.Length;
+			Button_Count = MenuITS.allAssetManager.Infos [(int)AssetBundleType.sound].GetComponent<SoundInfo>().soundClass.Length;
 		
 		} else if (Category_Int == 4) {
-			Button_Count = MenuITS.allAssetManager.Infos [4].GetComponent<Routeinfo>().routeClass.Length;
+			Button_Count = MenuITS.allAssetManager.Infos [(int)AssetBundleType.route].GetComponent<Routeinfo>().routeClass.Length;
 		}
 	}
 
@@ -273,15 +273,15 @@ public class StoreManager : MonoBehaviour {
 	/// </summary>
 	public void CategoryAssets(int Category_Int,int CurrentAssets){
 		if (Category_Int == 0) {
-			Assets = MenuITS.allAssetManager.Infos [0].GetComponent<EngineInfo> ().engineClass [CurrentAssets].GetComponent<AssetBundleClass> ();
+			Assets = MenuITS.allAssetManager.Infos [(int)AssetBundleType.engine].GetComponent<EngineInfo> ().engineClass [CurrentAssets].GetComponent<AssetBundleClass> ();
 		} else if (Category_Int == 1) {
-			Assets = MenuITS.allAssetManager.Infos [1].GetComponent<CoachInfo> ().coachClass [CurrentAssets].GetComponent<AssetBundleClass> ();
+			Assets = MenuITS.allAssetManager.Infos [(int)AssetBundleType.coach].GetComponent<CoachInfo> ().coachClass [CurrentAssets].GetComponent<AssetBundleClass> ();
 		} else if (Category_Int == 2) {
-			Assets = MenuITS.allAssetManager.Infos [2].GetComponent<CareerInfo>().chapterClass [CurrentAssets].GetComponent<AssetBundleClass>();
+			Assets = MenuITS.allAssetManager.Infos [(int)AssetBundleType.chapter].GetComponent<CareerInfo>().chapterClass [CurrentAssets].GetComponent<AssetBundleClass>();
 		} else if (Category_Int == 3) {
-			Assets = MenuITS.allAssetManager.Infos [3].GetComponent<SoundInfo> ().soundClass [CurrentAssets].GetComponent<AssetBundleClass> ();
+			Assets = MenuITS.allAssetManager.Infos [(int)AssetBundleType.sound].GetComponent<SoundInfo> ().soundClass [CurrentAssets].GetComponent<AssetBundleClass> ();
 		} else if (Category_Int == 4) {
-			Assets = MenuITS.allAssetManager.Infos [4].GetComponent<Routeinfo>().routeClass [CurrentAssets].GetComponent<AssetBundleClass>();
+			Assets = MenuITS.allAssetManager.Infos [(int)AssetBundleType.route].GetComponent<Routeinfo>().routeClass [CurrentAssets].GetComponent<AssetBundleClass>();
 		}
 	}
 	public void AssetClass( AssetBundleClass assets){

@@ -209,9 +209,8 @@ using UnityEngine;
 			origin_light = HeadLight.transform.localPosition;
 			HeadLight.transform.localPosition = origin_light;
 			CabinLight.gameObject.SetActive(false);
-			// Head and beam lights stay on only when the game time is 4; the cabin light is always
-			// off.
-			if (Game.gameData.time != 4)
+			// Head and beam lights stay on only at night; the cabin light is always off.
+			if (Game.gameData.time != (int)Game.Time.Night)
 			{
 				UltarStrongLight.gameObject.SetActive(false);
 				HeadLight.gameObject.SetActive(false);

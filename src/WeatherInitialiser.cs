@@ -226,7 +226,7 @@ public class WeatherInitialiser : MonoBehaviour
                 tree[i].color = new Color32(200, 200, 200, 255);
             }
         }
-        else if (index == 4) 
+        else if (index == (int)Game.Time.Night) 
         {
             for (int i = 0; i < tree.Length; i++) 
             {
@@ -383,7 +383,7 @@ public class WeatherInitialiser : MonoBehaviour
             }   
             // A separate if, not else-if. Night overrides the sky, background and ambient chosen
             // by weatherInit, including for rain and storm.
-            if (timeIndex ==4) 
+            if (timeIndex == (int)Game.Time.Night) 
             {
                 for (int i = 0; i < nightDiffuse.Length; i++) 
                 {

@@ -21,7 +21,7 @@ public class Gameinstantiator : MonoBehaviour {
     /// </summary>
     private IEnumerator Start() {
         routeinfo = null;
-        routeinfo = MenuITS.allAssetManager.Infos[4].GetComponent<Routeinfo>();
+        routeinfo = MenuITS.allAssetManager.Infos[(int)AssetBundleType.route].GetComponent<Routeinfo>();
         // Only the asset-bundle download state gets SignalController added to every child of
         // "signal"; the terrain objects are looked up only on the other branch.
         if (routeinfo.routeClass[Game.gameData.tier].GetComponent<AssetBundleClass>().downloadState != DownloadState.built_in) {
