@@ -50,7 +50,7 @@ public class AssetBundleDownload : MonoBehaviour
         instance.downloadResultEvent += OnDownloadComplete;
         if (_type == BundleType.Temporary)
         {
-            StartCoroutine(instance.LoadAsset(_abc, (float)12.0));
+            StartCoroutine(instance.LoadAsset(_abc, 12f));
         }
         else
         {

@@ -57,7 +57,7 @@ public class AssetInstaller : MonoBehaviour
 
 	/// <summary>
 	/// Static, so the gate is shared by every installer instance; Install_Asset, Update_Asset and
-	/// delete all skip work while it equals 0.
+	/// delete all skip work while it is Downloading.
 	/// </summary>
 	public static AssetDownloadState downloadstate;
 
@@ -93,11 +93,11 @@ public class AssetInstaller : MonoBehaviour
 		Install.onClick.RemoveAllListeners();
 		Update_Assets.onClick.RemoveAllListeners();
 		Delete.onClick.RemoveAllListeners();
-		AssetDetails.SetActive(value: true);
-		ProgressBar_Parent.SetActive(value: false);
-		Delete.gameObject.SetActive(value: true);
-		Install.gameObject.SetActive(value: true);
-		Update_Assets.gameObject.SetActive(value: true);
+		AssetDetails.SetActive(true);
+		ProgressBar_Parent.SetActive(false);
+		Delete.gameObject.SetActive(true);
+		Install.gameObject.SetActive(true);
+		Update_Assets.gameObject.SetActive(true);
 		AssetClass(Assets);
 		if (Assets.assetType == AssetBundleType.engine)
 		{
@@ -130,7 +130,7 @@ public class AssetInstaller : MonoBehaviour
 		{
 			if (is_Local)
 			{
-				Install.gameObject.SetActive(value: false);
+				Install.gameObject.SetActive(false);
 				Delete.onClick.AddListener(delegate
 				{
 					delete(assets);
@@ -139,17 +139,17 @@ public class AssetInstaller : MonoBehaviour
 				// other value shows it as installed.
 				if (PlayerPrefs.GetInt("AssetState" + Assets.id) != 1)
 				{
-					Installed.SetActive(value: true);
-					Update_Assets.gameObject.SetActive(value: false);
+					Installed.SetActive(true);
+					Update_Assets.gameObject.SetActive(false);
 				}
 				else
 				{
-					Update_Assets.gameObject.SetActive(value: true);
+					Update_Assets.gameObject.SetActive(true);
 					Update_Assets.onClick.AddListener(delegate
 					{
 						Update_Asset(assets);
 					});
-					Installed.SetActive(value: false);
+					Installed.SetActive(false);
 				}
 			}
 			else
@@ -158,17 +158,17 @@ public class AssetInstaller : MonoBehaviour
 				{
 					Install_Asset(assets);
 				});
-				Delete.gameObject.SetActive(value: false);
-				Installed.SetActive(value: false);
-				Update_Assets.gameObject.SetActive(value: false);
+				Delete.gameObject.SetActive(false);
+				Installed.SetActive(false);
+				Update_Assets.gameObject.SetActive(false);
 			}
 		}
 		else
 		{
-			Installed.SetActive(value: true);
-			Delete.gameObject.SetActive(value: false);
-			Install.gameObject.SetActive(value: false);
-			Update_Assets.gameObject.SetActive(value: false);
+			Installed.SetActive(true);
+			Delete.gameObject.SetActive(false);
+			Install.gameObject.SetActive(false);
+			Update_Assets.gameObject.SetActive(false);
 		}
 	}
 
@@ -180,9 +180,9 @@ public class AssetInstaller : MonoBehaviour
 		{
 			downloadstate = AssetDownloadState.Downloading;
 			Current_InstallAsset = Assets;
-			Install.gameObject.SetActive(value: false);
-			ProgressBar_Parent.SetActive(value: true);
-			Asset_Size.text = string.Empty + "0 MB/" + Assets.file_size + " MB";
+			Install.gameObject.SetActive(false);
+			ProgressBar_Parent.SetActive(true);
+			Asset_Size.text = "0 MB/" + Assets.file_size + " MB";
 			ProgressBar.fillAmount = 0f;
 			ProgressBar_percenteges.text = string.Empty + 0 + "%";
 			// Subscribed per install and removed in OnDownloadComplete, so each download reports
@@ -206,15 +206,15 @@ public class AssetInstaller : MonoBehaviour
 			Progressbar(percentage, processValue, Assets);
 			yield return null;
 		}
-		ProgressBar_Parent.SetActive(value: false);
-		installing.SetActive(value: true);
+		ProgressBar_Parent.SetActive(false);
+		installing.SetActive(true);
 	}
 
 	public void Update_Asset(AssetBundleClass Assets)
 	{
 		if (downloadstate != AssetDownloadState.Downloading)
 		{
-			Update_Assets.gameObject.SetActive(value: false);
+			Update_Assets.gameObject.SetActive(false);
 			// Local data is removed first, then the same asset is downloaded again.
 			delete(Assets);
 			Install_Asset(Assets);
@@ -229,12 +229,12 @@ public class AssetInstaller : MonoBehaviour
 			if (MenuITS.assetBundleDownload.deleteLocalData(Assets))
 			{
 				MenuITS.assetBundleDownload.removeFromMemory();
-				Installed.SetActive(value: false);
-				Delete.gameObject.SetActive(value: false);
-				Install.gameObject.SetActive(value: true);
+				Installed.SetActive(false);
+				Delete.gameObject.SetActive(false);
+				Install.gameObject.SetActive(true);
 				if (PlayerPrefs.GetInt("AssetState" + Assets.id) == 1)
 				{
-					Update_Assets.gameObject.SetActive(value: false);
+					Update_Assets.gameObject.SetActive(false);
 					Update_Assets.onClick.RemoveAllListeners();
 					PlayerPrefs.SetInt("AssetState" + Assets.id, 0);
 				}
@@ -245,9 +245,9 @@ public class AssetInstaller : MonoBehaviour
 			}
 			else
 			{
-				Installed.SetActive(value: true);
-				Delete.gameObject.SetActive(value: true);
-				Install.gameObject.SetActive(value: false);
+				Installed.SetActive(true);
+				Delete.gameObject.SetActive(true);
+				Install.gameObject.SetActive(false);
 				Delete.onClick.AddListener(delegate
 				{
 					delete(Assets);
@@ -265,9 +265,9 @@ public class AssetInstaller : MonoBehaviour
 		{
 			downloadstate = AssetDownloadState.Not_downloading;
 			Current_InstallAsset.downloadState = DownloadState.fully_downloaded;
-			Installed.SetActive(value: true);
-			Install.gameObject.SetActive(value: false);
-			Delete.gameObject.SetActive(value: true);
+			Installed.SetActive(true);
+			Install.gameObject.SetActive(false);
+			Delete.gameObject.SetActive(true);
 			Delete.onClick.AddListener(delegate
 			{
 				delete(Current_InstallAsset);
@@ -287,7 +287,7 @@ public class AssetInstaller : MonoBehaviour
 			if (PlayerPrefs.GetInt("AssetState" + Current_InstallAsset.id) == 1)
 			{
 				Update_Assets.onClick.RemoveAllListeners();
-				Update_Assets.gameObject.SetActive(value: false);
+				Update_Assets.gameObject.SetActive(false);
 				PlayerPrefs.SetInt("AssetState" + Current_InstallAsset.id, 0);
 			}
 			Install.onClick.RemoveAllListeners();
@@ -295,11 +295,11 @@ public class AssetInstaller : MonoBehaviour
 			{
 				Install_Asset(assets);
 			});
-			Install.gameObject.SetActive(value: true);
+			Install.gameObject.SetActive(true);
 		}
-		ProgressBar_Parent.SetActive(value: false);
-		Update_Assets.gameObject.SetActive(value: false);
-		installing.SetActive(value: false);
+		ProgressBar_Parent.SetActive(false);
+		Update_Assets.gameObject.SetActive(false);
+		installing.SetActive(false);
 	}
 
 	public void Progressbar(int percentage, float Percentage_Range, AssetBundleClass Assets)

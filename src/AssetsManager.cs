@@ -91,8 +91,7 @@ public class AssetsManager : MonoBehaviour
     {
 
         syncLocalXML();
-        AssetType[] currentAssets = Deserialize<AssetType[]>(localXML);
-        current_asset_bundles = currentAssets;
+        current_asset_bundles = Deserialize<AssetType[]>(localXML);
 
      
         Initialize();

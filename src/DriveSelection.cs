@@ -71,8 +71,7 @@ public class DriveSelection : MonoBehaviour
 
         for (int i = 0; i < 2; i++)
         {
-            int tempsaver = i;
-            btns[tempsaver].onClick.RemoveAllListeners();
+            btns[i].onClick.RemoveAllListeners();
         }
           
 

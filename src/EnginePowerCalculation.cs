@@ -37,7 +37,7 @@ public class EnginePowerCalculation : MonoBehaviour {
         // v = v0 + a*t
         current_speed = current_speed + required_power * Time.deltaTime *0.01f;
         lever_factor = throtle_percentage;
-        float a = (int)train_mass * current_speed + 1;
+        float a = train_mass * current_speed + 1;
         return current_speed;
     }
 

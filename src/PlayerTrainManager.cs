@@ -239,8 +239,7 @@ public class PlayerTrainManager : MonoBehaviour
                 Game.inputController.accbrakecontrols.HideorShowAccelerator(true);
             }
         }
-        TrackItem temp = null;
-        temp = Game.target_station;
+        TrackItem previousTargetStation = Game.target_station;
         // The last node of the chosen path becomes the target station.
         Game.target_station = trainController.pathFinder.selected_path.path[trainController.pathFinder.selected_path.path.Count - 1];
         if (trainController.pathFinder.selected_path.path[trainController.pathFinder.selected_path.path.Count - 1].GetComponent<PlatformController>())
@@ -248,8 +247,7 @@ public class PlayerTrainManager : MonoBehaviour
             Game.link_stationId = trainController.pathFinder.selected_path.path[trainController.pathFinder.selected_path.path.Count - 1].GetComponent<PlatformController>().station_id;
             Game.link_platformId = trainController.pathFinder.selected_path.path[trainController.pathFinder.selected_path.path.Count - 1].GetComponent<PlatformController>().platform_id;
         }
-        bool _check = temp != Game.target_station;
-        if (_check)
+        if (previousTargetStation != Game.target_station)
         {
             Game.currentStation = Game.target_station;
         }

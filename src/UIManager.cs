@@ -112,7 +112,7 @@ public class UIManager : MonoBehaviour {
 				// This keeps the ad object alive across scene loads, so the static adObject still
 				// points at a live object on later calls.
 				DontDestroyOnLoad(ada);
-				adObject=ada.GetComponent<AdScript>() as AdScript;
+				adObject=ada.GetComponent<AdScript>();
 			}
 		} else {
 			if(PlayerPrefs.GetInt("showAd")==1)
@@ -191,40 +191,40 @@ public class UIManager : MonoBehaviour {
 			bannerbg.GetComponent<RectTransform>().localPosition = new Vector3(152.0f+211.0f, -2.0f, 0.0f);
 
 			
-			// Casting a Vector2 to Vector3 leaves z at 0. This is -600 + -29 = -629, against -559,
+			// A Vector2 leaves z at 0. This is -600 + -29 = -629, against -559,
 			// -524 and -470 in the wider branches.
-			mainmenu.ms0bg.localPosition = (Vector3)new Vector2(-11.0f, -600.0f + -29.0f);
+			mainmenu.ms0bg.localPosition = new Vector2(-11.0f, -600.0f + -29.0f);
 			
 			//express routes
-			MenuList[9].GetComponent<ExpressModeMenu>().oridinaryExpressScroll.localPosition = (Vector3)new Vector2(182.0f, 127.0f);
+			MenuList[9].GetComponent<ExpressModeMenu>().oridinaryExpressScroll.localPosition = new Vector2(182.0f, 127.0f);
 			MenuList[9].GetComponent<ExpressModeMenu>().oridinaryExpressScroll.sizeDelta = new Vector2(1034.0f, 706.0f);
 			
 			
 			
 			//menu 1 and 2
-			MenuList[1].GetComponent<EngineSelectionMenu>().engineButtonParent.localPosition = (Vector3)new Vector2(259.0f,2.0f);
-			MenuList[1].GetComponent<EngineSelectionMenu>().engineButtonScroll.anchoredPosition = (Vector2)new Vector2(-376.0f,-214.8f);
+			MenuList[1].GetComponent<EngineSelectionMenu>().engineButtonParent.localPosition = new Vector2(259.0f,2.0f);
+			MenuList[1].GetComponent<EngineSelectionMenu>().engineButtonScroll.anchoredPosition = new Vector2(-376.0f,-214.8f);
 			// The engine and coach scroll heights go 1093, 979, 918, 802.04 across the branches.
 			// Both lists share the same numbers in each branch so they line up.
-			MenuList[1].GetComponent<EngineSelectionMenu>().engineButtonScroll.sizeDelta = (Vector2)new Vector2(429.0f,1093.0f);
+			MenuList[1].GetComponent<EngineSelectionMenu>().engineButtonScroll.sizeDelta = new Vector2(429.0f,1093.0f);
 			
-			MenuList[2].GetComponent<CoachSelectionMenu>().coachButtonParent.localPosition = (Vector3)new Vector2(259.0f,2.0f);
-			MenuList[2].GetComponent<CoachSelectionMenu>().coachButtonScroll.anchoredPosition = (Vector2)new Vector2(-376.0f,-214.8f);
-			MenuList[2].GetComponent<CoachSelectionMenu>().coachButtonScroll.sizeDelta = (Vector2)new Vector2(429.0f,1093.0f);
+			MenuList[2].GetComponent<CoachSelectionMenu>().coachButtonParent.localPosition = new Vector2(259.0f,2.0f);
+			MenuList[2].GetComponent<CoachSelectionMenu>().coachButtonScroll.anchoredPosition = new Vector2(-376.0f,-214.8f);
+			MenuList[2].GetComponent<CoachSelectionMenu>().coachButtonScroll.sizeDelta = new Vector2(429.0f,1093.0f);
 			
 			//menu 7
 
-			MenuList[6].GetComponent<CareerSelectionMenu>().ourAwesomeList.localPosition = (Vector3)new Vector2(136.0f,220.5f);
+			MenuList[6].GetComponent<CareerSelectionMenu>().ourAwesomeList.localPosition = new Vector2(136.0f,220.5f);
 			// The career list height goes 508, 444, 413 for the three narrower aspects.
-			MenuList[6].GetComponent<CareerSelectionMenu>().ourAwesomeList.sizeDelta = (Vector2) new Vector2(279.0f,508.0f);
-			MenuList[6].GetComponent<CareerSelectionMenu>().progressParent.localPosition = (Vector3)new Vector2(511.0f,8.0f);
-			MenuList[6].GetComponent<CareerSelectionMenu>().careerDeets.localPosition = (Vector3)new Vector2(0.0f, 73.0f);
+			MenuList[6].GetComponent<CareerSelectionMenu>().ourAwesomeList.sizeDelta = new Vector2(279.0f,508.0f);
+			MenuList[6].GetComponent<CareerSelectionMenu>().progressParent.localPosition = new Vector2(511.0f,8.0f);
+			MenuList[6].GetComponent<CareerSelectionMenu>().careerDeets.localPosition = new Vector2(0.0f, 73.0f);
 			
 			
 			//menu 8
 			
-			MenuList[7].GetComponent<CareerLevelSelections>().squares.localScale = (Vector3)new Vector2(1.62f, 1.62f);
-			MenuList[7].GetComponent<CareerLevelSelections>().bottom.localPosition = (Vector3)new Vector2(530.0f,22.0f);
+			MenuList[7].GetComponent<CareerLevelSelections>().squares.localScale = new Vector2(1.62f, 1.62f);
+			MenuList[7].GetComponent<CareerLevelSelections>().bottom.localPosition = new Vector2(530.0f,22.0f);
 			
 			
 			
@@ -241,25 +241,25 @@ public class UIManager : MonoBehaviour {
 			// same height in each branch.
 			MenuList[4].GetComponent<OptionsMenu>().scrollBar.GetComponent<RectTransform>().sizeDelta = new Vector2(44.0f, 963.0f);
 			MenuList[4].GetComponent<OptionsMenu>().ScrollBackground.GetComponent<RectTransform>().sizeDelta = new Vector2(1178.5f, 963.0f);
-			MenuList[4].GetComponent<OptionsMenu>().scrollBar.GetComponent<RectTransform>().localPosition = (Vector3)new Vector2(568.0f,-376.0f);
-			MenuList[4].GetComponent<OptionsMenu>().ScrollBackground.GetComponent<RectTransform>().localPosition = (Vector3)new Vector2(-43.5f,-376.0f);
+			MenuList[4].GetComponent<OptionsMenu>().scrollBar.GetComponent<RectTransform>().localPosition = new Vector2(568.0f,-376.0f);
+			MenuList[4].GetComponent<OptionsMenu>().ScrollBackground.GetComponent<RectTransform>().localPosition = new Vector2(-43.5f,-376.0f);
 			
 			MenuList[4].GetComponent<OptionsMenu>().CreditsScrollBar.GetComponent<RectTransform>().sizeDelta = new Vector2(44.0f, 963.0f);
 			MenuList[4].GetComponent<OptionsMenu>().CreditsScrollBackground.GetComponent<RectTransform>().sizeDelta = new Vector2(1178.5f, 963.0f);
-			MenuList[4].GetComponent<OptionsMenu>().CreditsScrollBar.GetComponent<RectTransform>().localPosition = (Vector3)new Vector2(568.0f,-376.0f);
-			MenuList[4].GetComponent<OptionsMenu>().CreditsScrollBackground.GetComponent<RectTransform>().localPosition = (Vector3)new Vector2(-43.5f,-376.0f);
+			MenuList[4].GetComponent<OptionsMenu>().CreditsScrollBar.GetComponent<RectTransform>().localPosition = new Vector2(568.0f,-376.0f);
+			MenuList[4].GetComponent<OptionsMenu>().CreditsScrollBackground.GetComponent<RectTransform>().localPosition = new Vector2(-43.5f,-376.0f);
 			
 			//store
-			MenuList[5].GetComponent<StoreManager>().title.GetComponent<RectTransform>().localPosition = (Vector3)new Vector2(0, 504.0f);
-			MenuList[5].GetComponent<StoreManager>().categoriesParent.GetComponent<Transform>().localPosition = (Vector3)new Vector2(0.0f, -131.0f);
-			MenuList[5].GetComponent<StoreManager>().Subcategories_optionpage.GetComponent<Transform>().localPosition = (Vector3)new Vector2(0.0f, 93.0f+10.0f);
-			MenuList[5].GetComponent<StoreManager>().buttonCategoryList.GetComponent<RectTransform>().anchoredPosition = (Vector2)new Vector2(-36.0f, -294.0f);
-			MenuList[5].GetComponent<StoreManager>().buttonCategoryList.GetComponent<RectTransform>().sizeDelta = (Vector2)new Vector2(1516.0f, 844.0f);
+			MenuList[5].GetComponent<StoreManager>().title.GetComponent<RectTransform>().localPosition = new Vector2(0, 504.0f);
+			MenuList[5].GetComponent<StoreManager>().categoriesParent.GetComponent<Transform>().localPosition = new Vector2(0.0f, -131.0f);
+			MenuList[5].GetComponent<StoreManager>().Subcategories_optionpage.GetComponent<Transform>().localPosition = new Vector2(0.0f, 93.0f+10.0f);
+			MenuList[5].GetComponent<StoreManager>().buttonCategoryList.GetComponent<RectTransform>().anchoredPosition = new Vector2(-36.0f, -294.0f);
+			MenuList[5].GetComponent<StoreManager>().buttonCategoryList.GetComponent<RectTransform>().sizeDelta = new Vector2(1516.0f, 844.0f);
 			// Scale is set uniformly on all three axes so the list keeps its proportions.
 			MenuList[5].GetComponent<StoreManager>().buttonCategoryList.GetComponent<RectTransform>().localScale = new Vector3(1.246297f, 1.246297f, 1.246297f);
-			MenuList[5].GetComponent<StoreManager>().buttonCategoryParent.GetComponent<RectTransform>().anchoredPosition = (Vector2)new Vector2(-69.0f, -17.0f);
+			MenuList[5].GetComponent<StoreManager>().buttonCategoryParent.GetComponent<RectTransform>().anchoredPosition = new Vector2(-69.0f, -17.0f);
 			MenuList[5].GetComponent<StoreManager>().buttonCategoryParent.GetComponent<RectTransform>().localScale = new Vector3(1.184142f, 1.184142f, 1.184142f);
-			MenuList[5].GetComponent<StoreManager>().categoriesParent.GetComponent<RectTransform>().anchoredPosition = (Vector2)new Vector2(-10.0f, -35.0f);
+			MenuList[5].GetComponent<StoreManager>().categoriesParent.GetComponent<RectTransform>().anchoredPosition = new Vector2(-10.0f, -35.0f);
 			MenuList[5].GetComponent<StoreManager>().categoriesParent.GetComponent<RectTransform>().localScale = new Vector3(1.282426f, 1.282426f, 1.282426f);
 			
 			//store->assetinstaller
@@ -277,11 +277,11 @@ public class UIManager : MonoBehaviour {
 			
 			
 			
-			mainmenu.ms0bg.localPosition = (Vector3)new Vector2(-11.0f, -559.0f);
+			mainmenu.ms0bg.localPosition = new Vector2(-11.0f, -559.0f);
 			
 			
 			//choosing route
-			MenuList[9].GetComponent<ExpressModeMenu>().oridinaryExpressScroll.localPosition = (Vector3)new Vector2(182.0f, 141.0f);
+			MenuList[9].GetComponent<ExpressModeMenu>().oridinaryExpressScroll.localPosition = new Vector2(182.0f, 141.0f);
 			// This is shorter than the 706 height of the narrowest branch. The 16:9 and 16:10
 			// branches do not touch this scroll.
 			MenuList[9].GetComponent<ExpressModeMenu>().oridinaryExpressScroll.sizeDelta = new Vector2(1034.0f, 634.0f);
@@ -290,28 +290,28 @@ public class UIManager : MonoBehaviour {
 			
 			
 			//menu 1 and 2
-			MenuList[1].GetComponent<EngineSelectionMenu>().engineButtonParent.localPosition = (Vector3)new Vector2(259.0f,-19.0f);					
-			MenuList[1].GetComponent<EngineSelectionMenu>().engineButtonScroll.anchoredPosition = (Vector2)new Vector2(-376.0f,-165.0f);					
-			MenuList[1].GetComponent<EngineSelectionMenu>().engineButtonScroll.sizeDelta = (Vector2)new Vector2(429.0f,979.0f);
+			MenuList[1].GetComponent<EngineSelectionMenu>().engineButtonParent.localPosition = new Vector2(259.0f,-19.0f);					
+			MenuList[1].GetComponent<EngineSelectionMenu>().engineButtonScroll.anchoredPosition = new Vector2(-376.0f,-165.0f);					
+			MenuList[1].GetComponent<EngineSelectionMenu>().engineButtonScroll.sizeDelta = new Vector2(429.0f,979.0f);
 			
 			
-			MenuList[2].GetComponent<CoachSelectionMenu>().coachButtonParent.localPosition = (Vector3)new Vector2(259.0f,-19.0f);					
-			MenuList[2].GetComponent<CoachSelectionMenu>().coachButtonScroll.anchoredPosition = (Vector2)new Vector2(-376.0f,-165.0f);					
-			MenuList[2].GetComponent<CoachSelectionMenu>().coachButtonScroll.sizeDelta = (Vector2)new Vector2(429.0f,979.0f);
+			MenuList[2].GetComponent<CoachSelectionMenu>().coachButtonParent.localPosition = new Vector2(259.0f,-19.0f);					
+			MenuList[2].GetComponent<CoachSelectionMenu>().coachButtonScroll.anchoredPosition = new Vector2(-376.0f,-165.0f);					
+			MenuList[2].GetComponent<CoachSelectionMenu>().coachButtonScroll.sizeDelta = new Vector2(429.0f,979.0f);
 	
 		
 			//menu7
 			
-			MenuList[6].GetComponent<CareerSelectionMenu>().ourAwesomeList.localPosition = (Vector3)new Vector2(136.0f,223.0f);
-			MenuList[6].GetComponent<CareerSelectionMenu>().ourAwesomeList.sizeDelta = (Vector2) new Vector2(279.0f,444.0f);
-			MenuList[6].GetComponent<CareerSelectionMenu>().progressParent.localPosition = (Vector3)new Vector2(511.0f,48.0f);
-			MenuList[6].GetComponent<CareerSelectionMenu>().careerDeets.localPosition = (Vector3)new Vector2(0.0f, 41.0f);
+			MenuList[6].GetComponent<CareerSelectionMenu>().ourAwesomeList.localPosition = new Vector2(136.0f,223.0f);
+			MenuList[6].GetComponent<CareerSelectionMenu>().ourAwesomeList.sizeDelta = new Vector2(279.0f,444.0f);
+			MenuList[6].GetComponent<CareerSelectionMenu>().progressParent.localPosition = new Vector2(511.0f,48.0f);
+			MenuList[6].GetComponent<CareerSelectionMenu>().careerDeets.localPosition = new Vector2(0.0f, 41.0f);
 			
 			
 				//menu 8
 			
-			MenuList[7].GetComponent<CareerLevelSelections>().squares.localScale = (Vector3)new Vector2(1.52f, 1.52f);
-			MenuList[7].GetComponent<CareerLevelSelections>().bottom.localPosition = (Vector3)new Vector2(530.0f,42.0f);
+			MenuList[7].GetComponent<CareerLevelSelections>().squares.localScale = new Vector2(1.52f, 1.52f);
+			MenuList[7].GetComponent<CareerLevelSelections>().bottom.localPosition = new Vector2(530.0f,42.0f);
 			
 		
 			
@@ -328,28 +328,28 @@ public class UIManager : MonoBehaviour {
 			MenuList[4].GetComponent<OptionsMenu>().ScrollBackground.GetComponent<RectTransform>().sizeDelta = new Vector2(1178.5f, 823.0f);
 			// This is -376 + 72 = -304, the same Y used for the background and the credits pair
 			// below.
-			MenuList[4].GetComponent<OptionsMenu>().scrollBar.GetComponent<RectTransform>().localPosition = (Vector3)new Vector2(568.0f,-376.0f+72.0f);
-			MenuList[4].GetComponent<OptionsMenu>().ScrollBackground.GetComponent<RectTransform>().localPosition = (Vector3)new Vector2(-43.5f,-376.0f+72.0f);
+			MenuList[4].GetComponent<OptionsMenu>().scrollBar.GetComponent<RectTransform>().localPosition = new Vector2(568.0f,-376.0f+72.0f);
+			MenuList[4].GetComponent<OptionsMenu>().ScrollBackground.GetComponent<RectTransform>().localPosition = new Vector2(-43.5f,-376.0f+72.0f);
 			
 			MenuList[4].GetComponent<OptionsMenu>().CreditsScrollBar.GetComponent<RectTransform>().sizeDelta = new Vector2(44.0f, 823.0f);
 			MenuList[4].GetComponent<OptionsMenu>().CreditsScrollBackground.GetComponent<RectTransform>().sizeDelta = new Vector2(1178.5f, 823.0f);
-			MenuList[4].GetComponent<OptionsMenu>().CreditsScrollBar.GetComponent<RectTransform>().localPosition = (Vector3)new Vector2(568.0f,-376.0f+72.0f);
-			MenuList[4].GetComponent<OptionsMenu>().CreditsScrollBackground.GetComponent<RectTransform>().localPosition = (Vector3)new Vector2(-43.5f,-376.0f+72.0f);
+			MenuList[4].GetComponent<OptionsMenu>().CreditsScrollBar.GetComponent<RectTransform>().localPosition = new Vector2(568.0f,-376.0f+72.0f);
+			MenuList[4].GetComponent<OptionsMenu>().CreditsScrollBackground.GetComponent<RectTransform>().localPosition = new Vector2(-43.5f,-376.0f+72.0f);
 			
 			// This is 407 + 60 = 467. The Y is -636 here, -513 at 16:10 and -423 at 16:9.
 			MenuList[4].GetComponent<OptionsMenu>().csRefresh.GetComponent<RectTransform>().localPosition
-				= (Vector3)new Vector2(407.0f+60.0f,-636.0f);
+				= new Vector2(407.0f+60.0f,-636.0f);
 			
 			//store
-			MenuList[5].GetComponent<StoreManager>().title.GetComponent<RectTransform>().localPosition = (Vector3)new Vector2(0, 438.0f);
-			MenuList[5].GetComponent<StoreManager>().categoriesParent.GetComponent<Transform>().localPosition = (Vector3)new Vector2(0.0f, -99.0f);
-			MenuList[5].GetComponent<StoreManager>().Subcategories_optionpage.GetComponent<Transform>().localPosition = (Vector3)new Vector2(0.0f, 104.0f);
-			MenuList[5].GetComponent<StoreManager>().buttonCategoryList.GetComponent<RectTransform>().anchoredPosition = (Vector2)new Vector2(-33.0f, -301.0f);
-			MenuList[5].GetComponent<StoreManager>().buttonCategoryList.GetComponent<RectTransform>().sizeDelta = (Vector2)new Vector2(1516.0f, 864.0f);
+			MenuList[5].GetComponent<StoreManager>().title.GetComponent<RectTransform>().localPosition = new Vector2(0, 438.0f);
+			MenuList[5].GetComponent<StoreManager>().categoriesParent.GetComponent<Transform>().localPosition = new Vector2(0.0f, -99.0f);
+			MenuList[5].GetComponent<StoreManager>().Subcategories_optionpage.GetComponent<Transform>().localPosition = new Vector2(0.0f, 104.0f);
+			MenuList[5].GetComponent<StoreManager>().buttonCategoryList.GetComponent<RectTransform>().anchoredPosition = new Vector2(-33.0f, -301.0f);
+			MenuList[5].GetComponent<StoreManager>().buttonCategoryList.GetComponent<RectTransform>().sizeDelta = new Vector2(1516.0f, 864.0f);
 			MenuList[5].GetComponent<StoreManager>().buttonCategoryList.GetComponent<RectTransform>().localScale = new Vector3(1.23598f, 1.23598f, 1.23598f);
-			MenuList[5].GetComponent<StoreManager>().buttonCategoryParent.GetComponent<RectTransform>().anchoredPosition = (Vector2)new Vector2(-66.0f, -17.0f);
+			MenuList[5].GetComponent<StoreManager>().buttonCategoryParent.GetComponent<RectTransform>().anchoredPosition = new Vector2(-66.0f, -17.0f);
 			MenuList[5].GetComponent<StoreManager>().buttonCategoryParent.GetComponent<RectTransform>().localScale = new Vector3(1.193889f, 1.193889f, 1.193889f);
-			MenuList[5].GetComponent<StoreManager>().categoriesParent.GetComponent<RectTransform>().anchoredPosition = (Vector2)new Vector2(-10.0f, -5.0f);
+			MenuList[5].GetComponent<StoreManager>().categoriesParent.GetComponent<RectTransform>().anchoredPosition = new Vector2(-10.0f, -5.0f);
 			MenuList[5].GetComponent<StoreManager>().categoriesParent.GetComponent<RectTransform>().localScale = new Vector3(1.278873f, 1.278873f, 1.278873f);
 	
 			
@@ -367,28 +367,28 @@ public class UIManager : MonoBehaviour {
             bannerbg.GetComponent<RectTransform>().localPosition = new Vector3(27.0f+120.0f, 2.0f, 0.0f);
 
 
-            mainmenu.ms0bg.localPosition = (Vector3)new Vector2(-11.0f,-524.0f);
+            mainmenu.ms0bg.localPosition = new Vector2(-11.0f,-524.0f);
 
-			MenuList[1].GetComponent<EngineSelectionMenu>().engineButtonParent.localPosition = (Vector3)new Vector2(259.0f, -32.0f);
-			MenuList[1].GetComponent<EngineSelectionMenu>().engineButtonScroll.anchoredPosition = (Vector2)new Vector2(-376.0f, -148.0f);
-			MenuList[1].GetComponent<EngineSelectionMenu>().engineButtonScroll.sizeDelta = (Vector2)new Vector2(429.0f, 918.0f);
+			MenuList[1].GetComponent<EngineSelectionMenu>().engineButtonParent.localPosition = new Vector2(259.0f, -32.0f);
+			MenuList[1].GetComponent<EngineSelectionMenu>().engineButtonScroll.anchoredPosition = new Vector2(-376.0f, -148.0f);
+			MenuList[1].GetComponent<EngineSelectionMenu>().engineButtonScroll.sizeDelta = new Vector2(429.0f, 918.0f);
 			
-			MenuList[2].GetComponent<CoachSelectionMenu>().coachButtonParent.localPosition = (Vector3)new Vector2(259.0f, -32.0f);					
-			MenuList[2].GetComponent<CoachSelectionMenu>().coachButtonScroll.anchoredPosition = (Vector2)new Vector2(-376.0f, -148.0f);					
-			MenuList[2].GetComponent<CoachSelectionMenu>().coachButtonScroll.sizeDelta = (Vector2)new Vector2(429.0f, 918.0f);
+			MenuList[2].GetComponent<CoachSelectionMenu>().coachButtonParent.localPosition = new Vector2(259.0f, -32.0f);					
+			MenuList[2].GetComponent<CoachSelectionMenu>().coachButtonScroll.anchoredPosition = new Vector2(-376.0f, -148.0f);					
+			MenuList[2].GetComponent<CoachSelectionMenu>().coachButtonScroll.sizeDelta = new Vector2(429.0f, 918.0f);
 			
 			
 			//menu7
-			MenuList[6].GetComponent<CareerSelectionMenu>().ourAwesomeList.localPosition = (Vector3)new Vector2(136.0f,223.0f);
-			MenuList[6].GetComponent<CareerSelectionMenu>().ourAwesomeList.sizeDelta = (Vector2) new Vector2(279.0f,413.0f);
-			MenuList[6].GetComponent<CareerSelectionMenu>().progressParent.localPosition = (Vector3)new Vector2(511.0f,38.0f);
-			MenuList[6].GetComponent<CareerSelectionMenu>().careerDeets.localPosition = (Vector3)new Vector2(0.0f, 26.0f);
+			MenuList[6].GetComponent<CareerSelectionMenu>().ourAwesomeList.localPosition = new Vector2(136.0f,223.0f);
+			MenuList[6].GetComponent<CareerSelectionMenu>().ourAwesomeList.sizeDelta = new Vector2(279.0f,413.0f);
+			MenuList[6].GetComponent<CareerSelectionMenu>().progressParent.localPosition = new Vector2(511.0f,38.0f);
+			MenuList[6].GetComponent<CareerSelectionMenu>().careerDeets.localPosition = new Vector2(0.0f, 26.0f);
 
 
 			// The level squares scale goes 1.62, 1.52, 1.39 from narrow to 16:10. The 16:9 branch
 			// leaves the scene value unchanged.
-			MenuList[7].GetComponent<CareerLevelSelections>().squares.localScale = (Vector3)new Vector2(1.39f, 1.39f);
-			MenuList[7].GetComponent<CareerLevelSelections>().bottom.localPosition = (Vector3)new Vector2(530.0f, 54.0f);
+			MenuList[7].GetComponent<CareerLevelSelections>().squares.localScale = new Vector2(1.39f, 1.39f);
+			MenuList[7].GetComponent<CareerLevelSelections>().bottom.localPosition = new Vector2(530.0f, 54.0f);
 			
 				
 			//engine and coach
@@ -402,30 +402,30 @@ public class UIManager : MonoBehaviour {
 			MenuList[4].GetComponent<OptionsMenu>().optionMenu.localPosition = new Vector3(0.0f, 59.0f, 0.0f);
 			MenuList[4].GetComponent<OptionsMenu>().scrollBar.GetComponent<RectTransform>().sizeDelta = new Vector2(44.0f, 772.0f);
 			MenuList[4].GetComponent<OptionsMenu>().ScrollBackground.GetComponent<RectTransform>().sizeDelta = new Vector2(1178.5f, 772.0f);
-			MenuList[4].GetComponent<OptionsMenu>().scrollBar.GetComponent<RectTransform>().localPosition = (Vector3)new Vector2(568.0f,-251.0f);
-			MenuList[4].GetComponent<OptionsMenu>().ScrollBackground.GetComponent<RectTransform>().localPosition = (Vector3)new Vector2(-43.5f,-251.0f);
+			MenuList[4].GetComponent<OptionsMenu>().scrollBar.GetComponent<RectTransform>().localPosition = new Vector2(568.0f,-251.0f);
+			MenuList[4].GetComponent<OptionsMenu>().ScrollBackground.GetComponent<RectTransform>().localPosition = new Vector2(-43.5f,-251.0f);
 			
 			MenuList[4].GetComponent<OptionsMenu>().CreditsScrollBar.GetComponent<RectTransform>().sizeDelta = new Vector2(44.0f, 772.0f);
 			MenuList[4].GetComponent<OptionsMenu>().CreditsScrollBackground.GetComponent<RectTransform>().sizeDelta = new Vector2(1178.5f, 772.0f);
-			MenuList[4].GetComponent<OptionsMenu>().CreditsScrollBar.GetComponent<RectTransform>().localPosition = (Vector3)new Vector2(568.0f,-251.0f);
-			MenuList[4].GetComponent<OptionsMenu>().CreditsScrollBackground.GetComponent<RectTransform>().localPosition = (Vector3)new Vector2(-43.5f,-251.0f);
+			MenuList[4].GetComponent<OptionsMenu>().CreditsScrollBar.GetComponent<RectTransform>().localPosition = new Vector2(568.0f,-251.0f);
+			MenuList[4].GetComponent<OptionsMenu>().CreditsScrollBackground.GetComponent<RectTransform>().localPosition = new Vector2(-43.5f,-251.0f);
 			
 			MenuList[4].GetComponent<OptionsMenu>().csRefresh.GetComponent<RectTransform>().localPosition
-				= (Vector3)new Vector2(407.0f+60.0f,-513.0f);
+				= new Vector2(407.0f+60.0f,-513.0f);
 			
 			
 			
 			//store
-			MenuList[5].GetComponent<StoreManager>().title.GetComponent<RectTransform>().localPosition = (Vector3)new Vector2(0, 416.0f);
-			MenuList[5].GetComponent<StoreManager>().categoriesParent.GetComponent<Transform>().localPosition = (Vector3)new Vector2(0.0f, -60.0f);
+			MenuList[5].GetComponent<StoreManager>().title.GetComponent<RectTransform>().localPosition = new Vector2(0, 416.0f);
+			MenuList[5].GetComponent<StoreManager>().categoriesParent.GetComponent<Transform>().localPosition = new Vector2(0.0f, -60.0f);
 			// This is 93 - 10 = 83, against 103 in the narrowest branch.
-			MenuList[5].GetComponent<StoreManager>().Subcategories_optionpage.GetComponent<Transform>().localPosition = (Vector3)new Vector2(0.0f, 93.0f-10.0f);
-			MenuList[5].GetComponent<StoreManager>().buttonCategoryList.GetComponent<RectTransform>().anchoredPosition = (Vector2)new Vector2(-32.0f, -229.0f);
-			MenuList[5].GetComponent<StoreManager>().buttonCategoryList.GetComponent<RectTransform>().sizeDelta = (Vector2)new Vector2(1516.0f, 734.0f);
+			MenuList[5].GetComponent<StoreManager>().Subcategories_optionpage.GetComponent<Transform>().localPosition = new Vector2(0.0f, 93.0f-10.0f);
+			MenuList[5].GetComponent<StoreManager>().buttonCategoryList.GetComponent<RectTransform>().anchoredPosition = new Vector2(-32.0f, -229.0f);
+			MenuList[5].GetComponent<StoreManager>().buttonCategoryList.GetComponent<RectTransform>().sizeDelta = new Vector2(1516.0f, 734.0f);
 			MenuList[5].GetComponent<StoreManager>().buttonCategoryList.GetComponent<RectTransform>().localScale = new Vector3(1.244516f, 1.244516f, 1.244516f);
-			MenuList[5].GetComponent<StoreManager>().buttonCategoryParent.GetComponent<RectTransform>().anchoredPosition = (Vector2)new Vector2(-71.0f, -18.0f);
+			MenuList[5].GetComponent<StoreManager>().buttonCategoryParent.GetComponent<RectTransform>().anchoredPosition = new Vector2(-71.0f, -18.0f);
 			MenuList[5].GetComponent<StoreManager>().buttonCategoryParent.GetComponent<RectTransform>().localScale = new Vector3(1.200167f, 1.200167f, 1.200167f);
-			MenuList[5].GetComponent<StoreManager>().categoriesParent.GetComponent<RectTransform>().anchoredPosition = (Vector2)new Vector2(-53.0f, -4.0f);
+			MenuList[5].GetComponent<StoreManager>().categoriesParent.GetComponent<RectTransform>().anchoredPosition = new Vector2(-53.0f, -4.0f);
 			MenuList[5].GetComponent<StoreManager>().categoriesParent.GetComponent<RectTransform>().localScale = new Vector3(1.223012f, 1.223012f, 1.223012f);
 			
 			
@@ -442,21 +442,21 @@ public class UIManager : MonoBehaviour {
 			bannerbg.GetComponent<RectTransform>().localScale = new Vector3(20.012f, 10.86f, 1.015f);
 			bannerbg.GetComponent<RectTransform>().localPosition = new Vector3(30.35f, 2.0f, 0.0f);
 			
-			mainmenu.ms0bg.localPosition = (Vector3)new Vector2(-11.0f,-470.0f);
+			mainmenu.ms0bg.localPosition = new Vector2(-11.0f,-470.0f);
 			
 			
 			//engine and coach
 			MenuList[1].GetComponent<EngineSelectionMenu>().engineInfoText.localPosition = new Vector3(0.0f, 15.9f, 0.0f);
 			// This is -19 - 33 = -52. The coach list uses the same value below.
-			MenuList[1].GetComponent<EngineSelectionMenu>().engineButtonParent.localPosition = (Vector3)new Vector2(259.0f, -19.0f - 33.0f);
+			MenuList[1].GetComponent<EngineSelectionMenu>().engineButtonParent.localPosition = new Vector2(259.0f, -19.0f - 33.0f);
 			// This is (-376, -115).
-			MenuList[1].GetComponent<EngineSelectionMenu>().engineButtonScroll.anchoredPosition = (Vector2)new Vector2(-376.0f + 0.0f, -165.0f + 50.0f);
-			MenuList[1].GetComponent<EngineSelectionMenu>().engineButtonScroll.sizeDelta = (Vector2)new Vector2(429.0f, 802.04f);
+			MenuList[1].GetComponent<EngineSelectionMenu>().engineButtonScroll.anchoredPosition = new Vector2(-376.0f + 0.0f, -165.0f + 50.0f);
+			MenuList[1].GetComponent<EngineSelectionMenu>().engineButtonScroll.sizeDelta = new Vector2(429.0f, 802.04f);
 			
 			MenuList[2].GetComponent<CoachSelectionMenu>().carSelection.localPosition = new Vector3(380.0f, 20.0f,0.0f);
-			MenuList[2].GetComponent<CoachSelectionMenu>().coachButtonParent.localPosition = (Vector3)new Vector2(259.0f, -19.0f - 33.0f);					
-			MenuList[2].GetComponent<CoachSelectionMenu>().coachButtonScroll.anchoredPosition = (Vector2)new Vector2(-376.0f + 0.0f, -165.0f + 50.0f);					
-			MenuList[2].GetComponent<CoachSelectionMenu>().coachButtonScroll.sizeDelta = (Vector2)new Vector2(429.0f, 802.04f);
+			MenuList[2].GetComponent<CoachSelectionMenu>().coachButtonParent.localPosition = new Vector2(259.0f, -19.0f - 33.0f);					
+			MenuList[2].GetComponent<CoachSelectionMenu>().coachButtonScroll.anchoredPosition = new Vector2(-376.0f + 0.0f, -165.0f + 50.0f);					
+			MenuList[2].GetComponent<CoachSelectionMenu>().coachButtonScroll.sizeDelta = new Vector2(429.0f, 802.04f);
 			
 			
 			
@@ -465,27 +465,27 @@ public class UIManager : MonoBehaviour {
 			MenuList[4].GetComponent<OptionsMenu>().optionMenu.localPosition = new Vector3(0.0f, 0.0f, 0.0f);
 			MenuList[4].GetComponent<OptionsMenu>().scrollBar.GetComponent<RectTransform>().sizeDelta = new Vector2(44.0f, 652.0f);
 			MenuList[4].GetComponent<OptionsMenu>().ScrollBackground.GetComponent<RectTransform>().sizeDelta = new Vector2(1178.5f, 652.0f);
-			MenuList[4].GetComponent<OptionsMenu>().scrollBar.GetComponent<RectTransform>().localPosition = (Vector3)new Vector2(568.0f,-191.0f);
-			MenuList[4].GetComponent<OptionsMenu>().ScrollBackground.GetComponent<RectTransform>().localPosition = (Vector3)new Vector2(-43.5f,-191.0f);
+			MenuList[4].GetComponent<OptionsMenu>().scrollBar.GetComponent<RectTransform>().localPosition = new Vector2(568.0f,-191.0f);
+			MenuList[4].GetComponent<OptionsMenu>().ScrollBackground.GetComponent<RectTransform>().localPosition = new Vector2(-43.5f,-191.0f);
 			
 			MenuList[4].GetComponent<OptionsMenu>().CreditsScrollBar.GetComponent<RectTransform>().sizeDelta = new Vector2(44.0f, 652.0f);
 			MenuList[4].GetComponent<OptionsMenu>().CreditsScrollBackground.GetComponent<RectTransform>().sizeDelta = new Vector2(1178.5f, 652.0f);
-			MenuList[4].GetComponent<OptionsMenu>().CreditsScrollBar.GetComponent<RectTransform>().localPosition = (Vector3)new Vector2(568.0f,-191.0f);
-			MenuList[4].GetComponent<OptionsMenu>().CreditsScrollBackground.GetComponent<RectTransform>().localPosition = (Vector3)new Vector2(-43.5f,-191.0f);
+			MenuList[4].GetComponent<OptionsMenu>().CreditsScrollBar.GetComponent<RectTransform>().localPosition = new Vector2(568.0f,-191.0f);
+			MenuList[4].GetComponent<OptionsMenu>().CreditsScrollBackground.GetComponent<RectTransform>().localPosition = new Vector2(-43.5f,-191.0f);
 			
-			MenuList[4].GetComponent<OptionsMenu>().csRefresh.GetComponent<RectTransform>().localPosition = (Vector3)new Vector2(407.0f+60.0f,-423.0f);
+			MenuList[4].GetComponent<OptionsMenu>().csRefresh.GetComponent<RectTransform>().localPosition = new Vector2(407.0f+60.0f,-423.0f);
 			
 			//store
-			MenuList[5].GetComponent<StoreManager>().title.GetComponent<RectTransform>().localPosition = (Vector3)new Vector2(0, 509.0f-157.0f);
+			MenuList[5].GetComponent<StoreManager>().title.GetComponent<RectTransform>().localPosition = new Vector2(0, 509.0f-157.0f);
 			// This is -131 + 131 = 0.
-			MenuList[5].GetComponent<StoreManager>().categoriesParent.GetComponent<Transform>().localPosition = (Vector3)new Vector2(0.0f, -131.0f+131.0f);
-			MenuList[5].GetComponent<StoreManager>().Subcategories_optionpage.GetComponent<Transform>().localPosition = (Vector3)new Vector2(0.0f, 22.0f);
-			MenuList[5].GetComponent<StoreManager>().buttonCategoryList.GetComponent<RectTransform>().anchoredPosition = (Vector2)new Vector2(-34.0f, -175.0f);
-			MenuList[5].GetComponent<StoreManager>().buttonCategoryList.GetComponent<RectTransform>().sizeDelta = (Vector2)new Vector2(1516.0f, 650.0f);
+			MenuList[5].GetComponent<StoreManager>().categoriesParent.GetComponent<Transform>().localPosition = new Vector2(0.0f, -131.0f+131.0f);
+			MenuList[5].GetComponent<StoreManager>().Subcategories_optionpage.GetComponent<Transform>().localPosition = new Vector2(0.0f, 22.0f);
+			MenuList[5].GetComponent<StoreManager>().buttonCategoryList.GetComponent<RectTransform>().anchoredPosition = new Vector2(-34.0f, -175.0f);
+			MenuList[5].GetComponent<StoreManager>().buttonCategoryList.GetComponent<RectTransform>().sizeDelta = new Vector2(1516.0f, 650.0f);
 			MenuList[5].GetComponent<StoreManager>().buttonCategoryList.GetComponent<RectTransform>().localScale = new Vector3(1.249367f, 1.249367f, 1.249367f);
-			MenuList[5].GetComponent<StoreManager>().buttonCategoryParent.GetComponent<RectTransform>().anchoredPosition = (Vector2)new Vector2(-71.0f, -18.0f);
+			MenuList[5].GetComponent<StoreManager>().buttonCategoryParent.GetComponent<RectTransform>().anchoredPosition = new Vector2(-71.0f, -18.0f);
 			MenuList[5].GetComponent<StoreManager>().buttonCategoryParent.GetComponent<RectTransform>().localScale = new Vector3(1.200167f, 1.200167f, 1.200167f);
-			MenuList[5].GetComponent<StoreManager>().categoriesParent.GetComponent<RectTransform>().anchoredPosition = (Vector2)new Vector2(-79.0f, 43.0f);
+			MenuList[5].GetComponent<StoreManager>().categoriesParent.GetComponent<RectTransform>().anchoredPosition = new Vector2(-79.0f, 43.0f);
 			MenuList[5].GetComponent<StoreManager>().categoriesParent.GetComponent<RectTransform>().localScale = new Vector3(1.194628f, 1.194628f, 1.194628f);
 			// This is -1721 + 1000 = -721. Only this branch sets categoryText, so on other aspects
 			// it keeps its scene value.

@@ -9,8 +9,6 @@ public class meshlength : MonoBehaviour
     public float mylength;
     void Start()
     {
-        Bounds bounds;
-        bounds = GetComponent<Renderer>().bounds;
-        mylength = bounds.size.x;
+        mylength = GetComponent<Renderer>().bounds.size.x;
     }
 }
