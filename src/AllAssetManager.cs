@@ -88,12 +88,12 @@ public class AllAssetManager : MonoBehaviour
 	/// </summary>
 	public List<CityClass> GetPreviousCities(CityClass currentCity)
 	{
-		List<CityClass> nextCitiesList = new List<CityClass>();
+		List<CityClass> previousCitiesList = new List<CityClass>();
 		if (currentCity.previous_cities.Count > 0) {
 			if (currentCity.previous_cities [0].stationid != -1) {
 				currentCity.previous_cities [0].direction = 0;
-				nextCitiesList.Add (currentCity.previous_cities [0]);
-				return nextCitiesList;
+				previousCitiesList.Add (currentCity.previous_cities [0]);
+				return previousCitiesList;
 			} else {
 				int KeyRouteId = 0;
 				CityClass checkCity = currentCity.previous_cities [0];
@@ -110,14 +110,14 @@ public class AllAssetManager : MonoBehaviour
 						} else {
 							checkCity.previous_cities [j].direction = 0;
 						}
-						nextCitiesList.Add (checkCity.previous_cities [j]);
+						previousCitiesList.Add (checkCity.previous_cities [j]);
 					}
 				}
 			}
 		} else {
-			return nextCitiesList;
+			return previousCitiesList;
 		}
-		return nextCitiesList;
+		return previousCitiesList;
 	}
 
 	/// <summary>

@@ -3,12 +3,12 @@ using System.Collections;
 
 public class AmbientStationSound : MonoBehaviour {
 
-    Coroutine c;
+    Coroutine soundRoutine;
     public AudioSource[] anouncement = new AudioSource[1];
 
 	void Start () 
     {
-         c=StartCoroutine(Sound());
+         soundRoutine=StartCoroutine(Sound());
 	}
 	
 	// Update is called once per frame
@@ -40,9 +40,9 @@ public class AmbientStationSound : MonoBehaviour {
     /// </summary>
     void OnDestroy()
     {
-        if (c != null)
+        if (soundRoutine != null)
         {
-            StopCoroutine(c);
+            StopCoroutine(soundRoutine);
         }
     }
 }

@@ -60,20 +60,20 @@ public class AssetBundleDownload : MonoBehaviour
 
     public void loadFromLocal(AssetBundleClass _abc, BundleType _type = BundleType.Permanent)
     {
-        bool flag = false;
+        bool foundInCache = false;
         for (int i = 0; i < assetsCache.Count; i++)
         {
             Debug.Log("cached asset:" + assetsCache[i].GetAllAssetNames()[0]);
             if (assetsCache[i].GetAllAssetNames()[0].Contains(_abc.asset_name))
             {
                 StartCoroutine(loadFromCache(_abc, assetsCache[i]));
-                flag = true;
+                foundInCache = true;
                 break;
             }
 
         }
 
-        if (!flag)
+        if (!foundInCache)
         {
             GameObject child = new GameObject(_abc.asset_name);
             DownloadInstance instance = child.AddComponent<DownloadInstance>();
@@ -92,9 +92,9 @@ public class AssetBundleDownload : MonoBehaviour
 
     private IEnumerator loadFromCache(AssetBundleClass _abc, AssetBundle _cache)
     {
-        GameObject g = new GameObject(_abc.asset_name);
+        GameObject child = new GameObject(_abc.asset_name);
 
-        DownloadInstance instance = g.AddComponent<DownloadInstance>();
+        DownloadInstance instance = child.AddComponent<DownloadInstance>();
         InstanceList.Add(instance);
         instance.abc = _abc;
 

@@ -302,12 +302,12 @@ public class AssetInstaller : MonoBehaviour
 		installing.SetActive(false);
 	}
 
-	public void Progressbar(int percentage, float Percentage_Range, AssetBundleClass Assets)
+	public void Progressbar(int percentage, float fraction, AssetBundleClass Assets)
 	{
 		ProgressBar_percenteges.text = string.Empty + percentage + "%";
-		// Percentage_Range is a 0–1 fraction; e.g. 0.25 of 40 MB shows "10 MB /40 MB".
-		Asset_Size.text = string.Empty + System.Math.Round(Percentage_Range * Assets.file_size, 2) + " MB /" + Assets.file_size + " MB";
-		ProgressBar.fillAmount = Percentage_Range;
+		// fraction is 0–1; e.g. 0.25 of 40 MB shows "10 MB /40 MB".
+		Asset_Size.text = string.Empty + System.Math.Round(fraction * Assets.file_size, 2) + " MB /" + Assets.file_size + " MB";
+		ProgressBar.fillAmount = fraction;
 	}
 
 	public void GetDownloadCount(int id, int count)

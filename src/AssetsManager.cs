@@ -307,7 +307,7 @@ public class AssetsManager : MonoBehaviour
      *  Save to local. 
      */
 
-    public bool SaveDownloadedAsset(WWW obj, string asset_name) 
+    public bool SaveDownloadedAsset(WWW www, string asset_name) 
     {
         try
         {
@@ -319,7 +319,7 @@ public class AssetsManager : MonoBehaviour
             }
 
         string filePath = Application.persistentDataPath + "/assets/" + asset_name + ".assetBundles";
-        byte[] bytes = obj.bytes;
+        byte[] bytes = www.bytes;
 
            
                 status += "\n before write";

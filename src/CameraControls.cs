@@ -237,10 +237,10 @@ public class CameraControls : MonoBehaviour {
 			break;
 		case 3:
 			// Follows the last coach of the train, taken from PlayerTrainManager.
-			GameObject tgm = null;
+			GameObject lastCoachCampos = null;
 			mainCamera.gameObject.GetComponent<SmoothFollow>().enabled = true;
-			tgm = player_engine.GetComponent<PlayerTrainManager>().last.gameObject.transform.FindChild("campos" + camnumber).gameObject;
-			mainCamera.gameObject.GetComponent<SmoothFollow>().target = tgm.transform;
+			lastCoachCampos = player_engine.GetComponent<PlayerTrainManager>().last.gameObject.transform.FindChild("campos" + camnumber).gameObject;
+			mainCamera.gameObject.GetComponent<SmoothFollow>().target = lastCoachCampos.transform;
 			mainCamera.gameObject.GetComponent<SmoothFollow>().distance = 0.1f;
 			mainCamera.gameObject.GetComponent<SmoothFollow>().height = 0.0f;
 			break;

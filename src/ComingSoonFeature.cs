@@ -59,10 +59,10 @@ public class ComingSoonFeature : MonoBehaviour {
             }   
         }
     }
-    string getDataValue(string data, string index){
+    string getDataValue(string data, string label){
 		// The value runs from just after the label to the next '|' or to the end of the record.
 		// For example, "ID:7|NAME:X" with "ID:" gives "7".
-		string value = data.Substring(data.IndexOf(index)+index.Length);
+		string value = data.Substring(data.IndexOf(label)+label.Length);
 		if (value.Contains("|")) value = value.Remove(value.IndexOf("|"));
 		return value;
 	}

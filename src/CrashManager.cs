@@ -21,17 +21,17 @@ public class CrashManager : MonoBehaviour {
     /// <param name="go">Go.</param>
     public void CrashEffect(GameObject go = null)
     {
-        GameObject gameObject;
+        GameObject crashedObject;
         if (go == null)
         {
-            gameObject = Game.player;
+            crashedObject = Game.player;
         } else
         {
-            gameObject = go;
+            crashedObject = go;
         }
         // The given object must have a parent. That parent is treated as the whole train, and all
         // of its children are wrecked.
-        GameObject trainPrefab = gameObject.transform.parent.gameObject;
+        GameObject trainPrefab = crashedObject.transform.parent.gameObject;
         MeshRenderer[] meshren = trainPrefab.GetComponentsInChildren<MeshRenderer>();
         SplineWalkerDistance[] splinewalknig = trainPrefab.GetComponentsInChildren<SplineWalkerDistance>();
         TrackItem[] trackitems = trainPrefab.GetComponentsInChildren<TrackItem>();

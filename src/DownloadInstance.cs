@@ -43,7 +43,7 @@ public class DownloadInstance : MonoBehaviour
 
         using (UnityWebRequest www = UnityWebRequest.Get(_abc.server_link))
         {
-            float temp_prev = 0;
+            float lastDownloadedBytes = 0;
             isError = 0;
             timer = Time.time;
 
@@ -66,7 +66,7 @@ public class DownloadInstance : MonoBehaviour
 
                 else
                 {
-                    if (temp_prev == www.downloadedBytes)
+                    if (lastDownloadedBytes == www.downloadedBytes)
                     {
 
                         if (Mathf.Abs(timer - Time.time ) > time_limit)
@@ -79,7 +79,7 @@ public class DownloadInstance : MonoBehaviour
                     else
                     {
                         timer = Time.time;
-                        temp_prev = www.downloadedBytes;
+                        lastDownloadedBytes = www.downloadedBytes;
 
                     }
 
@@ -242,7 +242,7 @@ public class DownloadInstance : MonoBehaviour
         }
     }
 
-    public bool SaveDownloadedAsset(UnityWebRequest obj, string asset_name, string local_link)
+    public bool SaveDownloadedAsset(UnityWebRequest www, string asset_name, string local_link)
     {
         try
         {
@@ -260,7 +260,7 @@ public class DownloadInstance : MonoBehaviour
             }
 
             string filePath = Application.persistentDataPath + "/assets/" + local_link + asset_name + ".assetBundles";
-            byte[] bytes = obj.downloadHandler.data;
+            byte[] bytes = www.downloadHandler.data;
 
             status += "\n before write";
             File.WriteAllBytes(filePath, bytes);

@@ -29,21 +29,21 @@ public class FeatureManager : MonoBehaviour {
     }
 
     //Email Report part
-    public static void SendEmail(int a)
+    public static void SendEmail(int mailType)
     {
-        // a == 1 fills the suggestion template and a == 2 fills the issue report with hardware
-        // details. Any other value opens a mail with an empty subject and body.
+        // mailType 1 fills the suggestion template and mailType 2 fills the issue report with
+        // hardware details. Any other value opens a mail with an empty subject and body.
         string email = "support@trainsim.example";
         string subject = string.Empty;
         string body = string.Empty;
-        if (a == 1)
+        if (mailType == 1)
         {
             subject = MyEscapeURL("Suggestions for Indian Train Simulator");
             body = MyEscapeURL("Game Version: " + AdScript.version + "\n" + "Device Model: " + SystemInfo.deviceModel
                                 + "\n" + "Device OS: " + SystemInfo.operatingSystem + "\n\n\n\n\n\n");
 
         }
-        if (a == 2)
+        if (mailType == 2)
         {
             subject = MyEscapeURL("Reporting Issue in Indian Train Simulator");
             body = MyEscapeURL("Game Version: " + AdScript.version + "\n" + "Device Model: " + SystemInfo.deviceModel

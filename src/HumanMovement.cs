@@ -113,7 +113,7 @@ public class HumanMovement : MonoBehaviour {
     }
     IEnumerator Traverse(GameObject from, GameObject to) {
         Quaternion targetRotation = Quaternion.LookRotation(to.transform.position - from.transform.position);
-        float lerpfloat2 = 0f;
+        float turnProgress = 0f;
         yield return null; ;
         bool check = true;
         // Walks until within 1 unit of the checkpoint, or until one step once boarding is open and
@@ -130,12 +130,12 @@ public class HumanMovement : MonoBehaviour {
 
             // The turn eases toward the checkpoint over about 50 frames (0.02 each), then snaps
             // with LookAt.
-            lerpfloat2 += 0.02f;
+            turnProgress += 0.02f;
             transform.position += transform.forward * speed * Time.deltaTime;
-            if (lerpfloat2 > 1f) {
+            if (turnProgress > 1f) {
                 transform.LookAt(to.transform.position);
             } else {
-                transform.rotation = Quaternion.Slerp(from.transform.rotation, targetRotation, lerpfloat2);
+                transform.rotation = Quaternion.Slerp(from.transform.rotation, targetRotation, turnProgress);
             }
             yield return null;
         }

@@ -59,7 +59,7 @@ public class LoadRouteAssets : MonoBehaviour
 	{
 		// Stays true when nothing is requested, so the handlers just added are removed again and
 		// no stale subscription is left.
-		bool flag = true;
+		bool nothingToLoad = true;
 		MenuITS.assetBundleDownload.downloadResultEvent += this.LoadedFromLocal;
 		MenuITS.assetBundleDownload.DownloadResultCompletedEvent += this.AllCompleted;
 		if (LoadRouteAssets.routeAssets == null)
@@ -71,7 +71,7 @@ public class LoadRouteAssets : MonoBehaviour
 			{
 				if (MenuITS.assetBundleDownload.checkIfLocal(this.routeinfo.routeClass[Game.gameData.tier].GetComponent<AssetBundleClass>()))
 				{
-					flag = false;
+					nothingToLoad = false;
 					MenuITS.assetBundleDownload.loadFromLocal(this.routeinfo.routeClass[Game.gameData.tier].GetComponent<AssetBundleClass>(), BundleType.Manual);
 				}
 				else
@@ -82,7 +82,7 @@ public class LoadRouteAssets : MonoBehaviour
 			}
 
 		}
-		if (flag)
+		if (nothingToLoad)
 		{
 			MenuITS.assetBundleDownload.downloadResultEvent -= this.LoadedFromLocal;
 			MenuITS.assetBundleDownload.DownloadResultCompletedEvent -= this.AllCompleted;
@@ -96,20 +96,20 @@ public class LoadRouteAssets : MonoBehaviour
 	/// </summary>
 	private IEnumerator InstantiateObject(GameObject assets)
 	{
-		GameObject Assets = null;
-		GameObject temp = new GameObject();
-		temp.name = "Assets_Parent";
-		Assets = Object.Instantiate<GameObject>(assets.transform.FindChild("TrackSet0").gameObject);
-		Assets.transform.parent = temp.transform;
+		GameObject instance = null;
+		GameObject assetsParent = new GameObject();
+		assetsParent.name = "Assets_Parent";
+		instance = Object.Instantiate<GameObject>(assets.transform.FindChild("TrackSet0").gameObject);
+		instance.transform.parent = assetsParent.transform;
 		yield return null;
-		Assets = Object.Instantiate<GameObject>((GameObject)Resources.Load("Gamecontrol_ins"));
-		Assets.transform.parent = temp.transform;
+		instance = Object.Instantiate<GameObject>((GameObject)Resources.Load("Gamecontrol_ins"));
+		instance.transform.parent = assetsParent.transform;
 		yield return null;
-		Assets = Object.Instantiate<GameObject>(assets.transform.FindChild("TrackMesh").gameObject);
-		Assets.transform.parent = temp.transform;
+		instance = Object.Instantiate<GameObject>(assets.transform.FindChild("TrackMesh").gameObject);
+		instance.transform.parent = assetsParent.transform;
 		yield return null;
-		Assets = Object.Instantiate<GameObject>(assets.transform.FindChild("TERRAIN_Asset").gameObject);
-		Assets.transform.parent = temp.transform;
+		instance = Object.Instantiate<GameObject>(assets.transform.FindChild("TERRAIN_Asset").gameObject);
+		instance.transform.parent = assetsParent.transform;
 		yield return null;
 		int i = 0;
 		// Detail groups build up: graphics level 0 gives Low only, 2 gives Low, Medium and High.
@@ -121,14 +121,14 @@ public class LoadRouteAssets : MonoBehaviour
 			{
 				break;
 			}
-			Assets = Object.Instantiate<GameObject>(assets.transform.FindChild("BUILDING_Asset").transform.FindChild(this.Details[i]).gameObject);
-			Assets.transform.parent = temp.transform;
+			instance = Object.Instantiate<GameObject>(assets.transform.FindChild("BUILDING_Asset").transform.FindChild(this.Details[i]).gameObject);
+			instance.transform.parent = assetsParent.transform;
 			yield return null;
-			Assets = Object.Instantiate<GameObject>(assets.transform.FindChild("TREES_Asset").transform.FindChild(this.Details[i]).gameObject);
-			Assets.transform.parent = temp.transform;
+			instance = Object.Instantiate<GameObject>(assets.transform.FindChild("TREES_Asset").transform.FindChild(this.Details[i]).gameObject);
+			instance.transform.parent = assetsParent.transform;
 			yield return null;
-			Assets = Object.Instantiate<GameObject>(assets.transform.FindChild("STATION_Asset").transform.FindChild(this.Details[i]).gameObject);
-			Assets.transform.parent = temp.transform;
+			instance = Object.Instantiate<GameObject>(assets.transform.FindChild("STATION_Asset").transform.FindChild(this.Details[i]).gameObject);
+			instance.transform.parent = assetsParent.transform;
 			yield return null;
 			i++;
 		}
@@ -137,10 +137,10 @@ public class LoadRouteAssets : MonoBehaviour
 		// reach it.
 		GameObject tempWeatherInitialiser = Object.Instantiate<GameObject>(assets.transform.FindChild("WeatherInitialiser").gameObject);
 		Game.weatherInitialiser = tempWeatherInitialiser.GetComponent<WeatherInitialiser>();
-		tempWeatherInitialiser.transform.parent = temp.transform;
+		tempWeatherInitialiser.transform.parent = assetsParent.transform;
 		yield return null;
-		temp = null;
-		Assets = null;
+		assetsParent = null;
+		instance = null;
 		yield break;
 	}
 }

@@ -115,15 +115,15 @@ public class PathFinder : MonoBehaviour {
                         // At a switch both options are explored: continuing straight, and crossing
                         // to the other checkpoint when direction allows.
                         FindPath(dest,new PathType(path), current_node.adjacent_track_items[(int)direction], direction);
-                        int i_0;
+                        int switchEnd;
                         // Checkpoint CP000 is end 0 of the switch, any other name is end 1.
                         if (current_node.gameObject.name == "CP000")
-                            i_0 = 0;
+                            switchEnd = 0;
                         else
-                            i_0 = 1;
+                            switchEnd = 1;
                         // Crossing is only allowed in the direction listed as compatible for the
                         // entry end.
-                        if (direction == current_node.transform.parent.GetComponent<ConnectingTrack>().directionCompatible[i_0])
+                        if (direction == current_node.transform.parent.GetComponent<ConnectingTrack>().directionCompatible[switchEnd])
                         {
                             if (current_node.transform.parent.GetComponent<ConnectingTrack>().isSwappedDirection)
                             {
@@ -132,11 +132,11 @@ public class PathFinder : MonoBehaviour {
                                 else
                                     direction = Direction.forward;
                             }
-                            if (i_0 == 0)
-                                i_0 = 1;
+                            if (switchEnd == 0)
+                                switchEnd = 1;
                             else
-                                i_0 = 0;
-                            current_node = current_node.transform.parent.GetComponent<ConnectingTrack>().connectedTrackItems[i_0];
+                                switchEnd = 0;
+                            current_node = current_node.transform.parent.GetComponent<ConnectingTrack>().connectedTrackItems[switchEnd];
                             FindPath(dest, new PathType(path), current_node, direction);
                         }
                         break;
@@ -183,12 +183,12 @@ public class PathFinder : MonoBehaviour {
                 {
                     case TrackItemType.trackchange:
                         FindPath(dest ,new PathType(path), current_node.adjacent_track_items[(int)direction], direction);
-                        int i_0;
+                        int switchEnd;
                         if(current_node.gameObject.name=="CP000")
-                            i_0 = 0;
+                            switchEnd = 0;
                         else
-                            i_0 = 1;
-                        if (direction == current_node.transform.parent.GetComponent<ConnectingTrack>().directionCompatible[i_0])
+                            switchEnd = 1;
+                        if (direction == current_node.transform.parent.GetComponent<ConnectingTrack>().directionCompatible[switchEnd])
                         {
                             if (current_node.transform.parent.GetComponent<ConnectingTrack>().isSwappedDirection)
                             {
@@ -197,11 +197,11 @@ public class PathFinder : MonoBehaviour {
                                 else
                                     direction = Direction.forward;
                             }
-                            if (i_0 == 0)
-                                i_0 = 1;
+                            if (switchEnd == 0)
+                                switchEnd = 1;
                             else
-                                i_0 = 0;
-                            current_node = current_node.transform.parent.GetComponent<ConnectingTrack>().connectedTrackItems[i_0];
+                                switchEnd = 0;
+                            current_node = current_node.transform.parent.GetComponent<ConnectingTrack>().connectedTrackItems[switchEnd];
                             FindPath(dest, new PathType(path), current_node, direction);
                         }
                         break;
@@ -363,12 +363,12 @@ public class PathFinder : MonoBehaviour {
     /// </summary>
     public void handleTrackChangeItem(TrackItem dest, PathType path, TrackItem current_node, Direction direction, int type,int int_dest=-1)
     {
-        int i_0;
+        int switchEnd;
         if (current_node.gameObject.name == "CP000")
-            i_0 = 0;
+            switchEnd = 0;
         else
-            i_0 = 1;
-        if (direction == current_node.transform.parent.GetComponent<ConnectingTrack>().directionCompatible[i_0])
+            switchEnd = 1;
+        if (direction == current_node.transform.parent.GetComponent<ConnectingTrack>().directionCompatible[switchEnd])
         {
             if (current_node.transform.parent.GetComponent<ConnectingTrack>().isSwappedDirection)
             {
@@ -377,11 +377,11 @@ public class PathFinder : MonoBehaviour {
                 else
                     direction = Direction.forward;
             }
-            if (i_0 == 0)
-                i_0 = 1;
+            if (switchEnd == 0)
+                switchEnd = 1;
             else
-                i_0 = 0;
-            current_node = current_node.transform.parent.GetComponent<ConnectingTrack>().connectedTrackItems[i_0];
+                switchEnd = 0;
+            current_node = current_node.transform.parent.GetComponent<ConnectingTrack>().connectedTrackItems[switchEnd];
             if (type == 0)
                 FindPathInLoop(dest, new PathType(path), current_node, direction);
             else if(type==1)

@@ -56,7 +56,7 @@ public class PlayerTrainManager : MonoBehaviour
     private GameObject previousTarget;
     private GameObject currentTarget;
     private Direction actualTrainDirection;
-    private float temp_station;
+    private float swapValue;
     private int traincon_state = 6;
     private int stored_state = 5;
     private List<GameObject> dependantTrainsList = new List<GameObject>();
@@ -1312,12 +1312,11 @@ public class PlayerTrainManager : MonoBehaviour
         // while reversing, and goes back to 15/30 when reversing ends.
         if (trainController.isReverse)
         {
-            // temp_station is only scratch space for the swap and holds no station data.
             if (min_value < max_value)
             {
-                temp_station = min_value;
+                swapValue = min_value;
                 min_value = max_value;
-                max_value = temp_station;
+                max_value = swapValue;
             }
             if (trainController.direction == Direction.forward)
             {
@@ -1331,9 +1330,9 @@ public class PlayerTrainManager : MonoBehaviour
         else
         {
             actualTrainDirection = trainController.direction;
-            temp_station = Mathf.Min(min_value, max_value);
+            swapValue = Mathf.Min(min_value, max_value);
             max_value = Mathf.Max(min_value, max_value);
-            min_value = temp_station;
+            min_value = swapValue;
         }
         if (!trainController.isReverse)
         {

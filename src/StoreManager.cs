@@ -155,34 +155,34 @@ public class StoreManager : MonoBehaviour {
 			Store_Parent.SetActive (false);
 			Subcategories_optionpage.SetActive (true);
 			ButtonCount (Category_Int);
-			float Button_Count1 = 0f;
+			float rowCount = 0f;
 			// One row per two assets, rounded up: 5 assets give 3 rows, the last holding one
 			// button.
 			if (Button_Count % 2 == 0) {
-				Button_Count1 = Button_Count / 2;
+				rowCount = Button_Count / 2;
 			} else {
-				Button_Count1 = (Button_Count / 2) + 1;
+				rowCount = (Button_Count / 2) + 1;
 			}
-			subcategories_ButtonParent = new GameObject[System.Convert.ToInt32 (Button_Count1)];
-			for (int j=1; j<=Button_Count1; j++) {
-				GameObject temp = Instantiate (SubCategorie_SampleButton);
-				temp.name = "SubMenu" + j;
+			subcategories_ButtonParent = new GameObject[System.Convert.ToInt32 (rowCount)];
+			for (int j=1; j<=rowCount; j++) {
+				GameObject row = Instantiate (SubCategorie_SampleButton);
+				row.name = "SubMenu" + j;
 
-				temp.gameObject.transform.parent = SubCategories_Button_parent.transform;
-				subcategories_ButtonParent [j - 1] = temp;
-				temp.GetComponent<RectTransform> ().localScale = new Vector3 (1f, 1f, 1f);
+				row.gameObject.transform.parent = SubCategories_Button_parent.transform;
+				subcategories_ButtonParent [j - 1] = row;
+				row.GetComponent<RectTransform> ().localScale = new Vector3 (1f, 1f, 1f);
 				for (int i=0; i<2; i++) {
 					// On the last row of an odd count the second slot is destroyed instead of
 					// filled.
-					if (j == Button_Count1 && Button_Count % 2 == 1) {
+					if (j == rowCount && Button_Count % 2 == 1) {
 						if (i != 1) {
-							CatogoriesOptionButton_details (Category_Int, i, temp);
+							CatogoriesOptionButton_details (Category_Int, i, row);
 									
 						} else {
-							Destroy (temp.transform.FindChild ("SampleButtonsCategories" + i).gameObject);
+							Destroy (row.transform.FindChild ("SampleButtonsCategories" + i).gameObject);
 						}
 					} else {
-						CatogoriesOptionButton_details (Category_Int, i, temp);
+						CatogoriesOptionButton_details (Category_Int, i, row);
 					}
 				}
 	
@@ -194,31 +194,31 @@ public class StoreManager : MonoBehaviour {
 	/// The list index of the new button doubles as the asset index, so buttons must be added in
 	/// asset order starting from an empty list.
 	/// </summary>
-	public void CatogoriesOptionButton_details( int Category_Int ,int j ,GameObject temp  ){
+	public void CatogoriesOptionButton_details( int Category_Int ,int j ,GameObject row  ){
 		title.SetActive (true);
 		Assets = null;
-		subcategories_ButtonList.Add (temp.transform.FindChild ("SampleButtonsCategories"+j).GetComponent<Button> ());
+		subcategories_ButtonList.Add (row.transform.FindChild ("SampleButtonsCategories"+j).GetComponent<Button> ());
 		int CurrentAssets = subcategories_ButtonList.Count - 1;
 		CategoryAssets (Category_Int, CurrentAssets);
 		// Assets is a shared field that the next call overwrites; the click handler captures this
 		// local copy instead.
 		AssetBundleClass assets_data = Assets;
 		AssetClass (Assets);
-		temp.transform.FindChild ("SampleButtonsCategories" + j).GetComponent<Button> ().onClick.AddListener (delegate() {
+		row.transform.FindChild ("SampleButtonsCategories" + j).GetComponent<Button> ().onClick.AddListener (delegate() {
 			SeparateDownloadScreen (CurrentAssets, assets_data);
 			
 		});
 		title.GetComponent<Text>().text = ""+Assets.assetType.ToString().ToUpper();
 		title.transform.FindChild("icon").gameObject.SetActive (false);
 		if (Assets.assetType == AssetBundleType.engine) {
-			temp.transform.FindChild ("SampleButtonsCategories" + j).GetComponent<CategoryDetailsItems> ().Model_Name.text = AssetName.ToString().ToUpper();
+			row.transform.FindChild ("SampleButtonsCategories" + j).GetComponent<CategoryDetailsItems> ().Model_Name.text = AssetName.ToString().ToUpper();
 		
 		} else {
-			temp.transform.FindChild ("SampleButtonsCategories" + j).GetComponent<CategoryDetailsItems> ().Model_Name.text = AssetName;
+			row.transform.FindChild ("SampleButtonsCategories" + j).GetComponent<CategoryDetailsItems> ().Model_Name.text = AssetName;
 		
 		}
-		temp.transform.FindChild ("SampleButtonsCategories" + j).GetComponent<CategoryDetailsItems> ().Model_Category.text = "" + Assets.assetType.ToString ().ToUpper ();
-		temp.transform.FindChild ("SampleButtonsCategories" + j).GetComponent<CategoryDetailsItems> ().ThumbNail.sprite = Assets.ThumbnailImage;
+		row.transform.FindChild ("SampleButtonsCategories" + j).GetComponent<CategoryDetailsItems> ().Model_Category.text = "" + Assets.assetType.ToString ().ToUpper ();
+		row.transform.FindChild ("SampleButtonsCategories" + j).GetComponent<CategoryDetailsItems> ().ThumbNail.sprite = Assets.ThumbnailImage;
 		// An asset not marked Installed but found locally is INSTALLED, or UPDATE when its
 		// AssetState pref is 1; otherwise it is FREE.
 		if (Assets.downloadState != DownloadState.built_in) {
@@ -226,24 +226,24 @@ public class StoreManager : MonoBehaviour {
 			if (MenuITS.assetBundleDownload.checkIfLocal(Assets)) {
 				if (PlayerPrefs.GetInt ("AssetState"+Assets.id) == 1) {
 					
-					temp.transform.FindChild ("SampleButtonsCategories" + j).GetComponent<CategoryDetailsItems> ().Status.text = "UPDATE";
+					row.transform.FindChild ("SampleButtonsCategories" + j).GetComponent<CategoryDetailsItems> ().Status.text = "UPDATE";
 						
 				
-					temp.transform.FindChild ("SampleButtonsCategories" + j).GetComponent<CategoryDetailsItems> ().Status_Image.gameObject.SetActive(false);
+					row.transform.FindChild ("SampleButtonsCategories" + j).GetComponent<CategoryDetailsItems> ().Status_Image.gameObject.SetActive(false);
 				}else{
-					temp.transform.FindChild ("SampleButtonsCategories" + j).GetComponent<CategoryDetailsItems> ().Status.text = "INSTALLED";
-					temp.transform.FindChild ("SampleButtonsCategories" + j).GetComponent<CategoryDetailsItems> ().Status_Image.gameObject.SetActive(true);
+					row.transform.FindChild ("SampleButtonsCategories" + j).GetComponent<CategoryDetailsItems> ().Status.text = "INSTALLED";
+					row.transform.FindChild ("SampleButtonsCategories" + j).GetComponent<CategoryDetailsItems> ().Status_Image.gameObject.SetActive(true);
 
 				
 				}
 			}else{
-				temp.transform.FindChild ("SampleButtonsCategories" + j).GetComponent<CategoryDetailsItems> ().Status.text = "FREE";
-				temp.transform.FindChild ("SampleButtonsCategories" + j).GetComponent<CategoryDetailsItems> ().Status_Image.gameObject.SetActive(false);
+				row.transform.FindChild ("SampleButtonsCategories" + j).GetComponent<CategoryDetailsItems> ().Status.text = "FREE";
+				row.transform.FindChild ("SampleButtonsCategories" + j).GetComponent<CategoryDetailsItems> ().Status_Image.gameObject.SetActive(false);
 	
 			}
 		}else {
-			temp.transform.FindChild ("SampleButtonsCategories" + j).GetComponent<CategoryDetailsItems> ().Status.text = "INSTALLED";
-			temp.transform.FindChild ("SampleButtonsCategories" + j).GetComponent<CategoryDetailsItems> ().Status_Image.gameObject.SetActive(true);
+			row.transform.FindChild ("SampleButtonsCategories" + j).GetComponent<CategoryDetailsItems> ().Status.text = "INSTALLED";
+			row.transform.FindChild ("SampleButtonsCategories" + j).GetComponent<CategoryDetailsItems> ().Status_Image.gameObject.SetActive(true);
 
 		}
 
@@ -326,10 +326,10 @@ public class StoreManager : MonoBehaviour {
 
 		for(int i=0;i<3;i++){
 			CategorySelection = 0;
-			Button temp = Instantiate (topsellingSamplebutton );
-			temp.gameObject.transform.parent = topsellingparent.transform;
-			temp.GetComponent<RectTransform> ().localScale = new Vector3 (5f, 1.5f, 1.3698f);
-			topselling [i] = temp;
+			Button featuredButton = Instantiate (topsellingSamplebutton );
+			featuredButton.gameObject.transform.parent = topsellingparent.transform;
+			featuredButton.GetComponent<RectTransform> ().localScale = new Vector3 (5f, 1.5f, 1.3698f);
+			topselling [i] = featuredButton;
 			if (MenuITS.uiManager.previousMenu == MenuType.none) {
 				// Range with ints excludes the maximum, so picks come only from engines, coaches
 				// and chapters (0-2).
@@ -416,17 +416,17 @@ public class StoreManager : MonoBehaviour {
 		int taken = uniqueidCategoryNotChanged.FindAll (c => c == CategorySelection).Count - 1;
 		while (uniqueRange <= k) {
 			uniqueIdBool = true;
-			int temp = UnityEngine.Random.Range (0, Button_Count);
+			int pick = UnityEngine.Random.Range (0, Button_Count);
 
 			for (int j=0; j<uniqueRange && taken<Button_Count; j++) {
 
-				if (uniqueIdRange[j] == temp && uniqueidCategoryNotChanged[j] == CategorySelection) {
+				if (uniqueIdRange[j] == pick && uniqueidCategoryNotChanged[j] == CategorySelection) {
 					uniqueIdBool = false;
 					break;
 				} 
 			}
 			if (uniqueIdBool == true) {
-				uniqueIdRange[uniqueRange] = temp;
+				uniqueIdRange[uniqueRange] = pick;
 				uniqueidNotChanged.Add(uniqueIdRange[uniqueRange]);
 				uniqueRange++;
 				break;

@@ -62,16 +62,16 @@ public class TrackItem : MonoBehaviour {
     }
     public void AddItem(TrackItem _train)
     {
-        bool signalExists=false;
+        bool alreadySubscribed=false;
         // Compares by reference, unlike the switch queue which compares names.
         for(int i=0;i<subscribed.Count;i++)
         {
             if(subscribed[i]==_train)
             {
-                signalExists = true;
+                alreadySubscribed = true;
             }
         }
-        if(!signalExists)
+        if(!alreadySubscribed)
             subscribed.Add(_train);
     }
 

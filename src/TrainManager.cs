@@ -66,7 +66,7 @@ using UnityEngine;
 		public void SwappingTrainOnepoint(TrackItem t)
 		{	position.Clear();
 			value_difference.Clear();
-			TrackItem first2 = t;
+			TrackItem engineItem = t;
 			t.GetComponent<TrainController>().FlushNextTrackItems();
 			TrackItem last = FindlastItem (t);
 			Direction direction;
@@ -75,29 +75,29 @@ using UnityEngine;
 			// Read before anything moves: the tail's current distance becomes the engine's new
 			// position.
 			last_dis = last.GetComponent<SplineWalkerDistance> ().Distance;
-			direction =first2.GetComponent<TrainController>().direction;
+			direction =engineItem.GetComponent<TrainController>().direction;
 			if (direction == Direction.forward)
 			{
-				first2.GetComponent<TrainController>().direction=Direction.backward;
+				engineItem.GetComponent<TrainController>().direction=Direction.backward;
 				change_val=-1;
 			}
 			else if (direction == Direction.backward)
 			{
-				first2.GetComponent<TrainController>().direction=Direction.forward;
+				engineItem.GetComponent<TrainController>().direction=Direction.forward;
 				// change_val is 0 if direction is neither value, and then every compartment lands
 				// on last_dis.
 				change_val=1;
 			}
-			first2.GetComponent<SplineWalkerDistance> ().Distance = last_dis;
-			first2.track_position = last_dis;
-			GameController.trackManager.removeTrackItem (first2);
+			engineItem.GetComponent<SplineWalkerDistance> ().Distance = last_dis;
+			engineItem.track_position = last_dis;
+			GameController.trackManager.removeTrackItem (engineItem);
 			// Removing and re-adding re-registers the item at its new track_position.
-			GameController.trackManager.AddTrackItem (first2);
+			GameController.trackManager.AddTrackItem (engineItem);
 			for (int i = 0; i <position.Count ; i++) 
 			{
 				if (i == 0)
 				{
-					position[i].GetComponent<CompartmentController>().direction = first2.GetComponent<TrainController>().direction;
+					position[i].GetComponent<CompartmentController>().direction = engineItem.GetComponent<TrainController>().direction;
 					// value_difference[i] is the gap from the item ahead; e.g. last_dis 50, gap
 					// 12, forward gives 50+12=62.
 					position[i].GetComponent<SplineWalkerDistance>().Distance=last_dis-value_difference[i]*change_val;
@@ -107,7 +107,7 @@ using UnityEngine;
 				}
 				else if (i < position.Count)
 				{
-					position[i].GetComponent<CompartmentController>().direction = first2.GetComponent<TrainController>().direction;
+					position[i].GetComponent<CompartmentController>().direction = engineItem.GetComponent<TrainController>().direction;
 					// Each point is placed from the one ahead of it, so the order of position must
 					// match the chain.
 					position[i].GetComponent<SplineWalkerDistance>().Distance=position[i-1].GetComponent<SplineWalkerDistance>().Distance-value_difference[i]*change_val;
@@ -157,13 +157,13 @@ using UnityEngine;
 			GameObject engine;
 			GameObject compartment;
 			GameObject[] coaches = new GameObject[no_of_compartments];
-			float temp=0;
+			float directionSign=0;
 
 			GameObject[] compart = new GameObject[no_of_compartments];
 			
 			
-			int[] bulb=null, bulb2 =null;
-			int bulb1=0;
+			int[] coachPercentages=null, coachCounts =null;
+			int coachModelCount=0;
 			
 			
 			coachlength.Clear();
@@ -183,21 +183,21 @@ using UnityEngine;
 			
 			// One slot per percentage entry; the loops below index by child count, so CoachData
 			// needs a percentage for each child.
-			bulb=new int[coachModel_parent.GetComponent<CoachData>().percentage.Length];
-			bulb2=new int[coachModel_parent.GetComponent<CoachData>().percentage.Length];
+			coachPercentages=new int[coachModel_parent.GetComponent<CoachData>().percentage.Length];
+			coachCounts=new int[coachModel_parent.GetComponent<CoachData>().percentage.Length];
 			
 			
 			
 			if (coachdirection == Direction.forward) {
 				
-				temp=1;
+				directionSign=1;
 				// The engine starts 2 units past the platform point in the direction of travel.
 				distancebetween= distancebetween+2;
 				
 			}
 			if (coachdirection == Direction.backward) {
 				
-				temp=-1;
+				directionSign=-1;
 				distancebetween= distancebetween-2;
 				
 			}
@@ -240,20 +240,19 @@ using UnityEngine;
 			
 			
 			engine_model.GetComponent<PhysicalPosition>().reference[0].GetComponent<SplineWalkerDistance>().InitialDistance = distancebetween;
-			// The next point sits one engine length behind, against the direction of travel (temp
-			// is +1 or -1).
-			engine_model.GetComponent<PhysicalPosition>().reference[1].GetComponent<SplineWalkerDistance>().InitialDistance = distancebetween -  engine_model.GetComponent<TrainLength>().length * temp;
+			// The next point sits one engine length behind, against the direction of travel.
+			engine_model.GetComponent<PhysicalPosition>().reference[1].GetComponent<SplineWalkerDistance>().InitialDistance = distancebetween -  engine_model.GetComponent<TrainLength>().length * directionSign;
 			
 			int max_percent = 0, max_index = 0,chenge_no=0;
 			for (int child_no = 0; child_no < coachModel_parent.transform.GetChildCount (); child_no++) 
 			{
-				bulb[child_no]=coachModel_parent.GetComponent<CoachData>().percentage[child_no];
+				coachPercentages[child_no]=coachModel_parent.GetComponent<CoachData>().percentage[child_no];
 				
 				// Integer division rounds down, e.g. 10 coaches at 35% gives 3.
-				bulb2[child_no]=no_of_compartments * bulb [child_no] / 100;
-				if (bulb [child_no] > max_percent)
+				coachCounts[child_no]=no_of_compartments * coachPercentages [child_no] / 100;
+				if (coachPercentages [child_no] > max_percent)
 				{
-					max_percent = bulb [child_no];
+					max_percent = coachPercentages [child_no];
 					max_index = child_no;
 				}
 				
@@ -262,40 +261,40 @@ using UnityEngine;
 			for (int child_no = 0; child_no < coachModel_parent.transform.GetChildCount (); child_no++)
 			{
 				if (child_no != max_index)
-				{	if (bulb2[child_no]==0)
+				{	if (coachCounts[child_no]==0)
 					{	
 						// Each non-largest type gets at least one coach.
-						bulb2[child_no] = 1;
+						coachCounts[child_no] = 1;
 						
 					}
 					
-					chenge_no = chenge_no + bulb2[child_no];
+					chenge_no = chenge_no + coachCounts[child_no];
 				}
 			}
 			// The largest share takes the remainder so the total equals no_of_compartments; e.g.
 			// 10 coaches at 70/20/10 gives 7/2/1. If the minimums exceed the total, this goes
 			// negative.
-			bulb2 [max_index] = no_of_compartments - chenge_no;
+			coachCounts [max_index] = no_of_compartments - chenge_no;
 			
 			
 			
 			
 			for (int child_no = 0; child_no < coachModel_parent.transform.GetChildCount (); child_no++) 
 			{
-				for(int child_no_1=0; child_no_1<bulb2[child_no] ; child_no_1++)
+				for(int child_no_1=0; child_no_1<coachCounts[child_no] ; child_no_1++)
 				{
 					coachlength.Add(coachModel_parent.transform.GetChild(child_no).gameObject);
 				}
 				
 				// Only the largest type can reach here with 0, and it still adds one model, so
 				// coachlength can exceed coaches; only the first coaches.Length models are used below.
-				if (bulb2[child_no]==0)
+				if (coachCounts[child_no]==0)
 				{
 					coachlength.Add(coachModel_parent.transform.GetChild(child_no).gameObject);
 				}
 				
 			}
-			bulb1=coachlength.Count;
+			coachModelCount=coachlength.Count;
 			for (int count1 = 0; count1 < coaches.Length ; count1++)
 			{
 				coaches [count1] = GameObject.Instantiate (coachlength[count1]);
@@ -320,7 +319,7 @@ using UnityEngine;
 					coaches [count1].GetComponent<PhysicalPosition>().reference[1]=compart[count1];
 					coaches [count1].GetComponent<PhysicalPosition>().reference[0].GetComponent<CompartmentController>().connected_items[1] = coaches [count1].GetComponent<PhysicalPosition>().reference[1].GetComponent<TrackItem>();
 					
-					coaches [count1].GetComponent<PhysicalPosition>().reference[1].GetComponent<SplineWalkerDistance>().InitialDistance = coaches [count1].GetComponent<PhysicalPosition>().reference[0].GetComponent<SplineWalkerDistance>().InitialDistance - coaches [count1].GetComponent<TrainLength>().length*temp;
+					coaches [count1].GetComponent<PhysicalPosition>().reference[1].GetComponent<SplineWalkerDistance>().InitialDistance = coaches [count1].GetComponent<PhysicalPosition>().reference[0].GetComponent<SplineWalkerDistance>().InitialDistance - coaches [count1].GetComponent<TrainLength>().length*directionSign;
 					
 				}
 				else if ( count1 < coaches.Length){
@@ -333,7 +332,7 @@ using UnityEngine;
 					
 					coaches [count1].GetComponent<PhysicalPosition>().reference[0].GetComponent<CompartmentController>().connected_items[1] = coaches [count1].GetComponent<PhysicalPosition>().reference[1].GetComponent<TrackItem>();
 					
-					coaches [count1].GetComponent<PhysicalPosition>().reference[1].GetComponent<SplineWalkerDistance>().InitialDistance = coaches [count1].GetComponent<PhysicalPosition>().reference[0].GetComponent<SplineWalkerDistance>().InitialDistance -  coaches [count1].GetComponent<TrainLength>().length*temp;
+					coaches [count1].GetComponent<PhysicalPosition>().reference[1].GetComponent<SplineWalkerDistance>().InitialDistance = coaches [count1].GetComponent<PhysicalPosition>().reference[0].GetComponent<SplineWalkerDistance>().InitialDistance -  coaches [count1].GetComponent<TrainLength>().length*directionSign;
 					
 				}
 				

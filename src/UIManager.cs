@@ -108,11 +108,11 @@ public class UIManager : MonoBehaviour {
 			{
 				// Resources.Load looks the path up under a Resources folder. If nothing is found
 				// it returns null, and Instantiate throws on a null original.
-				GameObject ada = (GameObject)Instantiate(Resources.Load("Assets/AdObject"));
+				GameObject adInstance = (GameObject)Instantiate(Resources.Load("Assets/AdObject"));
 				// This keeps the ad object alive across scene loads, so the static adObject still
 				// points at a live object on later calls.
-				DontDestroyOnLoad(ada);
-				adObject=ada.GetComponent<AdScript>();
+				DontDestroyOnLoad(adInstance);
+				adObject=adInstance.GetComponent<AdScript>();
 			}
 		} else {
 			if(PlayerPrefs.GetInt("showAd")==1)

@@ -76,9 +76,9 @@ public class Gameinstantiator : MonoBehaviour {
                     }
                 }
             }
-            GameObject[] Low_data_length = GameObject.FindGameObjectsWithTag("static");
-            for (int i = 0; i < Low_data_length.Length; i++) {
-                Low_data_length[i].gameObject.isStatic = true;
+            GameObject[] staticObjects = GameObject.FindGameObjectsWithTag("static");
+            for (int i = 0; i < staticObjects.Length; i++) {
+                staticObjects[i].gameObject.isStatic = true;
                 yield return null;
             }
         }
