@@ -87,7 +87,6 @@ public class LoadRouteAssets : MonoBehaviour
 			MenuITS.assetBundleDownload.downloadResultEvent -= this.LoadedFromLocal;
 			MenuITS.assetBundleDownload.DownloadResultCompletedEvent -= this.AllCompleted;
 		}
-		return;
 	}
 
 	/// <summary>
