@@ -191,8 +191,8 @@ public class UIManager : MonoBehaviour {
 			bannerbg.GetComponent<RectTransform>().localPosition = new Vector3(152.0f+211.0f, -2.0f, 0.0f);
 
 			
-			// A Vector2 leaves z at 0. This is -600 + -29 = -629, against -559,
-			// -524 and -470 in the wider branches.
+			// A Vector2 leaves z at 0. This is -600 + -29 = -629, against -559, -524 and -470 in
+			// the wider branches.
 			mainmenu.ms0bg.localPosition = new Vector2(-11.0f, -600.0f + -29.0f);
 			
 			//express routes
